@@ -1,6 +1,4 @@
 using Evtanix.DesktopAssistant.Core.Data;
-using Evtanix.DesktopAssistant.Core.MultiAgent;
-using Evtanix.DesktopAssistant.Core.Util;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 using Realms;
