@@ -110,7 +110,7 @@ namespace Realms
                 if (node.Value is IQueryable q && node.Value.GetType().IsGenericType && node.Value.GetType().GetGenericTypeDefinition() == typeof(RealmResults<>))
                 {
                     var items = typeof(Enumerable).GetMethod(nameof(Enumerable.ToList))!.MakeGenericMethod(q.ElementType).Invoke(null, [q]);
-                    return Expression.Constant(Queryable.AsQueryable((IEnumerable)items), node.Type);
+                    return Expression.Constant(Queryable.AsQueryable((IEnumerable)items), typeof(IQueryable<>).MakeGenericType(q.ElementType));
                 }
                 return base.VisitConstant(node);
             }
@@ -148,5 +148,6 @@ namespace Realms
     public class RealmSet<T>(object owner) : HashSet<T>
     {
         public Realm Realm => ObjectState.Of(owner).Realm;
+        public bool IsReadOnly => false;
     }
 }

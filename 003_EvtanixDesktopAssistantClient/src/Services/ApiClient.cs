@@ -8,7 +8,7 @@ using Microsoft.Identity.Client;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Core.Json;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace Evtanix.DesktopAssistant.Client.Services;
 
@@ -16,7 +16,7 @@ namespace Evtanix.DesktopAssistant.Client.Services;
 /// Mirrors the signed-in user's quota and subscription from the server, and builds the subscription
 /// and billing links.
 /// </summary>
-public class ApiClient : ReactiveObject, IUserQuota, ICustomerSubscription
+public partial class ApiClient : ReactiveObject, IUserQuota, ICustomerSubscription
 {
     private static readonly NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Services.ApiClient");
 
@@ -25,13 +25,13 @@ public class ApiClient : ReactiveObject, IUserQuota, ICustomerSubscription
     private readonly IInfoDisplay _infoDisplay;
 
     [Reactive]
-    public Quota Quota { get; private set; }
+    public partial Quota Quota { get; private set; }
 
     [Reactive]
-    public bool? IsSubscribed { get; private set; }
+    public partial bool? IsSubscribed { get; private set; }
 
     [Reactive]
-    public int FeatureLevel { get; private set; }
+    public partial int FeatureLevel { get; private set; }
 
     private BillingProvider _subscriptionProvider;
 

@@ -1,9 +1,8 @@
 using NLog;
 using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Client.Model;
-using Evtanix.DesktopAssistant.Client.ViewModel;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Evtanix.DesktopAssistant.Core;
 using System;
 using System.Diagnostics;
@@ -20,7 +19,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
     /// <summary>
     /// Service that checks for application updates and installs them if needed.
     /// </summary>
-    public class ApplicationUpdater : ReactiveObject
+    public partial class ApplicationUpdater : ReactiveObject
     {
         private static Logger AnotarLogger = LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Services.ApplicationUpdater");
 
@@ -82,17 +81,17 @@ namespace Evtanix.DesktopAssistant.Client.Services
         /// <summary>
         /// Gets the latest version.
         /// </summary>
-        [Reactive] public string LatestVersion { get; private set; }
+        [Reactive] public partial string LatestVersion { get; private set; }
 
         /// <summary>
         /// Gets a value indicating whether an update is available.
         /// </summary>
-        [Reactive] public bool IsUpdateAvailable { get; private set; } = false;
+        [Reactive] public partial bool IsUpdateAvailable { get; private set; } = false;
 
         /// <summary>
         /// Gets a value indicating whether the update is being downloaded.
         /// </summary>
-        [Reactive] public bool IsDownloadingUpdate { get; private set; } = false;
+        [Reactive] public partial bool IsDownloadingUpdate { get; private set; } = false;
 
         public ApplicationUpdater(ApplicationUpdaterConfiguration Configuration, InstanceConfiguration InstanceConfiguration, IInfoDisplay InfoDisplay, IWorkExecutor WorkExecutor)
         {

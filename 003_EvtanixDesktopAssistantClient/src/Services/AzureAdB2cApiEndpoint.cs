@@ -4,7 +4,7 @@ using Microsoft.Identity.Web;
 using Newtonsoft.Json.Linq;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -17,7 +17,7 @@ using NLog;
 
 namespace Evtanix.DesktopAssistant.Client.Services
 {
-    public class AzureAdB2cApiEndpoint : ReactiveObject, IApiEndpoint, IUserAuthentication, IDisposable
+    public partial class AzureAdB2cApiEndpoint : ReactiveObject, IApiEndpoint, IUserAuthentication, IDisposable
     {
         private static Logger AnotarLogger = LogManager.GetCurrentClassLogger();
         private readonly TokenCacheHelper _tokenCacheHelper;
@@ -143,11 +143,11 @@ namespace Evtanix.DesktopAssistant.Client.Services
             }
         }
 
-        [Reactive] public bool IsAuthenticated { get; private set; }
-        [Reactive] public string UserId { get; private set; }
-        [Reactive] public string Email { get; private set; }
-        [Reactive] public string DisplayName { get; private set; }
-        [Reactive] public string AccessToken { get; private set; }
+        [Reactive] public partial bool IsAuthenticated { get; private set; }
+        [Reactive] public partial string UserId { get; private set; }
+        [Reactive] public partial string Email { get; private set; }
+        [Reactive] public partial string DisplayName { get; private set; }
+        [Reactive] public partial string AccessToken { get; private set; }
 
         public async Task RefreshTokenAsync(bool IfNeeded = false)
         {

@@ -3,7 +3,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.SemanticKernel;
 using Microsoft.SemanticKernel.Plugins.Core;
 using Evtanix.DesktopAssistant.Bond;
-using Evtanix.DesktopAssistant.Client.Models;
+using Evtanix.DesktopAssistant.Client.Model;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions;
 using Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions.FileSystem;

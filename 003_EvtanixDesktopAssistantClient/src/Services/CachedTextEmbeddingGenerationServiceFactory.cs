@@ -21,7 +21,7 @@ public class CachedTextEmbeddingGenerationServiceFactory
 	public ITextEmbeddingGenerationService Create()
 	{
 		var service = _semanticKernel
-			.GetRequiredService<ITextEmbeddingGenerationService>(InternalLanguageModel.Small.AsString(EnumFormat.EnumMemberValue));
+			.GetRequiredService<ITextEmbeddingGenerationService>(InternalLanguageModel.SmallEmbeddingModel1.AsString(EnumFormat.EnumMemberValue));
 
 		return new CachedTextEmbeddingGenerationService(service);
 	}

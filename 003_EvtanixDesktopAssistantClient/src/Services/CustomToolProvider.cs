@@ -24,7 +24,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
             _toolRegistry = ToolRegistry;
             _pluginCollectionWatcher = new PluginCollectionWatcher(
                 AppUtils.GetCustomToolsPath(useBackwardsPathCompatibility: true),
-                isRecursive: true,
+                Recursive: true,
                 "Custom tools",
                 ManifestPathToToolName,
                 FilterFile,

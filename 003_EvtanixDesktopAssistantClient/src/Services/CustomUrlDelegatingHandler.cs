@@ -1,6 +1,5 @@
 using EnumsNET;
 using Microsoft.Identity.Client;
-using Evtanix.DesktopAssistant.Core.Exceptions;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Core.Json;
@@ -33,7 +32,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
 
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
-            await _userAuthentication.RefreshTokenAsync(showLogin: true)
+            await _userAuthentication.RefreshTokenAsync(IfNeeded: true)
                 .ConfigureAwait(continueOnCapturedContext: false);
 
             var oldBaseUrl = request.RequestUri.GetLeftPart(UriPartial.Authority);

@@ -1,19 +1,19 @@
 using Microsoft.Identity.Client.Extensibility;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace Evtanix.DesktopAssistant.Client.Services
 {
-    public class CustomWebUi : ReactiveObject, ICustomWebUi
+    public partial class CustomWebUi : ReactiveObject, ICustomWebUi
     {
         private string _redirectUri;
         private CancellationToken _cancellationToken;
         private TaskCompletionSource<Uri> _tcs;
 
-        [Reactive] public string AuthorizationUri { get; private set; }
+        [Reactive] public partial string AuthorizationUri { get; private set; }
 
         public CustomWebUi()
         {

@@ -123,13 +123,13 @@ namespace Evtanix.DesktopAssistant.Client.Services {
             }
             // Creates the chat room's sandbox folder if it is missing, so the scan always has a
             // folder to read.
-            Folder sandboxedFolder = new(path: AppUtils.GetSandboxedFileSystemPath(ChatRoomId.ToString(),
+            Folder sandboxedFolder = new(Path: AppUtils.GetSandboxedFileSystemPath(ChatRoomId.ToString(),
                                                                                   createIfNotExists: true,
                                                                                   fullPath: false),
-                                         recursive: true,
-                                         includeObjects: true,
-                                         maxObjectCount: MAX_FILE_SYSTEM_OBJECTS,
-                                         fileDescriptor: _fileDescriptor);
+                                         Recursive: true,
+                                         IsRoot: true,
+                                         MaxObjects: MAX_FILE_SYSTEM_OBJECTS,
+                                         FileDescriptor: _fileDescriptor);
             if (sandboxedFolder.IsEmpty()) {
                 return null;
             }

@@ -46,7 +46,7 @@ namespace Evtanix.DesktopAssistant.Client.Services {
 
             // The full "provider/model" name is kept as the model name, and the provider-side name
             // is passed separately.
-            return new ExternalLanguageModel(Name, ModelProvider.External, model.MaxTokens, externalName: externalName, maxCompletionTokens: model.MaxCompletionTokens, supportsFunctionCall: model.SupportsFunctionCall);
+            return new ExternalLanguageModel(Name, ModelProvider.External, model.MaxTokens, ExternalName: externalName, MaxCompletionTokens: model.MaxCompletionTokens, SupportsFunctionCall: model.SupportsFunctionCall);
         }
 
         public string GetApiKey(string modelName) {

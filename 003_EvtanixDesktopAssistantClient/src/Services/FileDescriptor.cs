@@ -26,7 +26,7 @@ namespace Evtanix.DesktopAssistant.Client.Services {
             FilePath = FilePath.Replace(documentsPath, $"{Path.DirectorySeparatorChar}");
             FilePath = FilePath.Replace(AppUtils.GetAppDataPath().Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar), $"{Path.DirectorySeparatorChar}");
             // Only the first match is used; no match means there is no description.
-            string fileHash = _documentRepository.GetAllFiles(FilePath, recursive: true, directoriesOnly: true).FirstOrDefault()?.Hash;
+            string fileHash = _documentRepository.GetAllFiles(FilePath, IncludeSystem: true, IncludeHidden: true).FirstOrDefault()?.Hash;
             if (fileHash is null) {
                 return null;
             }

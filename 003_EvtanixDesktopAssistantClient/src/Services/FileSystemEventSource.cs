@@ -141,7 +141,7 @@ public class FileSystemEventSource : IDisposable
             // deletion, creation and rename sections have no such guard and can post an empty
             // text.
             if (changedItems.Any())
-                _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CHANGED_SUBJECT, CHANGED_DISPLAY_NAME, text.TrimEnd(), rooms: chatRoomId);
+                _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CHANGED_SUBJECT, CHANGED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId);
         }
         _changedItems.Clear();
 
@@ -168,7 +168,7 @@ public class FileSystemEventSource : IDisposable
                 }
             }
 
-            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, DELETED_SUBJECT, DELETED_DISPLAY_NAME, text.TrimEnd(), rooms: chatRoomId);
+            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, DELETED_SUBJECT, DELETED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId);
         }
         _deletedItems.Clear();
 
@@ -234,7 +234,7 @@ public class FileSystemEventSource : IDisposable
                 text += filesText;
             }
 
-            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CREATED_SUBJECT, CREATED_DISPLAY_NAME, text.TrimEnd(), rooms: chatRoomId);
+            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CREATED_SUBJECT, CREATED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId);
         }
         _createdItems.Clear();
 
@@ -296,7 +296,7 @@ public class FileSystemEventSource : IDisposable
                 text += filesText;
             }
 
-            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, RENAMED_SUBJECT, RENAMED_DISPLAY_NAME, text.TrimEnd(), rooms: chatRoomId.Key);
+            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, RENAMED_SUBJECT, RENAMED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId.Key);
         }
         _renamedItems.Clear();
     }

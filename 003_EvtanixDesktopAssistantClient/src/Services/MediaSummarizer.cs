@@ -4,7 +4,6 @@ using Microsoft.SemanticKernel;
 using Microsoft.SemanticKernel.Connectors.OpenAI;
 using Evtanix.DesktopAssistant.Client.ExtensionMethods;
 using Evtanix.DesktopAssistant.Client.Helpers.JsonRepair;
-using Evtanix.DesktopAssistant.Client.Services.Interfaces;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;

@@ -14,12 +14,12 @@ using OpenAI.Chat;
 using Microsoft.SemanticKernel.Connectors.OpenAI;
 using Microsoft.SemanticKernel.TextToImage;
 using Evtanix.DesktopAssistant.Client.Helpers;
-using Evtanix.DesktopAssistant.Client.Services.OpenApi.Inference.OpenApiAutonomous.Models;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Client.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Json;
+using DiagnosticData = Evtanix.DesktopAssistant.Core.Json.DiagnosticData;
 using EnumsNET;
 using NLog;
 using NLog.Internal;
@@ -93,7 +93,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
 
             // Both services are resolved by key at construction, so a kernel lacking either
             // registration makes the constructor throw instead of failing later on the first file.
-            _audioToTextService = Kernel.GetRequiredService<IAudioToTextService>(InternalAudioToTextModel.GPT_4o_Audio_Preview.AsString(EnumFormat.EnumMemberValue));
+            _audioToTextService = Kernel.GetRequiredService<IAudioToTextService>(InternalAudioToTextModel.Whisper1.AsString(EnumFormat.EnumMemberValue));
             _visionService = Kernel.GetRequiredService<IChatCompletionService>(InternalChatVisionLanguageModel.PixTral_12B_Vision.AsString(EnumFormat.EnumMemberValue));
         }
 

@@ -4,7 +4,7 @@ using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Client.Model;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,7 @@ using System.Threading.Tasks;
 
 namespace Evtanix.DesktopAssistant.Client.Services
 {
-    public class OllamaClient : ReactiveObject
+    public partial class OllamaClient : ReactiveObject
     {
         private const string NAME_PREFIX = "ollama/";
         private const string MAX_TOKENS_PARAM = "num_ctx";
@@ -27,7 +27,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
         private const int DEFAULT_MAX_TOKENS = 2048;
 
         [Reactive]
-        public bool Connected { get; private set; } = false;
+        public partial bool Connected { get; private set; } = false;
 
         public IReadOnlyDictionary<string, ILanguageModel> LanguageModels => _languageModels;
 

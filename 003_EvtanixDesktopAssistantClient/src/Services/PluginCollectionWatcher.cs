@@ -208,7 +208,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
                         }
                     }
                     message += ".";
-                    _infoDisplay.DisplayInformation(message, Title: _collectionName + " changed:", Severity: discardedCount == 0 ? InfoSeverity.Information : InfoSeverity.Warning);
+                    _infoDisplay.DisplayInformation(message, Title: _collectionName + " changed:", Severity: discardedCount == 0 ? InfoSeverity.Informational : InfoSeverity.Warning);
                 }
             }
 

@@ -4,6 +4,7 @@ using Evtanix.DesktopAssistant.Client.Helpers;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Data;
 using ReactiveUI;
+using Realms;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +35,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
             {
                 // A null collection still emits an empty list, so links left from earlier runs get
                 // cleaned up.
-                return chatRooms?.ToObservableChangeSet().AutoRefresh(room => room.Configuration.SandboxedFileSystemPath).ToCollection() ?? Observable.Return(new List<ChatRoom>());
+                return chatRooms?.ToObservableChangeSet<IRealmCollection<ChatRoom>, ChatRoom>().AutoRefresh(room => room.Configuration.SandboxedFileSystemPath).ToCollection() ?? Observable.Return(new List<ChatRoom>());
             }).Subscribe(_ =>
             {
                 UpdateRelocations();

@@ -45,7 +45,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
                     string driveName = _previousDrive.ToString();
                     string message = $"unmapping sandboxed file system drive: driveLetter='{driveName}'";
                     AnotarLogger.Debug($"{message}");
-                    var unmountResult = await CommandLineHelper.ExecuteAsync("SUBST", $"{driveName}: /D");
+                    var unmountResult = await CommandLineHelper.ExecuteAsync("SUBST", Arguments: $"{driveName}: /D");
                     _previousDrive = MappedDrive.None;
                 }
 
@@ -57,7 +57,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
                     var targetPath = !string.IsNullOrWhiteSpace(ChatRoom.Configuration.SandboxedFileSystemPath) ? ChatRoom.Configuration.SandboxedFileSystemPath : AppUtils.GetSandboxedFileSystemPath(ChatRoom.Id.ToString(), createIfNotExists: true);
                     string message = $"mapping sandboxed file system drive: driveLetter='{driveLetter}', targetPath='{targetPath}'";
                     AnotarLogger.Info($"{message}");
-                    var mountResult = await CommandLineHelper.ExecuteAsync("SUBST", $"{driveLetter}: \"{targetPath}\"");
+                    var mountResult = await CommandLineHelper.ExecuteAsync("SUBST", Arguments: $"{driveLetter}: \"{targetPath}\"");
                     if (mountResult.ExitCode != 0)
                     {
                         message = $"failed to map sandboxed file system drive: driveLetter='{driveLetter}', targetPath='{targetPath}'";

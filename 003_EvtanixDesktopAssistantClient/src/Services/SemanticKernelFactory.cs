@@ -61,7 +61,12 @@ public class SemanticKernelFactory
 				modelId: InternalAudioToTextModel.Whisper1.AsString(EnumFormat.EnumMemberValue),
 				apiKey: "OPEN_AI_API_KEY",
 				orgId: "OPEN_AI_ORGANIZATION",
-				serviceId: InternalAudioToTextModel.Whisper1.AsString(EnumFormat.EnumMemberValue));
+				serviceId: InternalAudioToTextModel.Whisper1.AsString(EnumFormat.EnumMemberValue))
+			// Create services for image description
+			.AddMistralChatCompletion(
+				modelId: InternalChatVisionLanguageModel.PixTral_12B_Vision.ToLanguageModel().AsString(EnumFormat.EnumMemberValue),
+				apiKey: "MISTRAL_API_KEY",
+				serviceId: InternalChatVisionLanguageModel.PixTral_12B_Vision.AsString(EnumFormat.EnumMemberValue));
 
 		// Create services for chat completion
 		foreach (var l_CurrentModelChatEnum in (InternalChatLanguageModel[])Enum.GetValues(typeof(InternalChatLanguageModel)))

@@ -2,9 +2,7 @@ using EnumsNET;
 using Microsoft.SemanticKernel.Embeddings;
 using Microsoft.SemanticKernel.Text;
 using Evtanix.DesktopAssistant.Client.SemanticKernel;
-using Evtanix.DesktopAssistant.Client.Utils;
 using Evtanix.DesktopAssistant.Core.Data;
-using Evtanix.DesktopAssistant.Core.Exceptions;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Newtonsoft.Json;
@@ -71,7 +69,7 @@ public class SemanticMediaIndexer
 			// Code is split by line groups so each chunk maps back to exact line indexes for
 			// snippet rebuilding.
 			var l_Lines = Media.Transcription.ToLines(1000).ToList();
-			var l_Splits = SourceCodeChunker.SplitLineChunks(l_Lines, LinesPerChunk: 6, MaxCharsPerChunk: 4000);
+			var l_Splits = SourceCodeChunker.SplitLineChunks(l_Lines, MinLinesPerChunk: 6, MaxCharsPerChunk: 4000);
 			l_Chunks = l_Splits.Select(chunk => "File: " + Media.Name + "\n" + SnippetBuilder.Build(l_Lines, chunk, false)).ToList();
 			l_Descriptions = l_Splits.Select(chunk => JsonHelper.Serialize(new MemoryMetadata(Media.Hash, chunk))).ToList();
 		}

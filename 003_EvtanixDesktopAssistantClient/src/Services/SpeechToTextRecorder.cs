@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Helpers;
 using Evtanix.DesktopAssistant.Client.Services;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System.IO;
 using System.Reactive;
 using Drastic.AudioRecorder;
@@ -13,7 +13,7 @@ using Microsoft.Win32;
 
 namespace Evtanix.DesktopAssistant.Client.Services
 {
-    public class SpeechToTextRecorder : ReactiveObject
+    public partial class SpeechToTextRecorder : ReactiveObject
     {
         private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Services.SpeechToTextRecorder");
 
@@ -22,10 +22,10 @@ namespace Evtanix.DesktopAssistant.Client.Services
         private AudioRecorderService? _recorder;
 
         [Reactive]
-        public bool IsRecording { get; private set; } = false;
+        public partial bool IsRecording { get; private set; } = false;
 
         [Reactive]
-        public bool IsTranscribing { get; private set; } = false;
+        public partial bool IsTranscribing { get; private set; } = false;
 
         public SpeechToTextRecorder(MediaTranscriber MediaTranscriber)
         {

@@ -39,7 +39,7 @@ public class Diagrams
         string fileExtension = ".png";
         var uniqueString = DateTime.Now.ToString("yyyyMMddHHmmssfff");
         var fileName = $"image_mermaid_{uniqueString}{fileExtension}";
-        var saveLocation = Path.Combine(AppUtils.GetSandboxedFileSystemPath(chatroomId, onlyIncluded: false), fileName);
+        var saveLocation = Path.Combine(AppUtils.GetSandboxedFileSystemPath(chatroomId, fullPath: false), fileName);
 
         using var wc = new WebClient();
         try

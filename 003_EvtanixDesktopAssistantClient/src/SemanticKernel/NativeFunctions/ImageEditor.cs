@@ -19,5 +19,5 @@ public class ImageEditor
         string chatroomId = ""
     )
     =>
-        await ImageMagickWrapper.RunAsync(Tool, Helper.SanitizeCommandLine(Arguments, chatroomId), AppUtils.GetSandboxedFileSystemPath(chatroomId), keepFile: true);
+        await ImageMagickWrapper.RunAsync(Tool, Helper.SanitizeCommandLine(Arguments, chatroomId), AppUtils.GetSandboxedFileSystemPath(chatroomId), InstallIfNeeded: true);
 }

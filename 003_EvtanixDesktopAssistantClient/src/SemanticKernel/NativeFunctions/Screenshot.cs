@@ -55,7 +55,7 @@ public class Screenshot(MediaTranscriber MediaTranscriber)
 		try
 		{
 			// Capture the image with ffmpeg
-			await FfMpegWrapper.RunAsync("ffmpeg", $"-y -f gdigrab -framerate 1 -i desktop -frames:v 1 \"{imagePath}\"", keepFile: true);
+			await FfMpegWrapper.RunAsync("ffmpeg", $"-y -f gdigrab -framerate 1 -i desktop -frames:v 1 \"{imagePath}\"", InstallIfNeeded: true);
 			if (!File.Exists(imagePath))
 			    throw new Exception("Failed to capture a screenshot with FFmpeg");
 

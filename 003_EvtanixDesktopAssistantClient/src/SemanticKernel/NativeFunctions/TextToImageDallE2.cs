@@ -42,7 +42,7 @@ public class TextToImageDallE2(Kernel SemanticKernel)
 		}
 
 		Uri image = new(await _semanticKernel
-			.GetRequiredService<ITextToImageService>(InternalTextToImageModel.Dalli2.AsString(EnumFormat.EnumMemberValue)).GenerateImageAsync(prompt, imageWidth, imageWidth));
+			.GetRequiredService<ITextToImageService>(InternalTextToImageModel.DallE2.AsString(EnumFormat.EnumMemberValue)).GenerateImageAsync(prompt, imageWidth, imageWidth));
 
 		string format = image.AbsolutePath[image.AbsolutePath.LastIndexOf('.')..];
 		string timestamp = DateTime.Now.ToString("yyyyMMddHHmmssfff");

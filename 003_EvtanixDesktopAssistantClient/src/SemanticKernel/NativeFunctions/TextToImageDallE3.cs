@@ -25,7 +25,7 @@ public class TextToImageDallE3(Kernel SemanticKernel)
 		// currently only 1024x1024 is supported
 		int imageWidth = 1024;
 		const int imageHeight = 1024;
-		Uri image = new(await _semanticKernel.GetRequiredService<ITextToImageService>(InternalTextToImageModel.Dalli3.AsString(EnumFormat.EnumMemberValue)).GenerateImageAsync(prompt, imageWidth, imageHeight));
+		Uri image = new(await _semanticKernel.GetRequiredService<ITextToImageService>(InternalTextToImageModel.DallE3.AsString(EnumFormat.EnumMemberValue)).GenerateImageAsync(prompt, imageWidth, imageHeight));
 
 		string format = image.AbsolutePath[image.AbsolutePath.LastIndexOf('.')..];
 		string timestamp = DateTime.Now.ToString("yyyyMMddHHmmssfff");

@@ -6,10 +6,8 @@ using Newtonsoft.Json;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using System.Runtime.Versioning;
 using static Evtanix.DesktopAssistant.Core.Helpers.CommandLineHelper;
-using Evtanix.DesktopAssistant.Core.JsonSchema.Tokens;
 using Evtanix.DesktopAssistant.Core.Services;
 using Evtanix.DesktopAssistant.Core.Json;
-using Evtanix.DesktopAssistant.Core.SettingsManagement;
 
 namespace Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions.FileSystem
 {

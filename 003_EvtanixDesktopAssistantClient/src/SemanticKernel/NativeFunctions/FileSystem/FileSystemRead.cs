@@ -6,9 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.SemanticKernel;
 using Newtonsoft.Json;
 using Evtanix.DesktopAssistant.Core.Helpers;
-using Evtanix.DesktopAssistant.Core.JsonSchema.Tokens;
 using Evtanix.DesktopAssistant.Core.Json;
-using Evtanix.DesktopAssistant.Core.SettingsManagement;
 using Evtanix.DesktopAssistant.Core.Services;
 namespace Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions.FileSystem
 {

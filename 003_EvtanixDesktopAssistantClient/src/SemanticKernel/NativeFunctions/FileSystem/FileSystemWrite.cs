@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Microsoft.SemanticKernel;
 using Newtonsoft.Json;
 using Evtanix.DesktopAssistant.Core.Helpers;
-using Evtanix.DesktopAssistant.Core.JsonSchema.Tokens;
 
 namespace Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions.FileSystem
 {
