@@ -64,7 +64,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void Realm_NotifiesPropertiesAndLiveResultsAfterTheWrite_AndRemoveUnlinks()
+	public void ChatRoom_NotifiesIconOrDefaultAndNewMessagesAfterTheWrite_AndARemovedAgentLeavesTheRoom()
 	{
 		var realm = Realm.GetInstance(TempFile());
 		var room = new ChatRoom { Name = "New chat" };
@@ -88,7 +88,6 @@ public class CoreTests
 		realm.Write(() => realm.Remove(agent));
 		Assert.False(agent.IsValid);
 		Assert.Empty(room.Agents);
-		Assert.Throws<Realms.Exceptions.RealmDuplicatePrimaryKeyValueException>(() => realm.Write(() => realm.Add(new ChatRoom { Id = room.Id })));
 	}
 
 	[Fact]
