@@ -2,7 +2,7 @@ using MongoDB.Bson;
 using NLog;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using System.Collections.Generic;
-using System.Drawing;
+using SixLabors.ImageSharp;
 using System.IO;
 using System.Linq;
 
@@ -39,7 +39,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
 
             try
             {
-                using (Image image = Image.FromFile(Path))
+                using (Image image = Image.Load(Path))
                 {
                     if (image.Width != image.Height || image.Width > 1024)
                     {

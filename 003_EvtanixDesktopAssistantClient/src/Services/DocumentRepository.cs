@@ -18,6 +18,8 @@ using Microsoft.SemanticKernel;
 using Media = Evtanix.DesktopAssistant.Core.Data.Media;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Newtonsoft.Json;
+using Microsoft.SemanticKernel.Memory;
+using Evtanix.DesktopAssistant.Client.Model;
 
 namespace Evtanix.DesktopAssistant.Client.Services;
 
@@ -32,6 +34,7 @@ public class DocumentRepository : IDisposable
     private readonly SemanticMediaIndexer _semanticMediaIndexer;
     private readonly IInfoDisplay _infoDisplay;
     private readonly IWorkExecutor _workExecutor;
+    private readonly ISemanticTextMemory? _semanticMemory;
     private Dictionary<string, FileSystemWatcherEx> _fileSystemWatchers = new();
     private ISet<string> _hiddenRepositories = new HashSet<string>();
     private ISet<string> _systemRepositories = new HashSet<string>();
@@ -60,7 +63,8 @@ public class DocumentRepository : IDisposable
         MediaSummarizer MediaSummarizer,
         SemanticMediaIndexer SemanticMediaIndexer,
         IInfoDisplay InfoDisplay,
-        IWorkExecutor WorkExecutor)
+        IWorkExecutor WorkExecutor,
+        ISemanticTextMemory? SemanticMemory = null)
     {
         {
             var message = $"initializing document repository: memoryGenerationPath='{ MemoryGenerationPath }', memoryStorePath='{ MemoryStorePath }'";
@@ -76,6 +80,7 @@ public class DocumentRepository : IDisposable
         _semanticMediaIndexer = SemanticMediaIndexer;
         _infoDisplay = InfoDisplay;
         _workExecutor = WorkExecutor;
+        _semanticMemory = SemanticMemory;
         // Bursts of watcher events are coalesced into one update that runs once no event has
         // arrived for five seconds, so copying many files triggers a single rescan.
         _onFileSystemChanged
@@ -100,7 +105,8 @@ public class DocumentRepository : IDisposable
         MediaSummarizer MediaSummarizer,
         SemanticMediaIndexer SemanticMediaIndexer,
         IInfoDisplay InfoDisplay,
-        IWorkExecutor WorkExecutor) : this(
+        IWorkExecutor WorkExecutor,
+        ISemanticTextMemory? SemanticMemory = null) : this(
         Configuration.Repositories,
         Configuration.MemoryGenerationPath,
         Configuration.MemoryStorePath,
@@ -110,8 +116,25 @@ public class DocumentRepository : IDisposable
         MediaSummarizer,
         SemanticMediaIndexer,
         InfoDisplay,
-        WorkExecutor)
+        WorkExecutor,
+        SemanticMemory)
     {
+    }
+
+    public record MemorySnippet(string Collection, string Text, int TokenCount);
+
+    /// <summary>
+    /// The document sections nearest to the query in the given collections, most relevant first.
+    /// </summary>
+    public async Task<List<MemorySnippet>> GetMemorySnippetsAsync(string Query, IEnumerable<string> Collections, ILanguageModel LanguageModel, int Limit = 10)
+    {
+        var results = new List<(double Relevance, MemorySnippet Snippet)>();
+        if (_semanticMemory is null || string.IsNullOrWhiteSpace(Query)) return [];
+        var existing = await _semanticMemory.GetCollectionsAsync();
+        foreach (var collection in Collections.Distinct().Where(existing.Contains))
+            await foreach (var result in _semanticMemory.SearchAsync(collection, Query, Limit, 0.3))
+                results.Add((result.Relevance, new MemorySnippet(collection, result.Metadata.Text, LanguageModel.ComputeTokenCount(result.Metadata.Text))));
+        return results.OrderByDescending(x => x.Relevance).Take(Limit).Select(x => x.Snippet).ToList();
     }
 
     public IEnumerable<FileMap> GetAllFiles(
