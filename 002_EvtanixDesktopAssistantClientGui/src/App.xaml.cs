@@ -4,7 +4,7 @@ using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.Services;
-using Evtanix.DesktopAssistant.Client.Models;
+using Evtanix.DesktopAssistant.Client.Model;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Bond;
@@ -38,7 +38,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
     /// Application entry object. It loads the instance files in the constructor, builds the host
     /// and window in OnLaunched, and saves the files on close or restart.
     /// </summary>
-    public class App : Application, IAbstractApplication
+    public partial class App : Application, IAbstractApplication
     {
         // Receives current class name to specifically target in NLog configuration - see 'targets' element in NLog.config in the 'Assets' folder for more information
         private static Logger AnotarLogger = LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.Uno.App");
@@ -86,6 +86,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
         /// </summary>
         public App()
         {
+            this.InitializeComponent();
             // Initialize needed singletons objects
             _instanceData = BondUtils.LoadOrCreate<InstanceData>(AppUtils.GetAppDataPath(true) + "BrainSoup.data");
             // LoadOrCreate returns a new default object when the file is absent, so a first run
@@ -250,6 +251,9 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
                     services.AddSingleton<IWorkExecutor>(sp => sp.GetRequiredService<WorkExecutorViewModel>());
                     services.AddSingleton<FileDescriptor>();
                     services.AddSingleton<IFileDescriptor>(sp => sp.GetRequiredService<FileDescriptor>());
+                    // LoginViewModel takes a plain IStringLocalizer.
+                    services.AddLocalization();
+                    services.AddSingleton<Microsoft.Extensions.Localization.IStringLocalizer>(sp => sp.GetRequiredService<Microsoft.Extensions.Localization.IStringLocalizerFactory>().Create(typeof(App)));
                 })
                 .UseNavigation(RegisterRoutes)
             );
@@ -269,15 +273,13 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
 
             // Configure icons.
             // See https://learn.microsoft.com/en-us/windows/apps/design/style/iconography/app-icon-design
-            var hwnd = WinRT.Interop.WindowNative.GetWindowHandle(MainWindow);
-            var windowId = Microsoft.UI.Win32Interop.GetWindowIdFromWindow(hwnd);
-            var appWindow = AppWindow.GetFromWindowId(windowId);
+            var appWindow = MainWindow.AppWindow;
 
             // Taskbar icon - this will be top-left and in the task switcher tool
             appWindow.SetIcon("Assets/BrainSoup_Icon1.ico");
-            // Assumes the window content is a Grid whose first child is the title bar grid. If the
-            // content is not a Grid, the 'as' yields null and indexing throws.
-            Grid titleBar = (MainWindow.Content as Grid).Children[0] as Grid;
+            // Assumes the window content is a Grid whose first child is the title bar grid; any other
+            // content has no title bar to adjust.
+            Grid titleBar = (MainWindow.Content as Grid)?.Children[0] as Grid;
             if (titleBar != null)
             {
                 titleBar.Height = 48;
@@ -492,7 +494,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
         /// Replaces the whole NLog configuration, including anything loaded from NLog.config, with
         /// a single file target.
         /// </summary>
-        private void SetLogLevel(LogLevel Level)
+        private void SetLogLevel(NLog.LogLevel Level)
         {
             // Step 1. Create configuration object
             NLog.Config.LoggingConfiguration config = new NLog.Config.LoggingConfiguration();

@@ -10,6 +10,11 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 
 public sealed partial class ChatRoomConfigurationEditorDialog : ContentDialog
 {
+    public ChatRoomConfigurationEditorDialog()
+    {
+        InitializeComponent();
+    }
+
     private async void MarkdownTextBlock_LinkClicked(object sender, LinkClickedEventArgs e)
     {
         // Only absolute URIs are launched; relative or malformed Markdown links do nothing.

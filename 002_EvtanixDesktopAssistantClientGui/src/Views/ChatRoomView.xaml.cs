@@ -70,7 +70,7 @@ public sealed partial class ChatRoomView : Page
         if (this.DataContext is ChatRoomViewModel { ChatRoomWrapper: { } chatRoom } viewModel)
         {
             DataPackage data = new();
-            data.SetText(chatRoom.GetChatAsString(appendUserName: true, appendAgentName: true, maxMessages: int.MaxValue, maxCharacters: int.MaxValue));
+            data.SetText(chatRoom.GetChatAsString(WithTimestamps: true, WithEvents: true, MaxMessages: int.MaxValue, MaxCharacters: int.MaxValue));
 
             Clipboard.SetContent(data);
         }

@@ -1,4 +1,4 @@
-using Evtanix.DesktopAssistant.Client.Gui.ViewModels.WorkExecutors;
+using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 

@@ -121,19 +121,19 @@ public class DocumentRepository : IDisposable
     {
     }
 
-    public record MemorySnippet(string Collection, string Text, int TokenCount);
+    public record MemorySnippet(string Collection, string Text, string? Description, int TokenCount);
 
     /// <summary>
     /// The document sections nearest to the query in the given collections, most relevant first.
     /// </summary>
-    public async Task<List<MemorySnippet>> GetMemorySnippetsAsync(string Query, IEnumerable<string> Collections, ILanguageModel LanguageModel, int Limit = 10)
+    public async Task<List<MemorySnippet>> GetMemorySnippetsAsync(string Query, IEnumerable<string> Collections, ILanguageModel LanguageModel, int Limit = Core.Constants.MAX_DOCUMENT_MEMORIES)
     {
         var results = new List<(double Relevance, MemorySnippet Snippet)>();
         if (_semanticMemory is null || string.IsNullOrWhiteSpace(Query)) return [];
         var existing = await _semanticMemory.GetCollectionsAsync();
         foreach (var collection in Collections.Distinct().Where(existing.Contains))
             await foreach (var result in _semanticMemory.SearchAsync(collection, Query, Limit, 0.3))
-                results.Add((result.Relevance, new MemorySnippet(collection, result.Metadata.Text, LanguageModel.ComputeTokenCount(result.Metadata.Text))));
+                results.Add((result.Relevance, new MemorySnippet(collection, result.Metadata.Text, result.Metadata.Description, LanguageModel.ComputeTokenCount(result.Metadata.Text))));
         return results.OrderByDescending(x => x.Relevance).Take(Limit).Select(x => x.Snippet).ToList();
     }
 

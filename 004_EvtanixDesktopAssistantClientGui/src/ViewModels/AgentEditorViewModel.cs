@@ -15,7 +15,7 @@ using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Uno.Extensions;
 using Uno.Extensions.Navigation;
 
@@ -25,7 +25,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// Edits one Agent in place; the collections below are working copies that are copied back into the
 /// Agent on each cost update and on OK, so Cancel still leaves earlier cost-driven copies applied.
 /// </summary>
-public class AgentEditorViewModel : ViewModelBase, IDisposable
+public partial class AgentEditorViewModel : ViewModelBase, IDisposable
 {
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.AgentEditorViewModel");
     private readonly bool _isInitialized;
@@ -85,16 +85,16 @@ public class AgentEditorViewModel : ViewModelBase, IDisposable
     public ObservableCollection<string> AllowedDocumentPaths { get; }
     public ObservableCollection<string> ContextSubscriptions { get; }
     public ObservableCollection<string> AllowedTools { get; }
-    [Reactive] public string LanguageModelCaption { get; private set; } = "";
-    [Reactive] public string MaxContextWindowCaption { get; private set; } = "";
-    [Reactive] public string MaxResponseSizeCaption { get; private set; } = "";
-    [Reactive] public long MinCreditCost { get; private set; }
-    [Reactive] public long MaxCreditCost { get; private set; }
-    [Reactive] public double MinUsdCost { get; private set; }
-    [Reactive] public double MaxUsdCost { get; private set; }
-    [Reactive] public string FormattedUsdCost { get; private set; } = "";
-    [Reactive] public bool IsCapacityExceeded { get; private set; }
-    [Reactive] public bool CanOk { get; private set; } = true;
+    [Reactive] public partial string LanguageModelCaption { get; private set; } = "";
+    [Reactive] public partial string MaxContextWindowCaption { get; private set; } = "";
+    [Reactive] public partial string MaxResponseSizeCaption { get; private set; } = "";
+    [Reactive] public partial long MinCreditCost { get; private set; }
+    [Reactive] public partial long MaxCreditCost { get; private set; }
+    [Reactive] public partial double MinUsdCost { get; private set; }
+    [Reactive] public partial double MaxUsdCost { get; private set; }
+    [Reactive] public partial string FormattedUsdCost { get; private set; } = "";
+    [Reactive] public partial bool IsCapacityExceeded { get; private set; }
+    [Reactive] public partial bool CanOk { get; private set; } = true;
 
     public AgentEditorViewModel(
         INavigator Navigator,

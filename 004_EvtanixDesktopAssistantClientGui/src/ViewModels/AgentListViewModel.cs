@@ -7,7 +7,7 @@ using LanguageModelFactory = Evtanix.DesktopAssistant.Client.Services.LanguageMo
 using Evtanix.DesktopAssistant.Core.Data;
 using RealmWrapper = Evtanix.DesktopAssistant.Client.Wrappers.RealmWrapper;
 using Evtanix.DesktopAssistant.Client.Model;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using ReactiveUI;
 using System.Reactive;
 using System.Reactive.Subjects;
@@ -28,7 +28,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// Lists every agent for the selected chat room and splits them into Participants and
 /// NonParticipants. Subscriptions are held until Dispose.
 /// </summary>
-public class AgentListViewModel : ViewModelBase, IDisposable
+public partial class AgentListViewModel : ViewModelBase, IDisposable
 {
 	private readonly INavigator _navigator;
 	private readonly RealmWrapper _realmWrapper;
@@ -41,8 +41,8 @@ public class AgentListViewModel : ViewModelBase, IDisposable
 	public ObservableCollectionExtended<AgentViewModel> Agents { get; } = [];
 	public ObservableCollectionExtended<AgentViewModel> Participants { get; } = [];
 	public ObservableCollectionExtended<AgentViewModel> NonParticipants { get; } = [];
-	[Reactive] public ChatRoomWrapper? ChatRoomWrapper { get; set; }
-	[Reactive] public bool IsNonParticipantsExpanded { get; set; } = true;
+	[Reactive] public partial ChatRoomWrapper? ChatRoomWrapper { get; set; }
+	[Reactive] public partial bool IsNonParticipantsExpanded { get; set; } = true;
 
 	public AgentListViewModel(
 		INavigator Navigator,
@@ -87,7 +87,7 @@ public class AgentListViewModel : ViewModelBase, IDisposable
 					_agentsSubscription?.Dispose();
 					if (ChatRoomWrapper?.ChatRoom.Agents is not null)
 						_agentsSubscription = _realmWrapper.Agents?
-							.ToObservableChangeSet()
+							.ToObservableChangeSet<IRealmCollection<Agent>, Agent>()
 							.AutoRefreshOnObservable((_) => _refresh)
 							.ObserveOn(RxApp.MainThreadScheduler)
 							.Transform(agent => new AgentViewModel(agent, ChatRoomWrapper.ChatRoom, _realmWrapper))
@@ -212,7 +212,7 @@ public class AgentListViewModel : ViewModelBase, IDisposable
 		}
 	}
 
-	public class ExportParams
+	public partial class ExportParams
 	{
 		public Agent Agent;
 		public string Path;

@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Data;
-using Evtanix.DesktopAssistant.Core.Extensions;
+using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
 
 using ReactiveUI;
@@ -37,7 +37,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels
 
             // Default loading is turned off, presumably so the editor never overwrites the
             // configuration it was given.
-            ChatRoomConfigurationViewModel = new ChatRoomConfigurationViewModel(Dispatcher, RealmWrapper, ChatRoomConfiguration, DocumentRepository, ContextAggregator, EventBroker, ToolRegistry, canLoadDefaultChatRoomConfiguration: false);
+            ChatRoomConfigurationViewModel = new ChatRoomConfigurationViewModel(Dispatcher, RealmWrapper, ChatRoomConfiguration, DocumentRepository, ContextAggregator, EventBroker, ToolRegistry, IsDefault: false);
 
             // Logs the full starting state so it can be compared with the "new chat room
             // configuration" entry written on Ok.

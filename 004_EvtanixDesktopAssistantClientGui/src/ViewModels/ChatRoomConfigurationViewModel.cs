@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using Uno.Extensions;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Model;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
-public class ChatRoomConfigurationViewModel : ViewModelBase, IDisposable
+public partial class ChatRoomConfigurationViewModel : ViewModelBase, IDisposable
 {
     readonly RealmWrapper _realmWrapper;
     readonly ChatRoomConfiguration _chatRoomConfiguration;
@@ -19,29 +19,29 @@ public class ChatRoomConfigurationViewModel : ViewModelBase, IDisposable
     readonly EventBroker _eventBroker;
     readonly ToolRegistry _toolRegistry;
 
-    [Reactive] public IEnumerable<string> AllDocumentPaths { get; private set; }
+    [Reactive] public partial IEnumerable<string> AllDocumentPaths { get; private set; }
 
-    [Reactive] public IEnumerable<string> ContextSubjects { get; private set; }
-    [Reactive] public IDictionary<string, string> ContextDescriptions { get; private set; }
+    [Reactive] public partial IEnumerable<string> ContextSubjects { get; private set; }
+    [Reactive] public partial IDictionary<string, string> ContextDescriptions { get; private set; }
 
-    [Reactive] public IEnumerable<string> EventSubjects { get; private set; }
-    [Reactive] public IDictionary<string, string> EventDescriptions { get; private set; }
+    [Reactive] public partial IEnumerable<string> EventSubjects { get; private set; }
+    [Reactive] public partial IDictionary<string, string> EventDescriptions { get; private set; }
 
-    [Reactive] public IEnumerable<string> Tools { get; private set; }
-    [Reactive] public IDictionary<string, string> ToolDescriptions { get; private set; }
+    [Reactive] public partial IEnumerable<string> Tools { get; private set; }
+    [Reactive] public partial IDictionary<string, string> ToolDescriptions { get; private set; }
 
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_IsActiveInBackground { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, Language> ChatRoom_Language { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_IsConfidential { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_AutoSummarize { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_DelayAgentResponse { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_DontDelayOneOnOne { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, float> ChatRoom_AgentSpeed { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_AllowedDocumentPaths { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_ContextSubscriptions { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_EventSubscriptions { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_AllowedTools { get; private set; }
-    [Reactive] public RealmPropertyWrapper<ChatRoomConfiguration, string> ChatRoom_SandboxedFileSystemPath { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_IsActiveInBackground { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, Language> ChatRoom_Language { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_IsConfidential { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_AutoSummarize { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_DelayAgentResponse { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, bool> ChatRoom_DontDelayOneOnOne { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, float> ChatRoom_AgentSpeed { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_AllowedDocumentPaths { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_ContextSubscriptions { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_EventSubscriptions { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, ISet<string>> ChatRoom_AllowedTools { get; private set; }
+    [Reactive] public partial RealmPropertyWrapper<ChatRoomConfiguration, string> ChatRoom_SandboxedFileSystemPath { get; private set; }
 
     /// <summary>
     /// A stored MaxDays of 0 or less means no age limit; any positive value is the limit in days.

@@ -8,7 +8,7 @@ using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using NLog;
 using Realms;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +24,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// View model for one chat room. Every command is a no-op while ChatRoomWrapper is null, except the
 /// message commands, which take the message as their parameter.
 /// </summary>
-public class ChatRoomViewModel : ViewModelBase, IDisposable
+public partial class ChatRoomViewModel : ViewModelBase, IDisposable
 {
     private readonly INavigator _navigator;
     private readonly RealmWrapper _realmWrapper;
@@ -37,7 +37,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
 
     private static Logger AnotarLogger = LogManager.GetLogger(typeof(ChatRoomViewModel).FullName);
 
-    [Reactive]
     public ChatRoomWrapper? ChatRoomWrapper
     {
         get => _chatRoomWrapper;
@@ -45,7 +44,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
     }
     private ChatRoomWrapper? _chatRoomWrapper;
 
-    [Reactive]
     public int InputSelectionStart
     {
         get => _inputSelectionStart;
@@ -53,7 +51,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
     }
     private int _inputSelectionStart;
 
-    [Reactive]
     public int InputSelectionLength
     {
         get => _inputSelectionLength;
@@ -61,7 +58,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
     }
     private int _inputSelectionLength;
 
-    [Reactive]
     public bool IsRightPaneVisible
     {
         get => _isRightPaneVisible;
@@ -69,7 +65,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
     }
     private bool _isRightPaneVisible = true;
 
-    [Reactive]
     public bool IsEmptyChatRoomTeachingTipOpen
     {
         get => _isEmptyChatRoomTeachingTipOpen;
@@ -77,7 +72,6 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
     }
     private bool _isEmptyChatRoomTeachingTipOpen;
 
-    [ObservableAsProperty]
     public bool IsUpdatingSummary => _isUpdatingSummary?.Value ?? false;
     private readonly ObservableAsPropertyHelper<bool>? _isUpdatingSummary;
 
@@ -112,7 +106,7 @@ public class ChatRoomViewModel : ViewModelBase, IDisposable
 
         // IsUpdatingSummary follows the busy state of RefreshSummaryCommand only.
         // UpdateSummaryCommand does not affect it.
-        _ = RefreshSummaryCommand.IsExecuting.ToPropertyEx(this, x => x.IsUpdatingSummary);
+        _isUpdatingSummary = RefreshSummaryCommand.IsExecuting.ToProperty(this, x => x.IsUpdatingSummary);
     }
 
     public ReactiveCommand<bool, Unit> SendCommand => ReactiveCommand.CreateFromTask<bool>(SendAsync, CanSend);

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using MongoDB.Bson;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Uno.Extensions;
 using Uno.Extensions.Navigation;
 using Evtanix.DesktopAssistant.Client.Gui.Services;
@@ -20,7 +20,7 @@ using Evtanix.DesktopAssistant.Core.Helpers;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 
-public class ChatViewModel : ViewModelBase
+public partial class ChatViewModel : ViewModelBase
 {
 	private readonly IDispatcher _dispatcher;
 	private readonly INavigator _navigator;
@@ -37,25 +37,25 @@ public class ChatViewModel : ViewModelBase
 	public ChatRoomWrapperManager ChatRoomWrapperManager { get; }
 
 	[Reactive]
-	public ChatRoom SelectedChatRoom { get; set; }
+	public partial ChatRoom SelectedChatRoom { get; set; }
 
 	[Reactive]
-	public bool IsChatRoomSelected { get; set; }
+	public partial bool IsChatRoomSelected { get; set; }
 
 	[Reactive]
-	public object SelectedMenuItem { get; set; }
+	public partial object SelectedMenuItem { get; set; }
 
 	[Reactive]
-	public string SearchQuery { get; set; } = string.Empty;
+	public partial string SearchQuery { get; set; } = string.Empty;
 
 	[Reactive]
-	public IEnumerable<SearchResult> SearchSuggestions { get; private set; } = Enumerable.Empty<SearchResult>();
+	public partial IEnumerable<SearchResult> SearchSuggestions { get; private set; } = Enumerable.Empty<SearchResult>();
 
 	[Reactive]
-	public bool IsEmptyProfileTeachingTipOpen { get; set; }
+	public partial bool IsEmptyProfileTeachingTipOpen { get; set; }
 
 	[Reactive]
-	public bool IsEmptyProfileTeachingTipAlreadyShown { get; set; }
+	public partial bool IsEmptyProfileTeachingTipAlreadyShown { get; set; }
 
 	public ChatViewModel(
 		IDispatcher Dispatcher,

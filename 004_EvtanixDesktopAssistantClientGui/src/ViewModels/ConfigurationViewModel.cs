@@ -16,7 +16,7 @@ using ReactiveUI;
 using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Client.Services;
-using Evtanix.DesktopAssistant.Client.Models;
+using Evtanix.DesktopAssistant.Client.Model;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using System.Reactive.Subjects;
 
@@ -148,7 +148,7 @@ public class ConfigurationViewModel : ViewModelBase, IDisposable
         AnotarLogger.Info($"user clicked on 'Check for updates'");
         // Prerelease versions are included, and errors are shown to the user rather than only
         // logged.
-        await ApplicationUpdater.CheckForUpdatesAsync(allowPrereleaseVersions: true, displayResultOnError: true);
+        await ApplicationUpdater.CheckForUpdatesAsync(NotifyUserIfUpdateAvailable: true, NotifyUserIfUpToDate: true);
     }
 
     public ReactiveCommand<Unit, Unit> UpdateCommand => ReactiveCommand.Create(Update);

@@ -1,6 +1,6 @@
 using Evtanix.DesktopAssistant.Bond;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Uno.Extensions.Navigation;
@@ -11,7 +11,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// Edits a copy of the model's fields and writes them back to the shared ExternalModel only on Ok,
 /// so Cancel leaves it untouched.
 /// </summary>
-public class ExternalModelEditorViewModel : ViewModelBase, IDisposable
+public partial class ExternalModelEditorViewModel : ViewModelBase, IDisposable
 {
     private readonly INavigator _navigator;
     private readonly ExternalModel _externalModel;
@@ -19,11 +19,11 @@ public class ExternalModelEditorViewModel : ViewModelBase, IDisposable
     private readonly System.Reactive.Disposables.CompositeDisposable _cleanup = new();
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.ExternalModelEditorViewModel");
 
-    [Reactive] public string ExternalModelName { get; set; }
-    [Reactive] public int ExternalModelMaxTokens { get; set; }
-    [Reactive] public int ExternalModelMaxCompletionTokens { get; set; }
-    [Reactive] public bool ExternalModelSupportsFunctionCall { get; set; }
-    [Reactive] public bool CanOk { get; private set; } = true;
+    [Reactive] public partial string ExternalModelName { get; set; }
+    [Reactive] public partial int ExternalModelMaxTokens { get; set; }
+    [Reactive] public partial int ExternalModelMaxCompletionTokens { get; set; }
+    [Reactive] public partial bool ExternalModelSupportsFunctionCall { get; set; }
+    [Reactive] public partial bool CanOk { get; private set; } = true;
 
     public ExternalModelEditorViewModel(INavigator Navigator, ExternalModel ExternalModel)
     {

@@ -1,7 +1,7 @@
 using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Uno.Extensions.Navigation;
@@ -12,7 +12,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// Edits a provider's name, address and key, writing them back to the shared ExternalModelProvider
 /// only on Ok.
 /// </summary>
-public class ExternalModelProviderEditorViewModel : ViewModelBase, IDisposable
+public partial class ExternalModelProviderEditorViewModel : ViewModelBase, IDisposable
 {
     private readonly INavigator _navigator;
     private readonly ExternalModelProvider _externalModelProvider;
@@ -20,10 +20,10 @@ public class ExternalModelProviderEditorViewModel : ViewModelBase, IDisposable
     private readonly System.Reactive.Disposables.CompositeDisposable _cleanup = new();
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.ExternalModelProviderEditorViewModel");
 
-    [Reactive] public string ExternalModelProviderName { get; set; }
-    [Reactive] public string ExternalModelProviderUrl { get; set; }
-    [Reactive] public string ExternalModelProviderApiKey { get; set; }
-    [Reactive] public bool CanOk { get; private set; } = true;
+    [Reactive] public partial string ExternalModelProviderName { get; set; }
+    [Reactive] public partial string ExternalModelProviderUrl { get; set; }
+    [Reactive] public partial string ExternalModelProviderApiKey { get; set; }
+    [Reactive] public partial bool CanOk { get; private set; } = true;
 
     public ExternalModelProviderEditorViewModel(INavigator Navigator, ExternalModelProvider ExternalModelProvider)
     {

@@ -1,24 +1,24 @@
 using Evtanix.DesktopAssistant.Client.Services;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 
 /// <summary>
 /// One banner slot: each new message replaces the previous one and its action.
 /// </summary>
-public class InfoDisplayViewModel : ViewModelBase, IInfoDisplay
+public partial class InfoDisplayViewModel : ViewModelBase, IInfoDisplay
 {
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.InfoDisplayViewModel");
     private Action? _action;
 
-    [Reactive] public bool IsOpen { get; private set; }
-    [Reactive] public string Title { get; private set; }
-    [Reactive] public string Message { get; private set; }
-    [Reactive] public InfoSeverity Severity { get; private set; }
+    [Reactive] public partial bool IsOpen { get; private set; }
+    [Reactive] public partial string Title { get; private set; }
+    [Reactive] public partial string Message { get; private set; }
+    [Reactive] public partial InfoSeverity Severity { get; private set; }
 
-    [Reactive] public bool HasAction { get; private set; }
-    [Reactive] public string ActionText { get; private set; }
+    [Reactive] public partial bool HasAction { get; private set; }
+    [Reactive] public partial string ActionText { get; private set; }
     public ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> ActionCommand { get; }
 
     public InfoDisplayViewModel()

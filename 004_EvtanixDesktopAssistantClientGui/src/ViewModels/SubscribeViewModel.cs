@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Core.Data;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Uno.Extensions.Navigation;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
@@ -12,7 +12,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// <summary>
 /// Lets the user confirm a payment, re-checking the subscription before going back.
 /// </summary>
-public class SubscribeViewModel : ViewModelBase
+public partial class SubscribeViewModel : ViewModelBase
 {
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.SubscribeViewModel");
 
@@ -22,7 +22,7 @@ public class SubscribeViewModel : ViewModelBase
     public IUserQuota UserQuota { get; }
 
     [Reactive]
-    public string Status { get; private set; }
+    public partial string Status { get; private set; }
 
     public SubscribeViewModel(
         INavigator Navigator,

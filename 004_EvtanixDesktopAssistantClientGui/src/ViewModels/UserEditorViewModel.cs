@@ -7,7 +7,7 @@ using MongoDB.Bson;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Core.Data;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Uno.Extensions.Navigation;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
@@ -16,7 +16,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 /// Edits a User in place and returns true on OK or false on Cancel; changes made to User are not
 /// rolled back here.
 /// </summary>
-public class UserEditorViewModel : ViewModelBase
+public partial class UserEditorViewModel : ViewModelBase
 {
     private static NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Gui.ViewModels.UserEditorViewModel");
 
@@ -26,7 +26,7 @@ public class UserEditorViewModel : ViewModelBase
     public IUserAuthentication UserAuthentication { get; }
 
     [Reactive]
-    public User User { get; set; }
+    public partial User User { get; set; }
 
     public ObservableCollection<ObjectId?> Avatars { get; } = new();
 

@@ -1,18 +1,14 @@
 using MongoDB.Bson;
-using Evtanix.DesktopAssistant.Client.Extensions;
-using Evtanix.DesktopAssistant.Client.Events;
+using Evtanix.DesktopAssistant.Client.ExtensionMethods;
 using Evtanix.DesktopAssistant.Client.Model;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core;
-using Evtanix.DesktopAssistant.Core.Contracts;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Core.Json;
 using Evtanix.DesktopAssistant.Core.Json.DiagnosticData;
-using Evtanix.DesktopAssistant.Core.Json.Manifest;
-using Evtanix.DesktopAssistant.Core.Json.Shortcodes;
 using Realms;
 using System;
 using System.Collections.Concurrent;
@@ -38,7 +34,6 @@ using EmojiCSharp;
 using ReactiveUI;
 using System.Reactive.Concurrency;
 using EnumsNET;
-using static Evtanix.DesktopAssistant.Core.Json.DiagnosticData.MediaEgress;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers;
 
@@ -46,11 +41,11 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 {
     public string GetChatAsString(out int MessageCount, out int CharacterCount, int MaxMessages = int.MaxValue, int MaxCharacters = int.MaxValue, bool WithTimestamps = false, bool WithAllPinned = false, bool WithEvents = true, Func<string, int> Tokenizer = null)
     {
-        var messages = GetLastMessages(out MessageCount, out CharacterCount, MaxMessages, MaxCharacters, WithTimestamps, forceAtLeast1: false, withAllPinned: WithAllPinned, withEvents: WithEvents, Tokenizer);
+        var messages = GetLastMessages(out MessageCount, out CharacterCount, MaxMessages, MaxCharacters, WithTimestamps, WithNames: false, WithAllPinned: WithAllPinned, WithEvents: WithEvents, Tokenizer);
         var chatAsString = new StringBuilder();
         foreach (var message in messages)
         {
-            var messageAsString = FormatMessage(message.AuthorName, message.Text, message.Creation, WithTimestamps, appendNewline: true);
+            var messageAsString = FormatMessage(message.AuthorName, message.Text, message.Creation, WithTimestamps, WithName: true);
             chatAsString.AppendLine(messageAsString);
         }
         return chatAsString.ToString().TrimEnd();
@@ -81,66 +76,6 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         return emojiResult.Emoji.GetUnicode(emojiResult.Fitzpatrick);
     }
 
-    public async Task UpdateIconAsync()
-    {
-        var fullContext = GetFullContext(Input);
-        var chatAsString = GetChatAsString(out var messageCount, out var _, MaxMessages: 10, WithTimestamps: false, WithAllPinned: false);
-        if (messageCount == 0)
-        {
-            // An empty chat resets the icon to the default. This assignment happens outside a
-            // Realm write, unlike the one below.
-            ChatRoom.Icon = Constants.DEFAULT_CHAT_ICON;
-        }
-        else
-        {
-            var languageModel = LanguageSubsystem.Global.DefaultForChat;
-            var intelligence = (int)LanguageSubsystem.Global.DefaultForChatIntelligence;
-            // When the configured intelligence level has no chat completion service, the call
-            // falls back to level 0.
-            if (!languageModel.HasChatCompletionService(intelligence))
-            {
-                intelligence = 0;
-            }
-            var chatCompletionService = languageModel.GetChatCompletionService(intelligence);
-            var chat = new ChatHistory();
-            chat.AddSystemMessage(Prompts.CHAT_ICON_SYSTEM(fullContext, chatAsString));
-            var output = await chatCompletionService.GetChatMessageContentAsync(chat);
-            // When the reply contains no emoji, the current icon is kept.
-            var emojiOrDefault = GetFirstEmojiOrDefault(output.Content, ChatRoom.Icon);
-            _realmWrapper.Write(realm =>
-            {
-                ChatRoom.Icon = emojiOrDefault;
-            });
-        }
-    }
-
-    public async Task UpdateTitleAsync()
-    {
-        var fullContext = GetFullContext(Input);
-        var chatAsString = GetChatAsString(out var messageCount, out var _, MaxMessages: 100, WithTimestamps: false, WithAllPinned: false);
-        if (messageCount == 0)
-        {
-            ChatRoom.Name = Constants.DEFAULT_CHAT_TITLE;
-        }
-        else
-        {
-            var languageModel = LanguageSubsystem.Global.DefaultForChat;
-            var intelligence = (int)LanguageSubsystem.Global.DefaultForChatIntelligence;
-            if (!languageModel.HasChatCompletionService(intelligence))
-            {
-                intelligence = 0;
-            }
-            var chatCompletionService = languageModel.GetChatCompletionService(intelligence);
-            var chat = new ChatHistory();
-            chat.AddSystemMessage(Prompts.CHAT_TITLE_SYSTEM(fullContext, chatAsString));
-            var output = await chatCompletionService.GetChatMessageContentAsync(chat);
-            _realmWrapper.Write(realm =>
-            {
-                ChatRoom.Name = output.Content.Trim();
-            });
-        }
-    }
-
     private string CleanUpSummary(string Summary)
     {
         // There may be a line before or after the summary, like "Factlist:" or "Summary:"
@@ -164,188 +99,6 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
             cleanedSummary = cleanedSummary.Substring(firstLine.Length).TrimStart();
         }
         return cleanedSummary;
-    }
-
-    /// <summary>
-    /// This summarizes only whole batches of SummarizationThreshold messages past the last
-    /// summarized point. For example, with threshold 20, 15 messages already covered and 58 in
-    /// total, it runs batches [15,35) and [35,55), and the last 3 wait for a later call. Each batch
-    /// feeds the summary produced by the one before.
-    /// </summary>
-    public async Task UpdateSummaryAsync()
-    {
-        var currentMessageCount = 0;
-        var summarizedUpTo = ChatRoom.Summary?.Range?.End;
-        if (summarizedUpTo != null)
-        {
-            // Range.End holds Unix seconds. Every message created in that second or earlier counts
-            // as already summarized, so messages sharing a second with the boundary are skipped.
-            currentMessageCount = Messages.Where(x => x.Creation.ToUnixTimeSeconds() <= summarizedUpTo).Count();
-        }
-        var iterations = new List<(int Start, int End)>();
-        var messagesPerIteration = ChatRoom.Configuration.SummarizationThreshold;
-        for (var i = currentMessageCount; ; i += messagesPerIteration)
-        {
-            // A threshold of zero or less would make this loop never break, because i never moves
-            // past the message count.
-            if ((Messages.Count() - i) >= messagesPerIteration)
-            {
-                iterations.Add((i, i + messagesPerIteration));
-            }
-            else
-            {
-                break;
-            }
-        }
-
-
-        if (iterations.Count > 0)
-        {
-            var fullContext = GetFullContext();
-            // The word budget is threshold × TOKENS_PER_CHAT_MESSAGE × 0.75. For example, 20 × 100
-            // × 0.75 = 1500 words.
-            var wordCount = (int)Math.Round(messagesPerIteration * Constants.TOKENS_PER_CHAT_MESSAGE * 0.75);
-            var previousSummary = ChatRoom.Summary?.Text ?? string.Empty;
-            var languageModel = LanguageSubsystem.Global.DefaultForChat;
-            var intelligence = (int)LanguageSubsystem.Global.DefaultForChatIntelligence;
-            if (!languageModel.HasChatCompletionService(intelligence))
-            {
-                intelligence = 0;
-            }
-            var chatCompletionService = languageModel.GetChatCompletionService(intelligence);
-            foreach (var iteration in iterations)
-            {
-                var start = iteration.Start;
-                var count = iteration.End - iteration.Start;
-                var newMessages = Messages.Skip(start).Take(count).ToList();
-                var newMessagesAsString = GetChatAsString(newMessages);
-                var chat = new ChatHistory();
-                chat.AddSystemMessage(Prompts.CHAT_SUMMARY_SYSTEM(fullContext, previousSummary, newMessagesAsString, wordCount));
-                var stopwatch = new Stopwatch();
-                stopwatch.Start();
-                TimeSpan latency = new TimeSpan(0);
-                var summary = new StringBuilder();
-                await foreach (var output in chatCompletionService.GetStreamingChatMessageContentsAsync(chat))
-                {
-                    // Elapsed time between streamed chunks is summed, so the recorded latency
-                    // covers the whole stream, including the wait for the first chunk.
-                    latency = latency.Add(stopwatch.Elapsed);
-                    stopwatch.Restart();
-                    if (output.Content != null)
-                    {
-                        summary.Append(output.Content);
-                    }
-                }
-                stopwatch.Stop();
-                var summaryAsString = CleanUpSummary(summary.ToString());
-                _realmWrapper.Write(realm =>
-                {
-                    if (ChatRoom.Summary == null)
-                    {
-                        ChatRoom.Summary = new Summary();
-                    }
-
-                    ChatRoom.Summary.Text = summaryAsString;
-                    ChatRoom.Summary.Timestamp = DateTimeOffset.UtcNow;
-                    ChatRoom.Summary.Intelligence = intelligence;
-                    ChatRoom.Summary.LanguageModelKey = languageModel.Key;
-                    ChatRoom.Summary.Latency = (int)latency.TotalMilliseconds;
-
-                    if (ChatRoom.Summary.Range == null)
-                    {
-                        ChatRoom.Summary.Range = new IntegerRange();
-                    }
-
-                    // End is the creation time of the first message after the batch, not of the
-                    // last message in it. When the batch reaches the newest message, End becomes
-                    // null, and the next call then starts counting from zero again.
-                    var summarizedFrom = (int?)Messages.Skip(start).FirstOrDefault()?.Creation.ToUnixTimeSeconds();
-                    var summarizedTo = (int?)Messages.Skip(start + count).FirstOrDefault()?.Creation.ToUnixTimeSeconds();
-                    ChatRoom.Summary.Range.Start = summarizedFrom;
-                    ChatRoom.Summary.Range.End = summarizedTo;
-                    // Penultimate keeps the boundary that was current before this batch was
-                    // written.
-                    ChatRoom.Summary.Range.Penultimate = summarizedUpTo;                    
-                });
-
-                // These are read back so the next batch builds on the summary just stored and
-                // advances its start point.
-                previousSummary = ChatRoom.Summary.Text;
-                summarizedUpTo = ChatRoom.Summary.Range.End;
-            }
-        }
-    }
-
-    /// <summary>
-    /// This rebuilds the summary from scratch out of the most recent messages, ignoring any earlier
-    /// summary. It then clears Start and End, so the next UpdateSummaryAsync counts from the first
-    /// message.
-    /// </summary>
-    public async Task RefreshSummaryAsync()
-    {
-        var fullContext = GetFullContext();
-        // The budget here is scaled by MaxMessages, not by the summarization threshold, because
-        // the whole retained window is summarized.
-        var wordCount = (int)Math.Round((int)ChatRoom.Configuration.MaxMessages * Constants.TOKENS_PER_CHAT_MESSAGE * 0.75);
-        var previousSummary = string.Empty;
-        var languageModel = LanguageSubsystem.Global.DefaultForChat;
-        var intelligence = (int)LanguageSubsystem.Global.DefaultForChatIntelligence;
-        if (!languageModel.HasChatCompletionService(intelligence))
-        {
-            intelligence = 0;
-        }
-        var chatCompletionService = languageModel.GetChatCompletionService(intelligence);
-
-        // One slot below MaxMessages minus the pinned count is left free, matching the room size
-        // DeleteOldMessages keeps.
-        var messages = GetLastMessages(out var _, out var _, ChatRoom.Configuration.MaxMessages - ChatRoom.PinnedMessages.Count() - 1);
-        var messagesAsString = GetChatAsString(messages);
-        var chat = new ChatHistory();
-        chat.AddSystemMessage(Prompts.CHAT_SUMMARY_SYSTEM(fullContext, previousSummary, messagesAsString, wordCount));
-        var stopwatch = new Stopwatch();
-        stopwatch.Start();
-        TimeSpan latency = new TimeSpan(0);
-        var summary = new StringBuilder();
-        await foreach (var output in chatCompletionService.GetStreamingChatMessageContentsAsync(chat))
-        {
-            latency = latency.Add(stopwatch.Elapsed);
-            stopwatch.Restart();
-            if (output.Content != null)
-            {
-                summary.Append(output.Content);
-            }
-        }
-        stopwatch.Stop();
-        var summaryAsString = CleanUpSummary(summary.ToString());
-
-        WorldWrapper.Global.UpdateContext();
-
-        // This takes the timestamp of the message just before the window that was summarized. It
-        // is null when the window reaches back to the oldest message.
-        var summarizedUpTo = Messages.Reverse().Select(x => (int?)x.Creation.ToUnixTimeSeconds()).Skip(messages.Count + 1).FirstOrDefault();
-
-        _realmWrapper.Write(realm =>
-        {
-            if (ChatRoom.Summary == null)
-            {
-                ChatRoom.Summary = new Summary();
-            }
-
-            ChatRoom.Summary.Text = summaryAsString;
-            ChatRoom.Summary.Timestamp = DateTimeOffset.UtcNow;
-            ChatRoom.Summary.Intelligence = intelligence;
-            ChatRoom.Summary.LanguageModelKey = languageModel.Key;
-            ChatRoom.Summary.Latency = (int)latency.TotalMilliseconds;
-
-            if (ChatRoom.Summary.Range == null)
-            {
-                ChatRoom.Summary.Range = new IntegerRange();
-            }
-
-            ChatRoom.Summary.Range.Start = null;
-            ChatRoom.Summary.Range.End = null;
-            ChatRoom.Summary.Range.Penultimate = summarizedUpTo;
-        });
     }
 
     /// <summary>
@@ -407,71 +160,25 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
             var chatRoom = realm.Find<ChatRoom>(ChatRoom.Id);
             message = realm.Add(new Message
             {
-                ChatRoomId = ChatRoom.Id,
+                ChatRoom = chatRoom,
                 AuthorId = AuthorId,
                 AuthorName = AuthorName,
                 AuthorRole = AuthorRole,
                 Creation = time,
                 Text = Text,
-                AuthorAvatarId = AuthorAvatarId
+                AuthorAvatarId = AuthorAvatarId,
+                DiagnosticData = DiagnosticData == null ? null : JsonHelper.Serialize(DiagnosticData, Newtonsoft.Json.Formatting.Indented, new Newtonsoft.Json.JsonSerializerSettings { ContractResolver = new Core.Json.ContractResolver.MessageDiagnosticDataResolver() })
             });
 
-            chatRoom.Metadata?.Messages?.Add(new MessageMetadata(message, DiagnosticData));
+            chatRoom.LastActivity = time;
+            if (!IsSelected) chatRoom.UnreadMessages++;
         });
-        BackgroundTasks.Global.Enqueue(async ct =>
+        // After every CHAT_SUMMARIZATION_FREQUENCY messages added through this wrapper the summary
+        // is updated without being awaited; a failure is only logged.
+        if (ChatRoom.Configuration.AutoSummarize && ++_addedMessageCount % Constants.CHAT_SUMMARIZATION_FREQUENCY == 0)
         {
-            if (ChatRoom.Configuration.AutomaticSummarization)
-            {
-                try
-                {
-                    var currentMessageCount = 0;
-                    var summarizedUpTo = ChatRoom.Summary?.Range?.End;
-                    if (summarizedUpTo != null)
-                    {
-                        currentMessageCount = Messages.Where(x => x.Creation.ToUnixTimeSeconds() <= summarizedUpTo).Count();
-                    }
-                    // This repeats UpdateSummaryAsync's boundary count, so the model is only
-                    // called once a full batch is pending.
-                    if (Messages.Count() - currentMessageCount >= ChatRoom.Configuration.SummarizationThreshold)
-                    {
-                        await UpdateSummaryAsync();
-                    }
-                }
-                catch (Exception exception)
-                {
-                    AnotarLogger.Error(exception, "Automatic summarization failed");
-                }
-            }
-        });
-        BackgroundTasks.Global.Enqueue(async ct =>
-        {
-            if (ChatRoom.Configuration.AutomaticTitling)
-            {
-                try
-                {
-                    await UpdateTitleAsync();
-                }
-                catch (Exception exception)
-                {
-                    AnotarLogger.Error(exception, "Automatic titling failed");
-                }
-            }
-        });
-        BackgroundTasks.Global.Enqueue(async ct =>
-        {
-            if (ChatRoom.Configuration.AutomaticIconing)
-            {
-                try
-                {
-                    await UpdateIconAsync();
-                }
-                catch (Exception exception)
-                {
-                    AnotarLogger.Error(exception, "Automatic iconing failed");
-                }
-            }
-        });
-        IoC.Services.Resolve<GlobalWrapper>().IsTyping = false;
+            _ = UpdateSummaryAsync().ContinueWith(t => AnotarLogger.Error(t.Exception, "Automatic summarization failed"), TaskContinuationOptions.OnlyOnFaulted);
+        }
     }
 
     private async Task AddSystemMessageAsync(string Text, string SystemName = "System")
@@ -479,7 +186,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         await AddMessageAsync(Text, SystemName);
     }
 
-    private async Task AddHumanMessageAsync(string Text, User Author)
+    private async Task AddHumanMessageAsync(string Text, Core.Data.User Author)
     {
         await AddMessageAsync(Text, Author.Name, Author.Id, Role.Human, Author.AvatarId);
     }
@@ -535,8 +242,8 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         var collectionsAndDocuments = collections.SelectMany(x => _documentRepository.GetAllCollections(x)).Distinct().ToList();
         var supportedMediaTypes = new List<MediaType>()
         {
-            MediaType.Document,
-            MediaType.Image
+            MediaType.Text,
+            MediaType.Code
         };
         if (Agent.CanHear)
         {
@@ -544,7 +251,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         }
         if (Agent.CanSee)
         {
-            supportedMediaTypes.Add(MediaType.Video);
+            supportedMediaTypes.Add(MediaType.Image);
         }
         // Ids with no matching media record are dropped, along with media types this agent can't
         // perceive.
@@ -562,16 +269,15 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 
     private async Task<string> BuildDocumentMemoryAsync(Agent Agent, string SemanticSearchQuery, MessageDiagnosticData DiagnosticData, ILanguageModel LanguageModel, int MaxTokens)
     {
-        DiagnosticData.KnowledgeMemories = null;
+        DiagnosticData.DocumentMemories = null;
         var collections = GetAllowedMemoryCollections(Agent);
         var totalTokens = 0;
         var memory = new StringBuilder();
         var memorySnippets = await _documentRepository.GetMemorySnippetsAsync(SemanticSearchQuery, collections, LanguageModel);
-        var descriptionPerCollection = collections.ToDictionary(x => x, x => _realmWrapper.FindById<Media>(x)?.Metadata?.Misc?.Description);
         if (memorySnippets.Count > 0)
         {
             memory.AppendLine($"# Other memories your user put in your memory:");
-            DiagnosticData.KnowledgeMemories = new KnowledgeMemories(SemanticSearchQuery);
+            DiagnosticData.DocumentMemories = new DocumentMemories(SemanticSearchQuery);
             foreach (var memorySnippet in memorySnippets)
             {
                 // This stops at the first snippet that would exceed MaxTokens, even when later,
@@ -580,16 +286,14 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
                 {
                     break;
                 }
-                // The indexer throws if a snippet's Collection is not one of the allowed
-                // collections passed into the search.
-                if (descriptionPerCollection[memorySnippet.Collection] != null)
+                if (memorySnippet.Description != null)
                 {
-                    memory.AppendLine(descriptionPerCollection[memorySnippet.Collection] + " has this as one of its sections: ");
+                    memory.AppendLine(memorySnippet.Description + " has this as one of its sections: ");
                 }
                 memory.AppendLine("```");
                 memory.AppendLine(memorySnippet.Text);
                 memory.AppendLine("```");
-                DiagnosticData.KnowledgeMemories.Results.Add(memorySnippet.Text);
+                DiagnosticData.DocumentMemories.Results.Add(new DocumentMemory(memorySnippet.Text, memorySnippet.Description));
                 totalTokens += memorySnippet.TokenCount;
             }
         }
@@ -599,7 +303,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
     private string BuildChatMemory(Agent Agent, IEnumerable<string> FullTextSearchQuery, MessageDiagnosticData DiagnosticData, ILanguageModel LanguageModel, int MaxTokens)
     {
         DiagnosticData.ChatMemories = null;
-        var fullTextSearchQuery = FullTextSearchQuery.SanitizeFullTextSearchQuery().ToList();
+        var fullTextSearchQuery = RealmHelper.SanitizeFullTextSearchQuery(string.Join(" ", FullTextSearchQuery), true).Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
         var messageBag = Enumerable.Empty<Message>().AsQueryable();
         foreach (var chatRoom in Agent.ChatRooms.Where(x => !x.IsArchived).AsEnumerable().Where(x => !x.Configuration.IsConfidential))
         {
@@ -607,7 +311,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
             {
                 foreach (var query in fullTextSearchQuery)
                 {
-                    messageBag = messageBag.Union(chatRoom.Messages.Where(m => m.AuthorName == query || m.Text.FullTextSearch(query)));
+                    messageBag = messageBag.Union(chatRoom.Messages.Where(m => m.AuthorName == query || m.Text.Contains(query, StringComparison.InvariantCultureIgnoreCase)));
                 }
             }
         }
@@ -636,7 +340,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         var tokens = 0;
         mostRelevantMessages = mostRelevantMessages.TakeWhile(message =>
         {
-            var messageTokenCount = LanguageModel.ComputeTokens(message.Text);
+            var messageTokenCount = LanguageModel.ComputeTokenCount(message.Text);
             tokens += messageTokenCount;
             // The message that pushes the total to MaxTokens or beyond is excluded, so the kept
             // messages stay strictly under the budget.
@@ -653,7 +357,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
                 // Each memory is cut down to at most 3 snippets with 150 characters of context
                 // around the search terms, rather than the full message text.
                 var memory = message.Text.ToSnippet(fullTextSearchQuery, ContextOffset: 150, SnippetCount: 3, TruncationSuffix: "");
-                chatMemoriesAsJson = $"{chatMemoriesAsJson}\n{FormatMessage(message.AuthorName, memory, message.Creation, Agent.HasSenseOfTime, appendNewline: true)}";
+                chatMemoriesAsJson = $"{chatMemoriesAsJson}\n{FormatMessage(message.AuthorName, memory, message.Creation, Agent.HasSenseOfTime, WithName: true)}";
                 DiagnosticData.ChatMemories.Results.Add(memory);
             }
         }

@@ -142,11 +142,11 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                         {
                             Status = $"{agent.Name} is typing...";
 
-                            // RepliedAgent marks which agent is currently answering this message.
-                            // The finally below resets it to null on every path out of an attempt.
+                            // The agent's IsTyping flag marks it as answering this message.
+                            // The finally below clears it on every path out of an attempt.
                             _realmWrapper.Write(realm =>
                             {
-                                lastMessage.RepliedAgent = agent;
+                                agent.IsTyping = true;
                             });
 
                             var stopwatch = Stopwatch.StartNew();
@@ -178,10 +178,10 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 
                                 _realmWrapper.Write(realm =>
                                 {
-                                    lastMessage.RepliedAgent = null;
+                                    agent.IsTyping = false;
                                 });
                                 // An exit ends processing for the whole message, so no later agent
-                                // replies to it. The finally still runs and clears RepliedAgent
+                                // replies to it. The finally still runs and clears IsTyping
                                 // again.
                                 return;
                             }
@@ -232,7 +232,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                     {
                         _realmWrapper.Write(realm =>
                         {
-                            lastMessage.RepliedAgent = null;
+                            agent.IsTyping = false;
                         });
 
                         Status = string.Empty;
@@ -325,6 +325,39 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                     delegatedLanguageModel);
             }
             return messageContent;
+        }
+
+        /// <summary>
+        /// The last messages, events included, within MaxMessages and MaxCharacters; each text is
+        /// cut to MaxMessageCharacters. With several agents every line is prefixed with its
+        /// author's name. Agent messages become assistant messages, all others user messages.
+        /// </summary>
+        private ChatHistory GetChatHistory(int MaxMessages, int MaxCharacters, int MaxMessageCharacters = int.MaxValue)
+        {
+            var history = new ChatHistory();
+            var withNames = ChatRoom.Agents.Count > 1;
+            foreach (var message in GetLastMessages(out _, out _, MaxMessages, MaxCharacters, false, withNames))
+            {
+                var text = message.Text.Length > MaxMessageCharacters ? message.Text[..MaxMessageCharacters] : message.Text;
+                history.AddMessage(message.AuthorRole == Role.Agent ? AuthorRole.Assistant : AuthorRole.User,
+                                   FormatMessage(message.AuthorName, text, message.Creation, false, withNames));
+            }
+            return history;
+        }
+
+        /// <summary>
+        /// SendChatRequestAsync builds the request itself from the room's messages within the
+        /// agent's token budget, so the given history is only logged.
+        /// </summary>
+        private async Task<string> ProcessConversationAsync(
+            Agent agent,
+            ChatHistory history,
+            MessageDiagnosticData? messageDiagnosticData,
+            PrepareAnswerResponse? prepareAnswer,
+            ILanguageModel? delegatedLanguageModel)
+        {
+            AnotarLogger.Trace($"processing conversation: Agent.Name='{agent.Name}', History:\n{string.Join("\n", history.Select(x => $"{x.Role}={x.Content}"))}");
+            return await SendChatRequestAsync(agent, messageDiagnosticData ?? new MessageDiagnosticData(), delegatedLanguageModel, prepareAnswer);
         }
     }
 }

@@ -1,15 +1,10 @@
 using System;
 using System.Threading.Tasks;
 using DynamicData;
-using Evtanix.DesktopAssistant.Client.Gui.Exceptions;
-using Evtanix.DesktopAssistant.Client.Gui.Services;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.SemanticKernel.FunctionInvocationFilters;
-using Evtanix.DesktopAssistant.Client.SemanticKernel.PromptFormatters;
-using Evtanix.DesktopAssistant.Client.SemanticKernel.SmartMessages;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Helpers;
-using Evtanix.DesktopAssistant.Core.Json.AgentJsonConfiguration.Rag.Search;
 using EnumsNET;
 using Microsoft.SemanticKernel;
 using Microsoft.SemanticKernel.ChatCompletion;
@@ -18,20 +13,12 @@ using ReactiveUI;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using Evtanix.DesktopAssistant.Core.Exceptions;
 using System.Net.Http;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Evtanix.DesktopAssistant.Core.Json;
-using Evtanix.DesktopAssistant.Client.Seeders;
-using Evtanix.DesktopAssistant.Client.AzureManagedIdentities.Services;
-using Evtanix.DesktopAssistant.Core.Json.AgentJsonConfiguration.Tools;
-using Evtanix.DesktopAssistant.Core.Json.AgentJsonConfiguration.Rag.Memory;
 using Microsoft.Extensions.Localization;
-using Evtanix.DesktopAssistant.Client.Extensions;
 using Evtanix.DesktopAssistant.Client.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
-using Evtanix.DesktopAssistant.Client.Resources;
-using Evtanix.DesktopAssistant.Core.Json.DataChannels;
 using Evtanix.DesktopAssistant.Client.Model;
 using Evtanix.DesktopAssistant.Client.Exceptions;
 using System.Reactive.Linq;
@@ -40,15 +27,10 @@ using System.Collections.Generic;
 using MongoDB.Bson;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
-using Evtanix.DesktopAssistant.Client.SemanticKernel.PromptExecutionSettingsFactories;
 using Microsoft.SemanticKernel.TextGeneration;
-using Evtanix.DesktopAssistant.Core.Utils;
-using Evtanix.DesktopAssistant.Client.SemanticKernel.Plugins;
 using Microsoft.SemanticKernel.Embeddings;
 using Evtanix.DesktopAssistant.Client.SemanticKernel;
-using Evtanix.DesktopAssistant.Core.Json.Responses;
 using CommandLine;
-using Evtanix.DesktopAssistant.Client.Gui.Embeddings;
 
 namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers;
 
@@ -155,9 +137,8 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 
             // Functions
             semanticKernel.FunctionInvocationFilters.Add(new ActionFunctionInvocationFilter(
-                pre: _ => messageDiagnosticData.FunctionCall = new Evtanix.DesktopAssistant.Core.Json.DiagnosticData.FunctionCall(),
-                post: _ => messageDiagnosticData.FunctionCall = null,
-                error: (_, _) => messageDiagnosticData.FunctionCall = null
+                OnFunctionInvoked: x => BuildFunctionResult(x.Function.Name, x.Arguments, x.Function.Metadata.Parameters.Select(p => p.Name), x.Result.ToString(), messageDiagnosticData),
+                OnFunctionException: (x, e) => BuildFunctionResult(x.Function.Name, x.Arguments, x.Function.Metadata.Parameters.Select(p => p.Name), e.Message, messageDiagnosticData)
             ));
 
             semanticKernel.FunctionInvocationFilters.Add(
@@ -301,7 +282,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
     /// Returns early if a refresh is already running, so overlapping triggers do not issue
     /// duplicate summary requests. The flag is reset in finally even when the model call throws.
     /// </summary>
-    private async Task RefreshSummaryAsync()
+    public async Task RefreshSummaryAsync()
     {
         if (_isRefreshingSummary) return;
         try
@@ -366,7 +347,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 
             var result = await _semanticKernel.InvokeAsync(_iconExtractor, new KernelArguments { ["input"] = ChatRoom.Name });
             // Falls back to the speech-balloon emoji when the model's reply contains no emoji.
-            var newIcon = GetFirstEmojiOrDefault(result.ToString(), defaultIcon: "💬");
+            var newIcon = GetFirstEmojiOrDefault(result.ToString(), Default: "💬");
 
             var oldIcon = ChatRoom.Icon;
             _realmWrapper.Write(_ => ChatRoom.Icon = newIcon);

@@ -2,13 +2,8 @@ using Anotar.NLog;
 using Microsoft.SemanticKernel;
 using Microsoft.SemanticKernel.ChatCompletion;
 using MongoDB.Bson;
-using Evtanix.DesktopAssistant.Client.Gui.Settings;
-using Evtanix.DesktopAssistant.Core.EmbeddingsGeneration;
 using Evtanix.DesktopAssistant.Core.ExtensionMethods;
 using Evtanix.DesktopAssistant.Core.Helpers;
-using Evtanix.DesktopAssistant.Core.Models.QueryModels;
-using Evtanix.DesktopAssistant.Core.Models.RealmModels;
-using Evtanix.DesktopAssistant.Core.Services.Queryer;
 using Realms;
 using System;
 using System.ComponentModel;
@@ -23,9 +18,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 {
 	public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 	{
-		private bool _isUpdatingSummary = false;
-
-		private async Task UpdateSummaryAsync(CancellationToken? cancellationToken = null)
+		public async Task UpdateSummaryAsync(CancellationToken? cancellationToken = null)
 		{
 			// Overlapping calls are dropped, not queued, so a caller can return before any summary
 			// is written.
@@ -38,7 +31,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 				var message = $"updating chat room summary: ChatRoom.Id='{ChatRoom.Id}'";
 				LogTo.Info(message);
 
-				var text = GetChatAsString(includeRagContextMessages: false, includeToolCallMessages: true, takeLastXChatMessagesCount: 10);
+				var text = GetChatAsString(WithTimestamps: false, WithEvents: true, MaxMessages: 10);
 				var summaryResult = await _semanticKernel.InvokeAsync(_lvl1SummaryExtractor, new() {
 					{ "input", text }
 				});
@@ -76,9 +69,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 			}
 		}
 
-		private bool _isUpdatingTitle = false;
-
-		private async Task UpdateTitleAsync(CancellationToken? cancellationToken = null)
+		public async Task UpdateTitleAsync(CancellationToken? cancellationToken = null)
 		{
 			// Re-entry guard: UpdateTitleAsync may call UpdateSummaryAsync, which may call back
 			// here; while a title update is running, a nested call returns at once instead of

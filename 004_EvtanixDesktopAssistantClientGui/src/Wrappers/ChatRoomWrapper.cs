@@ -1,17 +1,16 @@
 using DynamicData;
 using DynamicData.Binding;
+using EnumsNET;
 using Microsoft.SemanticKernel;
 using Microsoft.SemanticKernel.Memory;
 using Evtanix.DesktopAssistant.Client.Model;
-using Evtanix.DesktopAssistant.Client.Platforms;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Json;
-using Evtanix.DesktopAssistant.Core.Tools;
 using Realms;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -29,6 +28,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
         private bool _isRefreshingSummary = false;
         private bool _isUpdatingTitle = false;
         private bool _isUpdatingIcon = false;
+        private int _addedMessageCount = 0;
 
         private readonly RealmWrapper _realmWrapper;
         private readonly ContextAggregator _contextAggregator;
@@ -200,7 +200,6 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                                && !ChatRoom.Configuration.IsActiveInBackground;
 
         private bool _IsSelected = false;
-        [Reactive]
         public bool IsSelected
         {
             get { return _IsSelected; }
@@ -218,7 +217,6 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
         }
 
         private Message? _SelectedMessage;
-        [Reactive]
         public Message? SelectedMessage
         {
             get { return _SelectedMessage; }
@@ -233,7 +231,6 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
         }
 
         private string _Status = string.Empty;
-        [Reactive]
         public string Status
         {
             get { return _Status; }
@@ -509,6 +506,109 @@ Key facts:
         {
             return GetChatAsString(out _, out _, MaxMessages, MaxCharacters, WithTimestamps,
                                    false, WithEvents, null);
+        }
+
+        private void Input_ValueChanged(string Input)
+        {
+            IsHumanTyping = !string.IsNullOrEmpty(Input);
+        }
+
+        /// <summary>
+        /// Only new human and agent messages make the agents read; system messages and removals
+        /// do not.
+        /// </summary>
+        private void Messages_CollectionChanged(IChangeSet<Message> Changes)
+        {
+            var newMessages = Changes.Where(x => x.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
+                                     .SelectMany(x => x.Type == ChangeType.Item ? new[] { x.Item.Current } : x.Range.ToArray())
+                                     .Where(x => x.AuthorRole is Role.Human or Role.Agent)
+                                     .ToList();
+            if (newMessages.Count > 0)
+                RaiseAgentsFinishedReading(newMessages.Sum(x => x.Text.Length));
+        }
+
+        /// <summary>
+        /// The delay is the time the agents take to read that many characters at the room's
+        /// reading speed. The subscription skips zero delays until a non-zero one has arrived, so
+        /// at least one tick is sent.
+        /// </summary>
+        private void RaiseAgentsFinishedReading(int NumberOfCharacters)
+        {
+            var delay = ComputeAgentDelay(ChatRoom.Configuration.AgentReadingSpeed, NumberOfCharacters, ChatRoom.Agents.Count);
+            _agentsFinishedReading.OnNext(delay > TimeSpan.Zero ? delay : TimeSpan.FromTicks(1));
+        }
+
+        private async void AgentsFinishedReadingTask()
+        {
+            try
+            {
+                await ProcessNewMessageAsync();
+            }
+            catch (Exception e)
+            {
+                AnotarLogger.Error(e, $"new message processing failed: ChatRoom.Id='{ChatRoom.Id}'");
+            }
+        }
+
+        private async void Agents_CollectionChanged(IChangeSet<Agent> Changes)
+        {
+            foreach (var change in Changes)
+            {
+                foreach (var agent in change.Type == ChangeType.Item ? new[] { change.Item.Current } : change.Range.ToArray())
+                {
+                    if (change.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
+                        await OnParticipantAddedAsync(agent);
+                    else if (change.Reason is ListChangeReason.Remove or ListChangeReason.RemoveRange or ListChangeReason.Clear)
+                        await OnParticipantRemovedAsync(agent);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A new event becomes a System message when it is addressed to this room or to no room
+        /// and the room subscribes to its subject; the agents then read it like a new message.
+        /// </summary>
+        private async void Events_CollectionChanged(IChangeSet<Event> Changes)
+        {
+            var newEvents = Changes.Where(x => x.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
+                                   .SelectMany(x => x.Type == ChangeType.Item ? new[] { x.Item.Current } : x.Range.ToArray())
+                                   .Where(x => (x.ChatRoomId == null || x.ChatRoomId == ChatRoom.Id) && ChatRoom.Configuration.EventSubscriptions.Contains(x.Subject))
+                                   .ToList();
+            foreach (var newEvent in newEvents)
+                await AddSystemMessageAsync(newEvent.Message, newEvent.DisplayName);
+            if (newEvents.Count > 0)
+                RaiseAgentsFinishedReading(newEvents.Sum(x => x.Message.Length));
+        }
+
+        private async void ChatRoom_NameChanged()
+        {
+            try
+            {
+                await UpdateIconAsync();
+            }
+            catch (Exception e)
+            {
+                AnotarLogger.Error(e, $"chat room icon update failed: ChatRoom.Id='{ChatRoom.Id}'");
+            }
+        }
+
+        /// <summary>
+        /// Pausing the room cancels every request still running for it.
+        /// </summary>
+        private void ChatRoom_PausedChanged()
+        {
+            if (!ChatRoom.IsActive)
+                _cancellationTokenAggregator.CancelAll();
+        }
+
+        /// <summary>
+        /// A human message left unanswered while the room was not selected is read once the room
+        /// is selected again.
+        /// </summary>
+        private void IsSelected_IsSelectedChanged(bool IsSelected)
+        {
+            if (IsSelected && Messages.LastOrDefault()?.AuthorRole == Role.Human)
+                RaiseAgentsFinishedReading(0);
         }
     }
 }
