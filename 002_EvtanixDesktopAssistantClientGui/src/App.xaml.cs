@@ -26,6 +26,7 @@ using Uno.Extensions.Configuration;
 using Uno.Extensions.Navigation;
 using Uno.Extensions.Navigation.UI;
 using Microsoft.UI.Composition.SystemBackdrops;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Configuration.UserSecrets;
 using System.Net.Http;
 using Microsoft.Extensions.Hosting;
@@ -114,6 +115,13 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
             {
                 BondUtils.Save(AppUtils.GetAppDataPath(true) + "BrainSoup.data", _instanceData);
             }
+            SetLogLevel(NLog.LogLevel.FromString(_instanceConfiguration.LogLevel.ToString()));
+            LogConfiguration(_instanceData, _instanceConfiguration);
+            this.UnhandledException += OnUnhandledException;
+            ImportDefaultAvatars();
+            ImportDefaultCustomTools();
+            ImportDefaultOpenAiPlugins();
+            ImportReadmeFiles();
             // Initialize visual theme: set it here to make sure the later 'FindResource' calls return the correct values
             if (_instanceConfiguration.VisualTheme == VisualTheme.Dark)
             {
@@ -152,7 +160,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
                     // again.
                     services.AddSingleton(_instanceConfiguration);
 
-                    services.AddSingleton(new ApplicationUpdaterConfiguration("BrainSoup", "1.32.0", "https://www.vendor.example/version/brainsoup", "https://www.vendor.example/download/BrainSoup.msi"));
+                    services.AddSingleton(new ApplicationUpdaterConfiguration("BrainSoup", "1.32.0", context.Configuration["ApplicationUpdater:VersionUrl"], context.Configuration["ApplicationUpdater:UpdateUrl"]));
                     services.AddSingleton<DocumentRepositoryConfiguration>(new DocumentRepositoryConfiguration(
                         new List<RepositoryDefition> { new RepositoryDefition("Documents", AppUtils.GetDocumentsPath(true), false, false),
                                                        new RepositoryDefition("BrainSoup", AppUtils.GetDocumentsAssetsPath(), false, true),
@@ -160,16 +168,8 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
                         AppUtils.GetMemoryGenerationPath(true),
                         AppUtils.GetMemoryStorePath(true)));
                     services.AddSingleton(new PersistantMemoryStoreConfiguration(AppUtils.GetMemoryStorePath(true), true));
-                    services.AddSingleton(new AzureAdB2cApiEndpointConfiguration
-                    {
-                        TenantName = "your-tenant-name",
-                        ClientId = "00000000-0000-0000-0000-000000000000",
-                        ApiEndpoint = "https://api.example/api/",
-                        ApiScopes = new string[] { "model.query" },
-                        PolicySignUpSignIn = "b2c_1_susi",
-                        PolicyEditProfile = "b2c_1_edit_profile",
-                        PolicyResetPassword = "b2c_1_reset_password"
-                    });
+                    // The tenant, the sign-in host and the backend address are settings (appsettings.json).
+                    services.AddSingleton(context.Configuration.GetSection(nameof(AzureAdB2cApiEndpointConfiguration)).Get<AzureAdB2cApiEndpointConfiguration>());
 
                     // Clients / Factories
                     services.AddHttpClient();
@@ -502,9 +502,9 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
             // Step 2. Create targets
             var fileTarget = new NLog.Targets.FileTarget();
             fileTarget.Name = "logfile";
-            fileTarget.FileName = AppUtils.GetAppDataPath(false) + "logs\\BrainSoup.Client.Gui.Uno.Windows.log";
+            fileTarget.FileName = AppUtils.GetLogsPath(false) + "BrainSoup.Client.Gui.Uno.Windows.log";
             fileTarget.Layout = @"${longdate} [${level:format=TriLetter:uppercase=true}] ${message}${onexception:${newline}${exception:format=tostring}}";
-            fileTarget.ArchiveFileName = AppUtils.GetAppDataPath(false) + "logs\\BrainSoup.Client.Gui.Uno.Windows.log.{##}.zip";
+            fileTarget.ArchiveFileName = AppUtils.GetLogsPath(false) + "BrainSoup.Client.Gui.Uno.Windows.log.{##}.zip";
             // Rolling numbering keeps the newest archive at the lowest number.
             fileTarget.ArchiveNumbering = NLog.Targets.ArchiveNumberingMode.Rolling;
             fileTarget.MaxArchiveFiles = 99;

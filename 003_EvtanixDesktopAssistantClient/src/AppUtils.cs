@@ -31,7 +31,7 @@ public static class AppUtils
 	public static string GetDocumentsPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "Documents", CreateIfNotExists);
 	public static string GetEventsPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "Events", CreateIfNotExists);
 	public static string GetHooksPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "Hooks", CreateIfNotExists);
-	public static string GetLogsPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "Logs", CreateIfNotExists);
+	public static string GetLogsPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "logs", CreateIfNotExists);
 	public static string GetMemoryGenerationPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + Path.Combine("Memory", "Generation"), CreateIfNotExists);
 	public static string GetMemoryStorePath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + Path.Combine("Memory", "Store"), CreateIfNotExists);
 	public static string GetOpenAiPluginsPath(bool CreateIfNotExists = false) => Folder(GetAppDataPath() + "OpenAiPlugins", CreateIfNotExists);

@@ -52,7 +52,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
             _customWebUi = CustomWebUi;
             _tenantName = Configuration.TenantName;
             _tenant = _tenantName + ".onmicrosoft.com";
-            _azureAdB2CHostname = _tenantName + ".b2clogin.com";
+            _azureAdB2CHostname = string.IsNullOrEmpty(Configuration.AuthorityHost) ? _tenantName + ".b2clogin.com" : Configuration.AuthorityHost;
             _clientId = Configuration.ClientId;
             _redirectUri = $"https://{_tenantName}.b2clogin.com/oauth2/nativeclient";
             _policySignUpSignIn = Configuration.PolicySignUpSignIn;

@@ -9,4 +9,8 @@ public class AzureAdB2cApiEndpointConfiguration
     public string PolicySignUpSignIn { get; set; } = string.Empty;
     public string PolicyEditProfile { get; set; } = string.Empty;
     public string PolicyResetPassword { get; set; } = string.Empty;
+    /// <summary>
+    /// The sign-in host (with its port, if any); empty means "{TenantName}.b2clogin.com".
+    /// </summary>
+    public string AuthorityHost { get; set; } = string.Empty;
 }
