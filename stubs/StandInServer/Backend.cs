@@ -2,18 +2,14 @@
 // bearer access token issued by the sign-in part (401 otherwise) whose oid is the {userId} of the path (403 otherwise).
 //   GET  /api/{userId}/GetUser                       the account (id, Email, Subscription, Quota, billing ids)
 //   ANY  /api/{userId}/semantic/{provider}/{**path}  model proxy: 501 for now, with the X-Quota header
-// Billing: every user has NO active subscription. Only a test's own call can change that, and only from loopback:
-//   POST /test/subscribe/{userId or e-mail}[?productId=…]   (tests only) marks the user subscribed (default plan 1)
-//   POST /test/unsubscribe/{userId or e-mail}               (tests only) ends it again
-//   POST /test/quota/{userId or e-mail}?used=N              (tests only) sets the used credits
-//   GET  /test/user-id?email=…                              (tests only) the user id the sign-in part gives an e-mail
+// Billing: every user has NO active subscription. Only a test's own call in its own process (Subscribe) changes that.
 using System.Collections.Concurrent;
 using System.Text;
 using System.Text.Json;
 
 namespace StandInServer;
 
-static class Backend
+public static class Backend
 {
     public class Account
     {
@@ -113,26 +109,19 @@ static class Backend
             c.Response.Headers["X-Quota"] = QuotaHeader(a);
             return Results.Json(new { error = new { message = $"The local stand-in does not serve models yet ({provider}/{path}).", type = "not_implemented", code = "not_implemented" } }, statusCode: 501);
         });
+    }
 
-        app.MapPost("/test/subscribe/{user}", Loopback.Only(c =>
-        {
-            var product = c.Request.Query["productId"] is { Count: > 0 } q ? q.ToString() : "prod_PLAN1_PROD_PLACEHOLDER";
-            if (!Products.ContainsKey(product)) return Task.FromResult(Results.BadRequest(new { error = "unknown productId", known = Products.Keys }));
-            var a = Find((string)c.Request.RouteValues["user"]);
-            lock (a) { a.IsActive = true; a.ProductId = product; a.StartDate = DateTimeOffset.UtcNow; return Task.FromResult(Results.Json(UserJson(a), AsDeclared)); }
-        }));
-        app.MapPost("/test/unsubscribe/{user}", Loopback.Only(c =>
-        {
-            var a = Find((string)c.Request.RouteValues["user"]);
-            lock (a) { a.IsActive = false; return Task.FromResult(Results.Json(UserJson(a), AsDeclared)); }
-        }));
-        app.MapPost("/test/quota/{user}", Loopback.Only(c =>
-        {
-            if (!long.TryParse(c.Request.Query["used"], out var used) || used < 0) return Task.FromResult(Results.BadRequest(new { error = "used=N required" }));
-            var a = Find((string)c.Request.RouteValues["user"]);
-            lock (a) { a.Used = used; return Task.FromResult(Results.Json(UserJson(a), AsDeclared)); }
-        }));
-        app.MapGet("/test/user-id", Loopback.Only(c => Task.FromResult(
-            c.Request.Query["email"] is { Count: > 0 } e ? Results.Text(Tokens.UserId(e.ToString())) : Results.BadRequest(new { error = "email= required" }))));
+    /// <summary>For tests only, called in their own process (no HTTP route leads here): marks the user subscribed.</summary>
+    public static void Subscribe(string user, string productId = "prod_PLAN1_PROD_PLACEHOLDER")
+    {
+        var a = Find(user);
+        lock (a) { a.IsActive = true; a.ProductId = productId; a.StartDate = DateTimeOffset.UtcNow; }
+    }
+
+    /// <summary>For tests only, in their own process: sets the credits the user has used.</summary>
+    public static void SetUsed(string user, long used)
+    {
+        var a = Find(user);
+        lock (a) a.Used = used;
     }
 }

@@ -2,7 +2,6 @@
 //   /tfp/{tenant}/{policy}/...   the sign-in authority (OAuth2 / OpenID Connect, authorization code + PKCE)  -> SignIn.cs
 //   /api/...                     the vendor backend API (GetUser, quota header, model proxy)                 -> Backend.cs
 //   /update/...                  the update server (version document, installer download)                    -> Updates.cs
-//   /test/...                    calls for tests only, answered on loopback connections only                 -> Backend.cs, Updates.cs
 // Environment: STANDIN_URLS (default https://127.0.0.1:7443; `--urls` wins), STANDIN_DATA (default $TMPDIR/standin:
 // certificate, token signing key), STANDIN_CERT_NAMES (extra DNS names for the certificate, comma separated),
 // STANDIN_TOKEN_SECONDS (access/id token lifetime, default 3600), STANDIN_LATEST_VERSION (announced version, default 0.0.0).
@@ -11,36 +10,38 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using StandInServer;
 
-var data = Environment.GetEnvironmentVariable("STANDIN_DATA") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "standin");
-Directory.CreateDirectory(data);
-var cert = Certificates.LoadOrCreate(data);
-Tokens.Init(data);
-
-var builder = WebApplication.CreateBuilder(args);
-if (!args.Any(a => a.StartsWith("--urls")) && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ASPNETCORE_URLS")))
-    builder.WebHost.UseUrls(Environment.GetEnvironmentVariable("STANDIN_URLS") is { Length: > 0 } u ? u : "https://127.0.0.1:7443");
-builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = cert));
-builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
-var app = builder.Build();
-
-app.Use(async (ctx, next) =>
-{
-    await next();
-    app.Logger.LogInformation("{Method} {Path} -> {Status}", ctx.Request.Method, ctx.Request.Path, ctx.Response.StatusCode);
-});
-SignIn.Map(app);
-Backend.Map(app);
-Updates.Map(app);
-app.Logger.LogInformation("data folder {Data}; trust {Crt} to reach this server over https", data, Path.Combine(data, "standin.crt"));
-app.Run();
+StandInHost.Create(args).Run();
 
 namespace StandInServer
 {
-    static class Loopback
+    public static class StandInHost
     {
-        /// <summary>Wraps a test-only handler: 404 unless the caller connects from this machine.</summary>
-        public static Delegate Only(Func<HttpContext, Task<IResult>> handler) => async (HttpContext ctx) =>
-            ctx.Connection.RemoteIpAddress is { } ip && IPAddress.IsLoopback(ip) ? await handler(ctx) : Results.NotFound();
+        /// <summary>The server with its three hosts mapped; Run or StartAsync it.</summary>
+        public static WebApplication Create(string[] args)
+        {
+            var data = Environment.GetEnvironmentVariable("STANDIN_DATA") is { Length: > 0 } d ? d : Path.Combine(Path.GetTempPath(), "standin");
+            Directory.CreateDirectory(data);
+            var cert = Certificates.LoadOrCreate(data);
+            Tokens.Init(data);
+
+            var builder = WebApplication.CreateBuilder(args);
+            if (!args.Any(a => a.StartsWith("--urls")) && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ASPNETCORE_URLS")))
+                builder.WebHost.UseUrls(Environment.GetEnvironmentVariable("STANDIN_URLS") is { Length: > 0 } u ? u : "https://127.0.0.1:7443");
+            builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = cert));
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            var app = builder.Build();
+
+            app.Use(async (ctx, next) =>
+            {
+                await next();
+                app.Logger.LogInformation("{Method} {Path} -> {Status}", ctx.Request.Method, ctx.Request.Path, ctx.Response.StatusCode);
+            });
+            SignIn.Map(app);
+            Backend.Map(app);
+            Updates.Map(app);
+            app.Logger.LogInformation("data folder {Data}; trust {Crt} to reach this server over https", data, Path.Combine(data, "standin.crt"));
+            return app;
+        }
     }
 
     static class Certificates

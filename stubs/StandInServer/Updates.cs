@@ -1,15 +1,15 @@
 // Local stand-in for the update server the app's ApplicationUpdater polls.
 //   GET      /update/version/{app}      the version document: the bare version text (STANDIN_LATEST_VERSION, default 0.0.0)
 //   GET/HEAD /update/download/{file}    a placeholder installer (bytes generated at start; HEAD gives its Content-Length)
-//   POST     /test/latest-version/{v}   (tests only, loopback only) changes the announced version while running
 using System.Text;
 using System.Text.RegularExpressions;
 
 namespace StandInServer;
 
-static class Updates
+public static class Updates
 {
-    static string _latest = Environment.GetEnvironmentVariable("STANDIN_LATEST_VERSION") is { Length: > 0 } v ? v.Trim() : "0.0.0";
+    /// <summary>The announced version; tests set it in their own process.</summary>
+    public static string Latest = Environment.GetEnvironmentVariable("STANDIN_LATEST_VERSION") is { Length: > 0 } v ? v.Trim() : "0.0.0";
 
     /// <summary>256 KiB starting with the compound-file signature an installer package has, then a note and filler.</summary>
     static readonly byte[] Installer = Build();
@@ -26,19 +26,12 @@ static class Updates
 
     public static void Map(WebApplication app)
     {
-        app.MapGet("/update/version/{app}", (string app) => Results.Text(_latest, "text/plain"));
+        app.MapGet("/update/version/{app}", (string app) => Results.Text(Latest, "text/plain"));
         app.MapMethods("/update/download/{file}", ["GET", "HEAD"], (HttpContext c, string file) =>
         {
             c.Response.ContentLength = Installer.Length;
             if (HttpMethods.IsHead(c.Request.Method)) { c.Response.ContentType = "application/x-msi"; return Results.Empty; }
             return Results.File(Installer, "application/x-msi", file);
         });
-        app.MapPost("/test/latest-version/{version}", Loopback.Only(c =>
-        {
-            var version = (string)c.Request.RouteValues["version"];
-            if (!Regex.IsMatch(version, @"^\d+(\.\d+)*$")) return Task.FromResult(Results.BadRequest(new { error = "digits and dots only" }));
-            _latest = version;
-            return Task.FromResult(Results.Text(_latest));
-        }));
     }
 }

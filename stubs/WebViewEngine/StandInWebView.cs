@@ -136,10 +136,11 @@ internal sealed class StandInWebView(CoreWebView2 core, ContentPresenter present
                 panel.Children.Add(new TextBlock { Text = Text(h.Groups[2].Value), FontSize = 30 - 4 * int.Parse(h.Groups[1].Value), TextWrapping = TextWrapping.Wrap });
             if (Regex.Match(body, @"<form\b([^>]*)>(.*?)</form>", Html) is { Success: true } form) AddForm(panel, page, Attrs(form.Groups[1].Value), form.Groups[2].Value);
             foreach (Match a in Regex.Matches(body, @"<a\b([^>]*)>(.*?)</a>", Html))
-                if (Attrs(a.Groups[1].Value).TryGetValue("href", out var href) && !href.StartsWith('#') && !href.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+                if (Attrs(a.Groups[1].Value).TryGetValue("href", out var href) && !href.StartsWith('#') && Uri.TryCreate(page, href, out var target)
+                    && !target.Scheme.Equals("javascript", StringComparison.OrdinalIgnoreCase))
                 {
                     var link = new HyperlinkButton { Content = Text(a.Groups[2].Value) is { Length: > 0 } t ? t : href };
-                    link.Click += (_, _) => Navigate(new HttpRequestMessage(HttpMethod.Get, new Uri(page, href)));
+                    link.Click += (_, _) => Navigate(new HttpRequestMessage(HttpMethod.Get, target));
                     panel.Children.Add(link);
                 }
         }
@@ -155,7 +156,7 @@ internal sealed class StandInWebView(CoreWebView2 core, ContentPresenter present
         {
             var pairs = fields.Select(f => (f.Name, Value: f.Value())).Where(f => !string.IsNullOrEmpty(f.Name) && f.Value != null)
                 .Concat(string.IsNullOrEmpty(name) ? [] : [(name, value ?? "")]).Select(f => KeyValuePair.Create(f.Name, f.Value)).ToList();
-            var action = new Uri(page, form.GetValueOrDefault("action") ?? "");
+            if (!Uri.TryCreate(page, form.GetValueOrDefault("action") ?? "", out var action)) return;
             if (form.GetValueOrDefault("method")?.Equals("post", StringComparison.OrdinalIgnoreCase) == true)
                 Navigate(new HttpRequestMessage(HttpMethod.Post, action) { Content = new FormUrlEncodedContent(pairs) });
             else

@@ -1,0 +1,70 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using Evtanix.DesktopAssistant.Client.Services;
+using Microsoft.AspNetCore.Builder;
+using StandInServer;
+
+namespace Evtanix.DesktopAssistant.Tests;
+
+/// <summary>
+/// The stand-in server (sign-in, backend, update server) run in the tests' own process on a free
+/// loopback port, its certificate made trusted before the first connection.
+/// </summary>
+public sealed class StandIn : IAsyncLifetime
+{
+	private WebApplication _app = null!;
+
+	public string Url { get; private set; } = "";
+
+	public AzureAdB2cApiEndpointConfiguration Configuration => new()
+	{
+		TenantName = "tests",
+		AuthorityHost = new Uri(Url).Authority,
+		ClientId = "00000000-0000-0000-0000-000000000000",
+		ApiEndpoint = Url + "api/",
+		ApiScopes = ["model.query"],
+		PolicySignUpSignIn = "b2c_1_susi",
+		PolicyEditProfile = "b2c_1_edit_profile",
+		PolicyResetPassword = "b2c_1_reset_password",
+	};
+
+	public async Task InitializeAsync()
+	{
+		var data = Path.Combine(Path.GetTempPath(), "standin-tests");
+		Environment.SetEnvironmentVariable("STANDIN_DATA", data);
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Url = $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+		listener.Stop();
+		_app = StandInHost.Create([$"--urls={Url}"]);
+		await _app.StartAsync();
+		var trusted = "/usr/local/share/ca-certificates/standin-tests.crt";
+		if (!File.Exists(trusted) || File.ReadAllText(trusted) != File.ReadAllText(Path.Combine(data, "standin.crt")))
+		{
+			File.Copy(Path.Combine(data, "standin.crt"), trusted, true);
+			Process.Start("update-ca-certificates")!.WaitForExit();
+		}
+	}
+
+	public async Task DisposeAsync() => await _app.DisposeAsync();
+
+	/// <summary>
+	/// Acts as the user in the sign-in page: each page the program opens is answered with this
+	/// e-mail and name, and the address the server sends the browser on to goes back to the program.
+	/// </summary>
+	public static IDisposable SignInAs(CustomWebUi WebUi, string Email, string Name)
+	{
+		var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+		WebUi.PropertyChanged += async (_, e) =>
+		{
+			if (e.PropertyName != nameof(CustomWebUi.AuthorizationUri) || string.IsNullOrEmpty(WebUi.AuthorizationUri)) return;
+			var response = await browser.GetAsync($"{WebUi.AuthorizationUri}&email={Uri.EscapeDataString(Email)}&name={Uri.EscapeDataString(Name)}");
+			WebUi.OnWebViewNavigationStarting(response.Headers.Location!.ToString());
+		};
+		return browser;
+	}
+}
+
+[CollectionDefinition(nameof(StandIn))]
+public class StandInCollection : ICollectionFixture<StandIn>;
