@@ -269,6 +269,13 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
             // Host stays null until this completes. CleanUp and the exception handler check it for
             // that reason.
             Host = await builder.NavigateAsync<Shell>();
+            // These register themselves with their broker, aggregator or registry when created. The
+            // operating system's session and power events exist only on Windows.
+            if (OperatingSystem.IsWindows()) Host.Services.GetRequiredService<OperatingSystemEventSource>();
+            foreach (var type in new[] { typeof(ApplicationEventSource), typeof(TimerEventSource), typeof(FileSystemEventSource), typeof(CustomEventSource),
+                typeof(StaticContextProvider), typeof(DynamicContextProvider), typeof(CustomContextProvider), typeof(BuiltInToolProvider), typeof(CustomToolProvider), typeof(OpenAiToolProvider), typeof(SandboxedFileSystem) })
+                Host.Services.GetRequiredService(type);
+            _ = Host.Services.GetRequiredService<OllamaClient>().RefreshLanguageModelsAsync();
 
 
             // Configure icons.
