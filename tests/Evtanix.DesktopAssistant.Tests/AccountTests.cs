@@ -19,22 +19,25 @@ public class AccountTests(StandIn StandIn)
 		public void Add(IWorkload Workload) { }
 	}
 
-	private async Task<(AzureAdB2cApiEndpoint Endpoint, InstanceData Data)> SignInAsync(string Email)
+	private async Task<(AzureAdB2cApiEndpoint Endpoint, InstanceData Data, CustomWebUi WebUi)> SignInAsync(string Email)
 	{
 		var data = new InstanceData();
 		var webUi = new CustomWebUi();
 		var endpoint = new AzureAdB2cApiEndpoint(StandIn.Configuration, new TokenCacheHelper(data), webUi);
 		using (StandIn.SignInAs(webUi, Email, "Ana"))
 			await endpoint.SignInAsync();
-		return (endpoint, data);
+		return (endpoint, data, webUi);
 	}
 
 	[Fact]
-	public async Task SignIn_StaysSignedInAfterARestart_UntilSigningOut()
+	public async Task SignIn_EditsTheProfile_StaysSignedInAfterARestart_UntilSigningOut()
 	{
-		var (endpoint, data) = await SignInAsync("ana@example.com");
+		var (endpoint, data, webUi) = await SignInAsync("ana@example.com");
 		Assert.True(endpoint.IsAuthenticated);
 		Assert.Equal(("Ana", "ana@example.com"), (endpoint.DisplayName, endpoint.Email));
+		using (StandIn.SignInAs(webUi, "ana@example.com", "Ana B"))
+			Assert.True(await endpoint.EditProfileAsync());
+		Assert.Equal("Ana B", endpoint.DisplayName);
 
 		var file = Path.GetTempFileName();
 		BondUtils.Save(file, data);
@@ -50,7 +53,7 @@ public class AccountTests(StandIn StandIn)
 	[Fact]
 	public async Task Subscription_IsMissingUntilTheTestSubscribes_AndQuotaFollowsTheModelProxyHeader()
 	{
-		var (endpoint, _) = await SignInAsync("bob@example.com");
+		var (endpoint, _, _) = await SignInAsync("bob@example.com");
 		var account = new ApiClient(endpoint, endpoint);
 		await account.RefreshQuotaAsync();
 		Assert.False(account.IsSubscribed);

@@ -53,16 +53,33 @@ public sealed class StandIn : IAsyncLifetime
 	/// Acts as the user in the sign-in page: each page the program opens is answered with this
 	/// e-mail and name, and the address the server sends the browser on to goes back to the program.
 	/// </summary>
-	public static IDisposable SignInAs(CustomWebUi WebUi, string Email, string Name)
+	public static IDisposable SignInAs(CustomWebUi WebUi, string Email, string Name) => new Browser(WebUi, Email, Name);
+
+	private sealed class Browser : IDisposable
 	{
-		var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-		WebUi.PropertyChanged += async (_, e) =>
+		private readonly HttpClient _client = new(new HttpClientHandler { AllowAutoRedirect = false });
+		private readonly CustomWebUi _webUi;
+		private readonly string _answer;
+
+		public Browser(CustomWebUi WebUi, string Email, string Name)
 		{
-			if (e.PropertyName != nameof(CustomWebUi.AuthorizationUri) || string.IsNullOrEmpty(WebUi.AuthorizationUri)) return;
-			var response = await browser.GetAsync($"{WebUi.AuthorizationUri}&email={Uri.EscapeDataString(Email)}&name={Uri.EscapeDataString(Name)}");
-			WebUi.OnWebViewNavigationStarting(response.Headers.Location!.ToString());
-		};
-		return browser;
+			_webUi = WebUi;
+			_answer = $"&email={Uri.EscapeDataString(Email)}&name={Uri.EscapeDataString(Name)}";
+			_webUi.PropertyChanged += OnPageOpened;
+		}
+
+		private async void OnPageOpened(object? Sender, System.ComponentModel.PropertyChangedEventArgs E)
+		{
+			if (E.PropertyName != nameof(CustomWebUi.AuthorizationUri) || string.IsNullOrEmpty(_webUi.AuthorizationUri)) return;
+			var response = await _client.GetAsync(_webUi.AuthorizationUri + _answer);
+			_webUi.OnWebViewNavigationStarting(response.Headers.Location!.ToString());
+		}
+
+		public void Dispose()
+		{
+			_webUi.PropertyChanged -= OnPageOpened;
+			_client.Dispose();
+		}
 	}
 }
 
