@@ -1,7 +1,8 @@
 // Local stand-in for the vendor backend API (the app's ApiEndpoint, here https://{host}/api/). Every call needs the
 // bearer access token issued by the sign-in part (401 otherwise) whose oid is the {userId} of the path (403 otherwise).
 //   GET  /api/{userId}/GetUser                       the account (id, Email, Subscription, Quota, billing ids)
-//   ANY  /api/{userId}/semantic/{provider}/{**path}  model proxy: 501 for now, with the X-Quota header
+//   ANY  /api/{userId}/semantic/{provider}/{**path}  model proxy, answered by the stand-in models (Models.cs), with the
+//                                                    X-Quota header; each served call counts used credits up
 // Billing: every user has NO active subscription. Only a test's own call in its own process (Subscribe) changes that.
 using System.Collections.Concurrent;
 using System.Text;
@@ -20,6 +21,8 @@ public static class Backend
     }
 
     const long CreditsPerUsd = 1_000_000_000;
+    /// <summary>Credits a model call uses per token ($1 per million tokens).</summary>
+    const long CreditsPerToken = 1_000;
     /// <summary>Property names as declared (PascalCase), like the app's own JSON.</summary>
     static readonly JsonSerializerOptions AsDeclared = new();
 
@@ -102,12 +105,17 @@ public static class Backend
             if (error != null) return error;
             lock (a) return Results.Json(UserJson(a), AsDeclared);
         });
-        app.Map("/api/{userId}/semantic/{provider}/{**path}", (HttpContext c, string userId, string provider, string path) =>
+        app.Map("/api/{userId}/semantic/{provider}/{**path}", async (HttpContext c, string userId, string provider, string path) =>
         {
             var (a, error) = Caller(c, userId);
             if (error != null) return error;
             c.Response.Headers["X-Quota"] = QuotaHeader(a);
-            return Results.Json(new { error = new { message = $"The local stand-in does not serve models yet ({provider}/{path}).", type = "not_implemented", code = "not_implemented" } }, statusCode: 501);
+            // Models.cs answers; each served call counts its tokens up (CreditsPerToken each) before the reply starts.
+            return await Models.Serve(c, path, provider, tokens =>
+            {
+                lock (a) a.Used += tokens * CreditsPerToken;
+                c.Response.Headers["X-Quota"] = QuotaHeader(a);
+            });
         });
     }
 

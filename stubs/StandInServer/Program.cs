@@ -1,7 +1,8 @@
-// Local stand-in for three hosts the desktop app talks to, served by one HTTPS program on this machine:
+// Local stand-in for the hosts the desktop app talks to, served by one HTTPS program on this machine:
 //   /tfp/{tenant}/{policy}/...   the sign-in authority (OAuth2 / OpenID Connect, authorization code + PKCE)  -> SignIn.cs
 //   /api/...                     the vendor backend API (GetUser, quota header, model proxy)                 -> Backend.cs
 //   /update/...                  the update server (version document, installer download)                    -> Updates.cs
+//   /ollama/..., /external/...   a local model runner and an external OpenAI-compatible provider (+ /images/) -> Models.cs
 // Environment: STANDIN_URLS (default https://127.0.0.1:7443; `--urls` wins), STANDIN_DATA (default $TMPDIR/standin:
 // certificate, token signing key), STANDIN_CERT_NAMES (extra DNS names for the certificate, comma separated),
 // STANDIN_TOKEN_SECONDS (access/id token lifetime, default 3600), STANDIN_LATEST_VERSION (announced version, default 0.0.0).
@@ -39,6 +40,7 @@ namespace StandInServer
             SignIn.Map(app);
             Backend.Map(app);
             Updates.Map(app);
+            Models.Map(app);
             app.Logger.LogInformation("data folder {Data}; trust {Crt} to reach this server over https", data, Path.Combine(data, "standin.crt"));
             return app;
         }

@@ -67,7 +67,7 @@ public class AccountTests(StandIn StandIn)
 		Backend.SetUsed(endpoint.UserId, 5678);
 		var models = new HttpClient(new CustomUrlDelegatingHandler(endpoint, endpoint, account));
 		var response = await models.GetAsync("https://api.openai.com/v1/models");
-		Assert.Equal(System.Net.HttpStatusCode.NotImplemented, response.StatusCode);
+		Assert.True(response.IsSuccessStatusCode);
 		Assert.Equal(5678, account.Quota.Used);
 	}
 
