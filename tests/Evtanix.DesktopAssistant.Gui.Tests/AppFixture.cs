@@ -1,0 +1,178 @@
+// Starts the real program once per test run, in-process on its own thread, as Program.Main does,
+// under the X server at DISPLAY (an Xvfb of its own when there is none) with a fresh data folder.
+using System.Diagnostics;
+using System.Net.Sockets;
+using System.Reflection;
+using Evtanix.DesktopAssistant.Client.Gui.Uno;
+using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
+using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client.Wrappers;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Automation.Peers;
+using Microsoft.UI.Xaml.Automation.Provider;
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
+using Microsoft.UI.Xaml.Navigation;
+using MongoDB.Bson;
+using Uno.Extensions.Navigation;
+
+namespace Evtanix.DesktopAssistant.Gui.Tests;
+
+[CollectionDefinition("App")]
+public class AppCollection : ICollectionFixture<AppFixture> { }
+
+public sealed class AppFixture : IDisposable
+{
+    public string DataFolder { get; }
+
+    public AppFixture()
+    {
+        string display = Environment.GetEnvironmentVariable("DISPLAY");
+        // The X client library reads the native environment, which Environment.SetEnvironmentVariable leaves alone.
+        if (string.IsNullOrEmpty(display))
+        {
+            Environment.SetEnvironmentVariable("DISPLAY", display = ":99");
+            setenv("DISPLAY", display, 1);
+        }
+        string socket = "/tmp/.X11-unix/X" + display.TrimStart(':').Split('.')[0];
+        if (!Accepts(socket))
+        {
+            // The server lives as long as this test process (the program stays connected to the end).
+            Process.Start("sh", ["-c", $"Xvfb {display} -screen 0 1280x800x24 -nolisten tcp 2>/dev/null & x=$!; " +
+                $"while kill -0 {Environment.ProcessId} 2>/dev/null; do sleep 1; done; kill $x"]);
+            WaitFor(() => Accepts(socket), "the X server");
+        }
+        DataFolder = Directory.CreateTempSubdirectory("evtanix-gui-").FullName + "/";
+        Environment.SetEnvironmentVariable("EVTANIX_APPDATA", DataFolder);
+        // ReactiveUI, finding a test runner, would keep Program.Main's UI-thread scheduler to the UI
+        // thread alone and run "main thread" work inline on any other thread.
+        Splat.ModeDetector.OverrideModeDetector(new NotATest());
+        new Thread(() => Program.Main([])) { IsBackground = true, Name = "App" }.Start();
+        WaitFor(() => App.Host is not null && App.MainWindow?.Content is Shell, "the Shell");
+    }
+
+    [System.Runtime.InteropServices.DllImport("libc")]
+    private static extern int setenv(string name, string value, int overwrite);
+
+    public Shell Shell => (Shell)App.MainWindow.Content;
+    public IServiceProvider Services => App.Host.Services;
+
+    /// <summary>The Frame of the shell's root region (where Login and Chat are shown).</summary>
+    public Frame ShellFrame => Shell.ContentControl.Content as Frame;
+
+    /// <summary>Runs f on the UI thread (the window's DispatcherQueue) and returns its result.</summary>
+    public Task<T> OnUi<T>(Func<Task<T>> f)
+    {
+        var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+        App.MainWindow.DispatcherQueue.TryEnqueue(async () =>
+        {
+            try { done.SetResult(await f()); }
+            catch (Exception e) { done.SetException(e); }
+        });
+        return done.Task;
+    }
+
+    public Task<T> OnUi<T>(Func<T> f) => OnUi(() => Task.FromResult(f()));
+    public Task OnUi(Func<Task> f) => OnUi(async () => { await f(); return true; });
+    public Task OnUi(Action f) => OnUi(() => { f(); return true; });
+
+    public ChatView ChatView { get; private set; }
+
+    /// <summary>The Frame of a region (uen:Region.Name) inside a view.</summary>
+    public static Frame RegionFrame(DependencyObject root, string name)
+        => Descendants(root).OfType<FrameworkElement>().FirstOrDefault(e => Uno.Extensions.Navigation.UI.Region.GetName(e) == name) as Frame;
+
+    private Task<(ChatViewModel Chat, List<(Type Page, NavigationMode Mode)> Navigated)> _chat;
+
+    /// <summary>
+    /// The Chat page as the Shell shows it after sign-in (its route "Login/Chat", through the shell
+    /// view model's navigator), with a local user in the database (what ShellViewModel does with
+    /// the signed-in user's id), and the pages the shell's frame went through meanwhile. No one is
+    /// signed in, so ChatViewModel navigates back to the login page at once: ChatView stays the
+    /// view of its navigator, off screen.
+    /// </summary>
+    public Task<(ChatViewModel Chat, List<(Type Page, NavigationMode Mode)> Navigated)> Chat => _chat ??= OnUi(async () =>
+    {
+        Services.GetRequiredService<RealmWrapper>().UserId = ObjectId.GenerateNewId();
+        var navigated = new List<(Type, NavigationMode)>();
+        ChatViewModel chat = null;
+        ShellFrame.Navigated += (_, e) =>
+        {
+            navigated.Add((e.Content.GetType(), e.NavigationMode));
+            if (e.Content is ChatView { DataContext: ChatViewModel vm } view) (chat, ChatView) = (chat ?? vm, ChatView ?? view);
+        };
+        await NavigatorOf(Shell.DataContext).NavigateRouteAsync(Shell.DataContext, "Login/Chat");
+        return (chat, navigated);
+    });
+
+    /// <summary>Polls cond on the UI thread until it holds (10 s at most).</summary>
+    public async Task<T> Until<T>(Func<T> value, Func<T, bool> cond = null, string what = "the condition")
+    {
+        cond ??= v => v is not null && !Equals(v, false);
+        for (var sw = Stopwatch.StartNew(); sw.Elapsed < TimeSpan.FromSeconds(10); await Task.Delay(50))
+        {
+            var v = await OnUi(value);
+            if (cond(v)) return v;
+        }
+        throw new TimeoutException("Timed out waiting for " + what);
+    }
+
+    /// <summary>The ContentDialog open in the window, if any.</summary>
+    public ContentDialog OpenDialog() => VisualTreeHelper.GetOpenPopupsForXamlRoot(Shell.XamlRoot)
+        .Select(p => p.Child).OfType<ContentDialog>().FirstOrDefault(d => d.IsLoaded);
+
+    /// <summary>
+    /// Waits for the open dialog whose view model is a TViewModel, answers it through answer (the view
+    /// model's own OK or Cancel) on the UI thread, and waits until it is closed.
+    /// </summary>
+    public async Task<(ContentDialog Dialog, TViewModel ViewModel)> Answer<TViewModel>(Func<TViewModel, Task> answer)
+    {
+        var dialog = await Until(() => OpenDialog() is { DataContext: TViewModel } d ? d : null, what: "a dialog of " + typeof(TViewModel).Name);
+        var vm = (TViewModel)await OnUi(() => dialog.DataContext);
+        await OnUi(() => answer(vm));
+        await Until(() => OpenDialog() is null, what: "the dialog to close");
+        return (dialog, vm);
+    }
+
+    /// <summary>Waits for a message dialog and clicks its button labelled label; returns the dialog's texts.</summary>
+    public async Task<string[]> Click(string label)
+    {
+        var buttons = await Until(() => OpenDialog() is { } d ? Descendants(d).OfType<Button>().ToList() : null, b => b?.Count > 0, "a message dialog");
+        var texts = await OnUi(() => Descendants(OpenDialog()).OfType<TextBlock>().Select(t => t.Text).ToArray());
+        await OnUi(() => ((IInvokeProvider)new ButtonAutomationPeer(buttons.Single(b => Equals(b.Content, label)))).Invoke());
+        await Until(() => OpenDialog() is null, what: "the dialog to close");
+        return texts;
+    }
+
+    public static IEnumerable<DependencyObject> Descendants(DependencyObject root) => Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(root))
+        .Select(i => VisualTreeHelper.GetChild(root, i)).SelectMany(c => Descendants(c).Prepend(c));
+
+    /// <summary>
+    /// The navigator the stub gave a view model (from DI, in the view model's scope). The stub has
+    /// no public way to ask a view for its navigator, so this reads the view model's own field.
+    /// </summary>
+    public static INavigator NavigatorOf(object viewModel) => (INavigator)viewModel.GetType()
+        .GetField("_navigator", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(viewModel);
+
+    private static bool Accepts(string socket)
+    {
+        using var s = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
+        try { s.Connect(new UnixDomainSocketEndPoint(socket)); return true; }
+        catch (SocketException) { return false; }
+    }
+
+    private static void WaitFor(Func<bool> cond, string what)
+    {
+        for (var sw = Stopwatch.StartNew(); !cond(); Thread.Sleep(100))
+            if (sw.Elapsed > TimeSpan.FromSeconds(60)) throw new TimeoutException("Timed out waiting for " + what);
+    }
+
+    public void Dispose()
+    {
+        NLog.LogManager.Shutdown(); // else the program's log file comes back
+        try { Directory.Delete(DataFolder, true); } catch (Exception) { }
+    }
+}
+
+internal sealed class NotATest : Splat.IModeDetector { public bool? InUnitTestRunner() => false; }
