@@ -10,6 +10,7 @@ using MongoDB.Bson;
 
 namespace Evtanix.DesktopAssistant.Tests;
 
+[Collection(nameof(StandIn))]
 public class ClientTests
 {
 	private static string TempFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

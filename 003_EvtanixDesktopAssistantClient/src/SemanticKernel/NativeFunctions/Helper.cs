@@ -12,7 +12,7 @@ public static class Helper
     public static string GetSandboxedPath(string Path, string ChatroomId)
     {
         Path = Path.Replace('\\', '/');
-        if (Path.Contains(':') || Path.Contains("../"))
+        if (Path.Contains(':') || (Path + "/").Contains("../") || Path.StartsWith('/'))
         {
             string logmessage = "a tool tryed to access a file outside of the sandbox: " + Path;
             AnotarLogger.Warn($"{logmessage}");
@@ -27,7 +27,7 @@ public static class Helper
     {
         // Do not allow accessing files outside the sandbox
         // Do not allow directory traversal
-        if (CommandLine.Contains("../"))
+        if (Regex.IsMatch(CommandLine, @"(^|[\s""'=\\/])\.\.([\\/\s""']|$)"))
         {
             string logmessage = "a command line tool tryed to access a file outside of the sandbox: " + CommandLine;
             AnotarLogger.Warn($"{logmessage}");
