@@ -20,7 +20,7 @@ namespace Realms
     }
 
     /// <summary>Base of the collections that notify their listeners after a committed write.</summary>
-    public abstract class NotifyingCollection<T> : IRealmCollection<T>
+    public abstract class NotifyingCollection<T> : IRealmCollection<T>, Store.IRefreshable
     {
         private NotifyCollectionChangedEventHandler _collectionChanged;
         private List<T> _lastSeen;
@@ -44,6 +44,8 @@ namespace Realms
         }
 
         internal bool HasListeners => _collectionChanged != null;
+
+        void Store.IRefreshable.Refresh() => Refresh();
 
         /// <summary>Compares the contents with what the listeners saw last and tells them the difference.</summary>
         internal void Refresh()

@@ -87,19 +87,15 @@ namespace Realms
 
         public bool Detach() => --_open == 0;
 
-        public void Watch<T>(NotifyingCollection<T> collection)
+        /// <summary>Weakly held: a live query nobody holds any more stops being refreshed.</summary>
+        public void Watch(IRefreshable collection)
         {
-            lock (_lock) _watched.Add(new WeakReference<IRefreshable>(new Watcher<T>(collection)));
+            lock (_lock) _watched.Add(new WeakReference<IRefreshable>(collection));
         }
 
-        public void Touched<T>(NotifyingCollection<T> list)
+        public void Touched(IRefreshable list)
         {
-            lock (_lock) _touched.Add(new Watcher<T>(list));
-        }
-
-        private record Watcher<T>(NotifyingCollection<T> Collection) : IRefreshable
-        {
-            public void Refresh() => Collection.Refresh();
+            lock (_lock) _touched.Add(list);
         }
 
         public List<T> Objects<T>()
