@@ -69,7 +69,17 @@ namespace Uno.Extensions.Navigation
             scope.ServiceProvider.GetRequiredService<NavigatorHolder>().Navigator = navigator;
             bool takesData = data is not null && type.GetConstructors()
                 .Any(c => c.GetParameters().Any(p => p.ParameterType.IsInstanceOfType(data)));
-            return ActivatorUtilities.CreateInstance(scope.ServiceProvider, type, takesData ? [data] : []);
+            var viewModel = ActivatorUtilities.CreateInstance(scope.ServiceProvider, type, takesData ? [data] : []);
+            _created.AddOrUpdate(viewModel, this);
+            return viewModel;
+        }
+
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, object> _created = new();
+
+        /// <summary>A view model this service created (not one handed in as data) ends with its view.</summary>
+        public void Left(FrameworkElement view)
+        {
+            if (view?.DataContext is IDisposable viewModel && _created.TryGetValue(viewModel, out _)) viewModel.Dispose();
         }
 
         /// <summary>Finds a region element under view, waiting for the view to load (and its content to appear).</summary>

@@ -106,9 +106,19 @@ namespace Uno.Extensions.Navigation
             return region;
         }
 
+        private FrameworkElement _shown;
+
+        /// <summary>The view that is replaced is discarded, as a Frame discards pages: its view model ends with it.</summary>
+        private void Show(FrameworkElement view)
+        {
+            if (_shown != view) _service.Left(_shown);
+            _shown = view;
+        }
+
         private void OnNavigated(object sender, NavigationEventArgs e)
         {
             if (e.Content is FrameworkElement view && e.Parameter is Entry entry) _service.Attach(view, this, entry);
+            Show(e.Content as FrameworkElement);
         }
 
         /// <summary>Shows the entry; the entries in before are put beneath it in the back stack, unrealised.</summary>
@@ -128,6 +138,7 @@ namespace Uno.Extensions.Navigation
                     view = (FrameworkElement)Activator.CreateInstance(entry.Map.View);
                     Frame.Content = view;
                     _service.Attach(view, this, entry);
+                    Show(view);
                 }
                 foreach (var e in before ?? [])
                 {

@@ -43,13 +43,38 @@ public sealed class AppFixture : IDisposable
                 $"while kill -0 {Environment.ProcessId} 2>/dev/null; do sleep 1; done; kill $x"]);
             WaitFor(() => Accepts(socket), "the X server");
         }
+        StartStandIn();
         DataFolder = Directory.CreateTempSubdirectory("evtanix-gui-").FullName + "/";
         Environment.SetEnvironmentVariable("EVTANIX_APPDATA", DataFolder);
         // ReactiveUI, finding a test runner, would keep Program.Main's UI-thread scheduler to the UI
         // thread alone and run "main thread" work inline on any other thread.
         Splat.ModeDetector.OverrideModeDetector(new NotATest());
-        new Thread(() => Program.Main([])) { IsBackground = true, Name = "App" }.Start();
+        new Thread(() => Client.Gui.Uno.Program.Main([])) { IsBackground = true, Name = "App" }.Start();
         WaitFor(() => App.Host is not null && App.MainWindow?.Content is Shell, "the Shell");
+    }
+
+    private Microsoft.AspNetCore.Builder.WebApplication _standIn;
+
+    /// <summary>Why the stand-in server could not start (its port taken), else null.</summary>
+    public Exception StandInError { get; private set; }
+
+    /// <summary>
+    /// The stand-in server at the program's own addresses (appsettings.json: 127.0.0.1:7443), in this
+    /// process, its certificate made trusted before the program's first connection.
+    /// </summary>
+    private void StartStandIn()
+    {
+        var data = Path.Combine(Path.GetTempPath(), "standin-gui-tests");
+        Environment.SetEnvironmentVariable("STANDIN_DATA", data);
+        _standIn = StandInServer.StandInHost.Create(["--urls=https://127.0.0.1:7443/"]);
+        try { _standIn.StartAsync().GetAwaiter().GetResult(); }
+        catch (IOException e) { (StandInError, _standIn) = (e, null); return; } // the tests without it still run
+        var trusted = "/usr/local/share/ca-certificates/standin-gui-tests.crt";
+        if (!File.Exists(trusted) || File.ReadAllText(trusted) != File.ReadAllText(Path.Combine(data, "standin.crt")))
+        {
+            File.Copy(Path.Combine(data, "standin.crt"), trusted, true);
+            Process.Start("update-ca-certificates").WaitForExit();
+        }
     }
 
     [System.Runtime.InteropServices.DllImport("libc")]
@@ -171,6 +196,7 @@ public sealed class AppFixture : IDisposable
     public void Dispose()
     {
         NLog.LogManager.Shutdown(); // else the program's log file comes back
+        _standIn?.DisposeAsync().AsTask().GetAwaiter().GetResult();
         try { Directory.Delete(DataFolder, true); } catch (Exception) { }
     }
 }
