@@ -508,6 +508,11 @@ Key facts:
                                    false, WithEvents, null);
         }
 
+        /// <summary>
+        /// The items one change of a change set is about.
+        /// </summary>
+        private static IEnumerable<T> ItemsOf<T>(Change<T> Change) => Change.Type == ChangeType.Item ? [Change.Item.Current] : Change.Range;
+
         private void Input_ValueChanged(string Input)
         {
             IsHumanTyping = !string.IsNullOrEmpty(Input);
@@ -520,7 +525,7 @@ Key facts:
         private void Messages_CollectionChanged(IChangeSet<Message> Changes)
         {
             var newMessages = Changes.Where(x => x.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
-                                     .SelectMany(x => x.Type == ChangeType.Item ? new[] { x.Item.Current } : x.Range.ToArray())
+                                     .SelectMany(x => ItemsOf(x))
                                      .Where(x => x.AuthorRole is Role.Human or Role.Agent)
                                      .ToList();
             if (newMessages.Count > 0)
@@ -554,7 +559,7 @@ Key facts:
         {
             foreach (var change in Changes)
             {
-                foreach (var agent in change.Type == ChangeType.Item ? new[] { change.Item.Current } : change.Range.ToArray())
+                foreach (var agent in ItemsOf(change))
                 {
                     if (change.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
                         await OnParticipantAddedAsync(agent);
@@ -571,7 +576,7 @@ Key facts:
         private async void Events_CollectionChanged(IChangeSet<Event> Changes)
         {
             var newEvents = Changes.Where(x => x.Reason is ListChangeReason.Add or ListChangeReason.AddRange)
-                                   .SelectMany(x => x.Type == ChangeType.Item ? new[] { x.Item.Current } : x.Range.ToArray())
+                                   .SelectMany(x => ItemsOf(x))
                                    .Where(x => (x.ChatRoomId == null || x.ChatRoomId == ChatRoom.Id) && ChatRoom.Configuration.EventSubscriptions.Contains(x.Subject))
                                    .ToList();
             foreach (var newEvent in newEvents)
