@@ -157,8 +157,9 @@ namespace Uno.Extensions.Navigation
         public TaskCompletionSource<Option<object>> DialogResult { get; } = new();
         public string Route => RouteMap?.Path;
 
+        /// <summary>Queued on the UI thread even from it, after the work already queued there (a navigation is never inline).</summary>
         public Task<NavigationResponse> NavigateAsync(NavigationRequest request)
-            => _service.Queue.HasThreadAccess ? NavigateCoreAsync(request) : _service.Queue.EnqueueAsync(() => NavigateCoreAsync(request));
+            => _service.Queue.EnqueueAsync(() => NavigateCoreAsync(request));
 
         private async Task<NavigationResponse> NavigateCoreAsync(NavigationRequest request)
         {

@@ -1,5 +1,5 @@
 // The account jobs at GUI level, through the program's own view models as App joins them, against
-// the stand-in server the fixture hosts: sign-in through LoginViewModel and CustomWebUi, the
+// the stand-in server the fixture hosts: the
 // subscription paywall (SubscribeDialog) and App's crash handler.
 using System.Reactive.Linq;
 using Evtanix.DesktopAssistant.Client.Gui.Uno;
@@ -16,30 +16,13 @@ namespace Evtanix.DesktopAssistant.Gui.Tests;
 [Collection("App")]
 public class AccountTests(AppFixture app)
 {
-    /// <summary>
-    /// Acts as the user in the login page's browser: answers the sign-in page the program shows with
-    /// an e-mail address and hands the address the server sends the browser on to the program.
-    /// </summary>
-    private async Task SignInAsync(string email)
-    {
-        var webUi = app.Services.GetRequiredService<CustomWebUi>();
-        using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        await app.Until(() => app.ShellFrame?.Content as LoginPage, what: "the login page");
-        var page = await app.Until(() => webUi.AuthorizationUri is { Length: > 0 } u ? u : null, what: "the sign-in page");
-        var response = await browser.GetAsync(page + "&email=" + Uri.EscapeDataString(email) + "&name=Ana");
-        await app.OnUi(() => webUi.OnWebViewNavigationStarting(response.Headers.Location!.ToString()));
-        await app.Until(() => app.Services.GetRequiredService<IUserAuthentication>().IsAuthenticated, what: "the sign-in");
-    }
-
-    [Fact(Skip = "Passes alone; after the navigation tests the sign-in times out: view models those tests leave behind still "
-        + "react to the signed-out state (ChatViewModel has no Dispose; LoginViewModels kept in back stacks), and their sign-ins cancel each other.")]
+    [Fact]
     public async Task Subscription_paywall_opens_for_an_unpaid_user_and_closing_it_signs_out()
     {
         Assert.Null(app.StandInError);
         var auth = app.Services.GetRequiredService<IUserAuthentication>();
         var subscription = app.Services.GetRequiredService<ICustomerSubscription>();
-        string email = $"paywall-{Guid.NewGuid():N}@example.com";
-        await SignInAsync(email);
+        await using var signedIn = await app.SignInAsync($"paywall-{Guid.NewGuid():N}@example.com");
         await app.Until(() => app.ShellFrame.Content as ChatView, what: "the chat page");
         var first = await app.Until(() => app.OpenDialog() as SubscribeDialog, what: "the subscribe dialog");
         Assert.IsType<SubscribeViewModel>(await app.OnUi(() => first.DataContext));

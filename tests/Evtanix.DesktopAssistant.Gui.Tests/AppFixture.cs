@@ -6,6 +6,7 @@ using System.Reflection;
 using Evtanix.DesktopAssistant.Client.Gui.Uno;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
@@ -131,11 +132,48 @@ public sealed class AppFixture : IDisposable
         return (chat, navigated);
     });
 
+    /// <summary>
+    /// Signs the program in as email, subscribed first to product (a plan's id in Constants) by the
+    /// test's own call to the stand-in when one is given: a second endpoint completes the interactive sign-in with its own web UI into the
+    /// program's token cache, and the program takes it up with its silent sign-in (the sign-in page's
+    /// loops, one per login view model the earlier tests left, would cancel each other's pages).
+    /// Disposing signs out and gives the realm back the user it had.
+    /// </summary>
+    public async Task<IAsyncDisposable> SignInAsync(string email, string product = null)
+    {
+        var webUi = new CustomWebUi();
+        var side = new AzureAdB2cApiEndpoint(Services.GetRequiredService<AzureAdB2cApiEndpointConfiguration>(), Services.GetRequiredService<TokenCacheHelper>(), webUi);
+        using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        var signedIn = side.SignInAsync();
+        var page = await Until(() => webUi.AuthorizationUri is { Length: > 0 } u ? u : null, what: "the sign-in page");
+        var response = await browser.GetAsync(page + "&email=" + Uri.EscapeDataString(email) + "&name=Ana");
+        webUi.OnWebViewNavigationStarting(response.Headers.Location!.ToString());
+        await signedIn;
+        if (product is not null) StandInServer.Backend.Subscribe(side.UserId, product);
+        var auth = Services.GetRequiredService<IUserAuthentication>();
+        var userId = await OnUi(() => Services.GetRequiredService<RealmWrapper>().UserId);
+        Assert.True(await OnUi(() => auth.SilentSignInAsync()));
+        return new SignOut(this, auth, userId);
+    }
+
+    private sealed class SignOut(AppFixture app, IUserAuthentication auth, ObjectId? userId) : IAsyncDisposable
+    {
+        public async ValueTask DisposeAsync()
+        {
+            await app.OnUi(() => auth.SignOutAsync());
+            await app.Until(() => app.ShellFrame.Content as LoginPage, what: "the login page");
+            await app.OnUi(() => app.Services.GetRequiredService<RealmWrapper>().UserId = userId);
+        }
+    }
+
     /// <summary>Polls cond on the UI thread until it holds (10 s at most).</summary>
-    public async Task<T> Until<T>(Func<T> value, Func<T, bool> cond = null, string what = "the condition")
+    public Task<T> Until<T>(Func<T> value, Func<T, bool> cond = null, string what = "the condition") => Until(value, TimeSpan.FromSeconds(10), what, cond);
+
+    /// <summary>Polls cond on the UI thread until it holds, for at most time.</summary>
+    public async Task<T> Until<T>(Func<T> value, TimeSpan time, string what, Func<T, bool> cond = null)
     {
         cond ??= v => v is not null && !Equals(v, false);
-        for (var sw = Stopwatch.StartNew(); sw.Elapsed < TimeSpan.FromSeconds(10); await Task.Delay(50))
+        for (var sw = Stopwatch.StartNew(); sw.Elapsed < time; await Task.Delay(50))
         {
             var v = await OnUi(value);
             if (cond(v)) return v;
