@@ -9,6 +9,8 @@ if [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 &
   sleep 1
 fi
+# The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST).
+export PATH="$PWD/stubs/bin:$PATH"
 export STANDIN_DATA="${STANDIN_DATA:-${TMPDIR:-/tmp}/standin}"
 dotnet build -v q stubs/StandInServer/StandInServer.csproj >/dev/null
 dotnet stubs/StandInServer/bin/Debug/net10.0/StandInServer.dll >"$STANDIN_DATA.log" 2>&1 &

@@ -162,7 +162,9 @@ public static class Models
             else
             {
                 var words = Words(asked);
-                content = $"{speaker}: I read \"{string.Join(' ', words.Take(12))}{(words.Length > 12 ? " …" : "")}\" — "
+                // A long message (a prompt with its input last) is quoted by its first and its last words.
+                var quoted = words.Length > 12 ? string.Join(' ', words.Take(6)) + " … " + string.Join(' ', words.TakeLast(6)) : string.Join(' ', words);
+                content = $"{speaker}: I read \"{quoted}\" — "
                           + $"{words.Length} words in message {msgs.Count(m => Role(m) == "user")} of this conversation, and I take it up.";
             }
             // Honour stop sequences and the token limit, roughly.

@@ -45,6 +45,11 @@ public sealed class AppFixture : IDisposable
             WaitFor(() => Accepts(socket), "the X server");
         }
         StartStandIn();
+        // As start.sh: the stand-ins of the Windows programs first on PATH, the drive letters of SUBST's in a folder of this run.
+        var root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "EvtanixDesktopAssistant.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+        Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
+        Environment.SetEnvironmentVariable("SUBST_DRIVES", Directory.CreateTempSubdirectory("evtanix-drives-").FullName);
         DataFolder = Directory.CreateTempSubdirectory("evtanix-gui-").FullName + "/";
         Environment.SetEnvironmentVariable("EVTANIX_APPDATA", DataFolder);
         // ReactiveUI, finding a test runner, would keep Program.Main's UI-thread scheduler to the UI

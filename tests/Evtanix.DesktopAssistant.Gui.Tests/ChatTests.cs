@@ -3,8 +3,13 @@
 // ChatViewModel, ChatRoomViewModel and ChatRoomWrapper as the program joins them, the kernel, the
 // prompts and the model stand-in.
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client;
+using Evtanix.DesktopAssistant.Client.Gui.Wrappers;
+using Evtanix.DesktopAssistant.Bond;
+using Microsoft.Extensions.DependencyInjection;
 using Evtanix.DesktopAssistant.Core;
 using Evtanix.DesktopAssistant.Core.Data;
 
@@ -16,10 +21,9 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task A_message_sent_to_a_room_with_two_agents_is_answered_by_an_agent_and_stored()
     {
-        Assert.Null(app.StandInError);
-        await using var signedIn = await app.SignInAsync($"chat-{Guid.NewGuid():N}@example.com", Constants.PLAN_2_STRIPE_PROD_ID);
-        var chat = await app.Until(() => app.ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null, what: "the chat page");
-        var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper?.ChatRoom, what: "the room made for a new user");
+        var (signedIn, chat, wrapper) = await SubscribedAsync();
+        await using var _ = signedIn;
+        var room = wrapper.ChatRoom;
         var names = new[] { "Alice", "Bob" };
         await app.OnUi(() => chat.Data.Write(realm =>
         {
@@ -37,4 +41,108 @@ public class ChatTests(AppFixture app)
         Assert.Contains(answer.AuthorName, names);
         Assert.Contains("how are you", answer.Text);
     }
+
+    [Fact]
+    public async Task Rooms_are_created_renamed_found_favoured_and_archived()
+    {
+        var (signedIn, chat, first) = await SubscribedAsync();
+        await using var _ = signedIn;
+        await app.OnUi(async () => await chat.CreateChatRoomCommand.Execute());
+        var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper is { } w && w != first ? w : null, what: "the new room shown");
+        var name = "Trip " + Guid.NewGuid().ToString("N")[..6];
+        await app.OnUi(() => room.Name.Value = name);
+        Assert.Equal(name, await app.OnUi(() => room.ChatRoom.Name));
+
+        await app.OnUi(() => chat.UpdateSearchSuggestions(name));
+        Assert.Contains(await app.OnUi(() => chat.SearchSuggestions.ToList()), r => r.ChatRoomId == room.ChatRoom.Id && !r.IsMessage);
+
+        await app.OnUi(async () => await chat.FavoriteChatRoomsCommand.Execute([room.ChatRoom]));
+        Assert.True(await app.OnUi(() => room.ChatRoom.IsFavorite));
+        await app.OnUi(async () => await chat.UnfavoriteChatRoomsCommand.Execute([room.ChatRoom]));
+        Assert.False(await app.OnUi(() => room.ChatRoom.IsFavorite));
+
+        await app.OnUi(async () => await chat.ArchiveSelectedChatRoomCommand.Execute());
+        Assert.True(await app.OnUi(() => room.ChatRoom.IsArchived && !room.ChatRoom.IsActive && !chat.Data.ChatRooms.Contains(room.ChatRoom)));
+        Assert.NotEqual(room.ChatRoom, await app.OnUi(() => chat.SelectedChatRoom));
+    }
+
+    [Fact]
+    public async Task A_paused_room_sends_nothing_and_messages_are_pinned_kept_deleted_and_copied()
+    {
+        var (signedIn, chat, room) = await SubscribedAsync();
+        await using var _ = signedIn;
+        var vm = chat.ChatRoomViewModel;
+        await app.OnUi(() => vm.PauseCommand.Execute().ToTask());
+        await app.OnUi(() => vm.ChatRoomWrapper.Input = "not sent");
+        Assert.False(await vm.SendCommand.CanExecute.FirstAsync());
+        await app.OnUi(() => room.SendInputAsync(false));
+        Assert.Empty(await app.OnUi(() => room.ChatRoom.Messages.ToList()));
+        await app.OnUi(() => vm.ResumeCommand.Execute().ToTask());
+
+        // At most two unpinned messages stay: the oldest goes as a third comes, the pinned one stays.
+        await app.OnUi(() => chat.Data.Write(realm => room.ChatRoom.Configuration.MaxMessages = 2));
+        foreach (var text in new[] { "one", "two", "three", "four" })
+        {
+            await app.OnUi(() => { room.Input = text; return room.SendInputAsync(false); });
+            if (text == "one") await app.OnUi(() => vm.ToggleIsPinned(room.ChatRoom.Messages.Single()));
+        }
+        Assert.Equal(["one", "three", "four"], await Texts(room));
+        Assert.Contains("three", await app.OnUi(() => room.GetChatAsString(WithTimestamps: false, WithEvents: false)));
+
+        await app.OnUi(() => vm.DeleteThisAndAllSubsequentMessage(room.ChatRoom.Messages.ToList().Single(m => m.Text == "three")));
+        Assert.Equal(["one"], await Texts(room));
+        await app.OnUi(() => vm.DeleteMessage(room.ChatRoom.Messages.Single()));
+        Assert.Empty(await Texts(room));
+    }
+
+    [Fact]
+    public async Task The_summary_and_the_title_are_taken_from_the_conversation_by_the_model()
+    {
+        var (signedIn, chat, room) = await SubscribedAsync();
+        await using var _ = signedIn;
+        await app.OnUi(() => { room.Input = "We plan a trip to Lisbon in May."; return room.SendInputAsync(false); });
+        await app.OnUi(() => chat.ChatRoomViewModel.UpdateTitleCommand.Execute().ToTask());
+        var (name, summary) = await app.OnUi(() => (room.ChatRoom.Name, room.ChatRoom.Summary));
+        Assert.Contains("Lisbon", summary);
+        Assert.NotEqual("New chat", name);
+        Assert.False(string.IsNullOrWhiteSpace(name));
+    }
+
+    [Fact]
+    public async Task A_room_sandbox_moved_to_another_folder_is_linked_and_the_room_shown_is_mapped_to_the_drive_letter()
+    {
+        var (signedIn, chat, room) = await SubscribedAsync();
+        await using var _ = signedIn;
+        var folder = Directory.CreateTempSubdirectory("evtanix-moved-").FullName;
+        File.WriteAllText(Path.Combine(folder, "notes.txt"), "moved");
+        var sandbox = AppUtils.GetSandboxedFileSystemPath(room.ChatRoom.Id.ToString());
+        await app.OnUi(() => chat.Data.Write(realm => room.ChatRoom.Configuration.SandboxedFileSystemPath = folder));
+        await app.Until(() => File.Exists(Path.Combine(sandbox, "notes.txt")), what: "the sandbox linked to the moved folder");
+
+        var drive = Path.Combine(Environment.GetEnvironmentVariable("SUBST_DRIVES"), "X");
+        var configuration = app.Services.GetRequiredService<InstanceConfiguration>();
+        try
+        {
+            await app.OnUi(() => { configuration.MappedDrive = MappedDrive.X; chat.SelectedChatRoom = null; chat.SelectedChatRoom = room.ChatRoom; });
+            await app.Until(() => File.Exists(Path.Combine(drive, "notes.txt")), what: "the drive letter mapped to the room's folder");
+        }
+        finally
+        {
+            await app.OnUi(() => configuration.MappedDrive = MappedDrive.None);
+        }
+        await app.OnUi(() => { chat.SelectedChatRoom = null; chat.SelectedChatRoom = room.ChatRoom; });
+        await app.Until(() => !Path.Exists(drive), what: "the drive letter unmapped");
+    }
+
+    /// <summary>A user subscribed to plan 2, signed in, and the room the chat page made and shows for them.</summary>
+    private async Task<(IAsyncDisposable SignedIn, ChatViewModel Chat, ChatRoomWrapper Room)> SubscribedAsync()
+    {
+        Assert.Null(app.StandInError);
+        var signedIn = await app.SignInAsync($"chat-{Guid.NewGuid():N}@example.com", Constants.PLAN_2_STRIPE_PROD_ID);
+        var chat = await app.Until(() => app.ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null, what: "the chat page");
+        var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper, what: "the room made for a new user");
+        return (signedIn, chat, room);
+    }
+
+    private Task<List<string>> Texts(ChatRoomWrapper room) => app.OnUi(() => room.ChatRoom.Messages.ToList().Select(m => m.Text).ToList());
 }
