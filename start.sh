@@ -10,7 +10,7 @@ if [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   sleep 1
 fi
 # The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST).
-export PATH="$PWD/stubs/bin:$PATH"
+export PATH="$PWD/stubs/WindowsPrograms:$PATH"
 export STANDIN_DATA="${STANDIN_DATA:-${TMPDIR:-/tmp}/standin}"
 dotnet build -v q stubs/StandInServer/StandInServer.csproj >/dev/null
 dotnet stubs/StandInServer/bin/Debug/net10.0/StandInServer.dll >"$STANDIN_DATA.log" 2>&1 &

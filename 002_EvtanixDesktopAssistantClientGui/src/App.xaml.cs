@@ -303,7 +303,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
                 AnotarLogger.Info("" + message);
             };
             // Falls back to the default background when acrylic is unsupported.
-            TrySetDesktopAcrylicBackdrop();
+            if (_instanceConfiguration.TransparentBackground) TrySetDesktopAcrylicBackdrop();
             MainWindow.Activate();
         }
 

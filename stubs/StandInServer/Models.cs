@@ -505,7 +505,7 @@ public static class Models
         };
     }
 
-    /// <summary>Kind and length of an audio file: WAV from its header, MP3 from its first frame's bit rate, else 16 kB/s.</summary>
+    /// <summary>Kind and length of an audio file: WAV from its header, MP3 from its frames, else 16 kB/s.</summary>
     static (string Kind, double Seconds) Duration(byte[] b)
     {
         if (b.Length >= 44 && Encoding.ASCII.GetString(b, 0, 4) == "RIFF" && Encoding.ASCII.GetString(b, 8, 4) == "WAVE")
@@ -521,10 +521,21 @@ public static class Models
             return ("WAV", byteRate > 0 ? (double)dataSize / byteRate : 0);
         }
         var start = b.Length >= 10 && Encoding.ASCII.GetString(b, 0, 3) == "ID3" ? 10 + ((b[6] & 0x7F) << 21 | (b[7] & 0x7F) << 14 | (b[8] & 0x7F) << 7 | (b[9] & 0x7F)) : 0;
-        int[] rates = [0, 32, 40, 48, 56, 64, 80, 96, 112, 128, 160, 192, 224, 256, 320]; // MPEG-1 layer III, kbit/s
-        for (var i = start; i + 4 <= b.Length && i < start + 4096; i++)
-            if (b[i] == 0xFF && (b[i + 1] & 0xFE) == 0xFA && (b[i + 2] >> 4) is > 0 and < 15 and var r)
-                return ("MP3", (b.Length - i) * 8.0 / (rates[r] * 1000));
+        // MP3: the frames are walked, each giving its samples (1152 in MPEG-1, 576 in MPEG-2 and 2.5) at its sample rate.
+        int[] rates = [0, 32, 40, 48, 56, 64, 80, 96, 112, 128, 160, 192, 224, 256, 320], lowRates = [0, 8, 16, 24, 32, 40, 48, 56, 64, 80, 96, 112, 128, 144, 160];
+        int[] sampleRates = [44100, 48000, 32000];
+        var first = start;
+        while (first + 4 <= b.Length && first < start + 4096 && !(b[first] == 0xFF && (b[first + 1] & 0xE6) == 0xE2)) first++;
+        double mp3Seconds = 0;
+        for (var i = first; i + 4 <= b.Length && b[i] == 0xFF && (b[i + 1] & 0xE6) == 0xE2;)
+        {
+            int version = (b[i + 1] >> 3) & 3, r = b[i + 2] >> 4, sr = (b[i + 2] >> 2) & 3;
+            if (version == 1 || r is 0 or 15 || sr == 3) break;
+            int sampleRate = sampleRates[sr] >> (version == 3 ? 0 : version == 2 ? 1 : 2), samples = version == 3 ? 1152 : 576;
+            mp3Seconds += (double)samples / sampleRate;
+            i += samples / 8 * (version == 3 ? rates : lowRates)[r] * 1000 / sampleRate + ((b[i + 2] >> 1) & 1);
+        }
+        if (mp3Seconds > 0) return ("MP3", mp3Seconds);
         return ("audio", b.Length / 16000.0);
     }
 }

@@ -48,7 +48,7 @@ public sealed class AppFixture : IDisposable
         // As start.sh: the stand-ins of the Windows programs first on PATH, the drive letters of SUBST's in a folder of this run.
         var root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "EvtanixDesktopAssistant.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-        Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
+        Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "WindowsPrograms") + ":" + Environment.GetEnvironmentVariable("PATH"));
         Environment.SetEnvironmentVariable("SUBST_DRIVES", Directory.CreateTempSubdirectory("evtanix-drives-").FullName);
         DataFolder = Directory.CreateTempSubdirectory("evtanix-gui-").FullName + "/";
         Environment.SetEnvironmentVariable("EVTANIX_APPDATA", DataFolder);

@@ -134,6 +134,36 @@ public class ChatTests(AppFixture app)
         await app.Until(() => !Path.Exists(drive), what: "the drive letter unmapped");
     }
 
+    [Fact]
+    public async Task A_dictated_message_goes_into_the_input_through_the_microphone_and_the_transcription()
+    {
+        var (signedIn, chat, room) = await SubscribedAsync();
+        await using var _ = signedIn;
+        // The microphone stand-in records this file: a second and a half of a 440 Hz tone, 16 kHz mono.
+        var wav = Path.Combine(Directory.CreateTempSubdirectory("evtanix-voice-").FullName, "voice.wav");
+        var samples = Enumerable.Range(0, 24000).Select(i => (short)(8000 * Math.Sin(2 * Math.PI * 440 * i / 16000))).ToArray();
+        using (var w = new BinaryWriter(File.Create(wav)))
+        {
+            w.Write("RIFF"u8); w.Write(36 + samples.Length * 2); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
+            w.Write(16000); w.Write(32000); w.Write((short)2); w.Write((short)16); w.Write("data"u8); w.Write(samples.Length * 2);
+            foreach (var sample in samples) w.Write(sample);
+        }
+        Environment.SetEnvironmentVariable("AUDIO_RECORDER_INPUT", wav);
+        try
+        {
+            await app.OnUi(() => { room.Input = "Hi"; chat.ChatRoomViewModel.InputSelectionStart = 2; });
+            await app.OnUi(() => chat.ChatRoomViewModel.StartVoiceRecordingCommand.Execute().ToTask());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("AUDIO_RECORDER_INPUT", null);
+        }
+        var input = await app.OnUi(() => room.Input);
+        Assert.StartsWith("Hi  \n", input);
+        // Encoded as MP3 (the encoder adds a few frames) and transcribed with the participants as context.
+        Assert.Matches(@"MP3 recording of 1\.[5-7] seconds .* Context given: .*Participants:? Ana", input);
+    }
+
     /// <summary>A user subscribed to plan 2, signed in, and the room the chat page made and shows for them.</summary>
     private async Task<(IAsyncDisposable SignedIn, ChatViewModel Chat, ChatRoomWrapper Room)> SubscribedAsync()
     {
