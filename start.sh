@@ -11,6 +11,11 @@ if [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
 fi
 # The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST).
 export PATH="$PWD/stubs/WindowsPrograms:$PATH"
+# The tools' programs: Debian's, the DuckDB command-line stand-in, and the stand-in server's renderer and gazetteer.
+dotnet build -v q stubs/DuckDbCli/DuckDbCli.csproj >/dev/null
+export FFMPEG_PATH="${FFMPEG_PATH:-/usr/bin/ffmpeg}" SEVENZIP_PATH="${SEVENZIP_PATH:-/usr/bin/7za}" IMAGEMAGICK_PATH="${IMAGEMAGICK_PATH:-/usr/bin/convert}"
+export DUCKDB_PATH="${DUCKDB_PATH:-$PWD/stubs/DuckDbCli/bin/Debug/net10.0/duckdb}" KROKI_URL="${KROKI_URL:-https://127.0.0.1:7443/kroki}"
+export NOMINATIM_URL="${NOMINATIM_URL:-https://127.0.0.1:7443/nominatim/}" SCREEN_INPUT="${SCREEN_INPUT:--f x11grab -i $DISPLAY}" CAMERA_INPUT="${CAMERA_INPUT:--f lavfi -i testsrc}"
 export STANDIN_DATA="${STANDIN_DATA:-${TMPDIR:-/tmp}/standin}"
 dotnet build -v q stubs/StandInServer/StandInServer.csproj >/dev/null
 dotnet stubs/StandInServer/bin/Debug/net10.0/StandInServer.dll >"$STANDIN_DATA.log" 2>&1 &

@@ -41,6 +41,7 @@ namespace StandInServer
             Backend.Map(app);
             Updates.Map(app);
             Models.Map(app);
+            WebServices.Map(app);
             app.Logger.LogInformation("data folder {Data}; trust {Crt} to reach this server over https", data, Path.Combine(data, "standin.crt"));
             return app;
         }

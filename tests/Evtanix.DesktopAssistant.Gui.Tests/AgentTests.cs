@@ -90,10 +90,15 @@ public class AgentTests(AppFixture app)
         await app.Until(() => agents.Agents.Any(a => a.Agent.Id == agent.Id), what: "the new agent in the list");
     }
 
-    /// <summary>The agent list of the chat room the program shows (a room is selected at start).</summary>
+    /// <summary>
+    /// The agent list of the chat room the program shows (a room is selected at start), selected again
+    /// (the chat pages of the signed-in tests, showing their own rooms, let go of this room's wrapper).
+    /// </summary>
     private async Task<(ChatViewModel Chat, AgentListViewModel Agents)> AgentList()
     {
         var (chat, _) = await app.Chat;
+        await app.OnUi(() => chat.SelectedChatRoom = null);
+        await app.Until(() => chat.SelectedChatRoom, what: "the room selected again");
         var agents = chat.ChatRoomViewModel.AgentListViewModel;
         await app.Until(() => agents.ChatRoomWrapper?.ChatRoom, what: "a chat room in the agent list");
         return (chat, agents);

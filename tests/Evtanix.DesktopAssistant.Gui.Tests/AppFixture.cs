@@ -6,6 +6,7 @@ using System.Reflection;
 using Evtanix.DesktopAssistant.Client.Gui.Uno;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client.Gui.Wrappers;
 using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Wrappers;
 using Microsoft.Extensions.DependencyInjection;
@@ -159,6 +160,21 @@ public sealed class AppFixture : IDisposable
         var userId = await OnUi(() => Services.GetRequiredService<RealmWrapper>().UserId);
         Assert.True(await OnUi(() => auth.SilentSignInAsync()));
         return new SignOut(this, auth, userId);
+    }
+
+    /// <summary>
+    /// Signs in as a new user subscribed to plan 2 (the agents' default model needs its feature level)
+    /// and opens a new room of their own on the chat page (the rooms of one data folder are everyone's).
+    /// </summary>
+    public async Task<(IAsyncDisposable SignedIn, ChatViewModel Chat, ChatRoomWrapper Room)> SubscribedChatAsync()
+    {
+        Assert.Null(StandInError);
+        var signedIn = await SignInAsync($"user-{Guid.NewGuid():N}@example.com", Core.Constants.PLAN_2_STRIPE_PROD_ID);
+        var chat = await Until(() => ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null, what: "the chat page");
+        var before = await OnUi(() => chat.Data.ChatRooms.ToList());
+        await OnUi(() => chat.CreateChatRoom());
+        var room = await Until(() => chat.ChatRoomViewModel.ChatRoomWrapper is { } w && !before.Contains(w.ChatRoom) ? w : null, what: "a new room shown");
+        return (signedIn, chat, room);
     }
 
     private sealed class SignOut(AppFixture app, IUserAuthentication auth, ObjectId? userId) : IAsyncDisposable

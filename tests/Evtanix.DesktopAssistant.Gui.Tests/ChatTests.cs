@@ -21,7 +21,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task A_message_sent_to_a_room_with_two_agents_is_answered_by_an_agent_and_stored()
     {
-        var (signedIn, chat, wrapper) = await SubscribedAsync();
+        var (signedIn, chat, wrapper) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         var room = wrapper.ChatRoom;
         var names = new[] { "Alice", "Bob" };
@@ -29,6 +29,7 @@ public class ChatTests(AppFixture app)
         {
             foreach (var name in names) room.Agents.Add(realm.Add(new Agent { Name = name, Role = "Helper", Persona = "You help." }));
         }));
+        await app.Until(() => room.Messages.ToList().Count(m => m.Text.EndsWith(" joined the conversation")) == 2, what: "the agents joining");
 
         await app.OnUi(async () =>
         {
@@ -45,7 +46,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task Rooms_are_created_renamed_found_favoured_and_archived()
     {
-        var (signedIn, chat, first) = await SubscribedAsync();
+        var (signedIn, chat, first) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         await app.OnUi(async () => await chat.CreateChatRoomCommand.Execute());
         var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper is { } w && w != first ? w : null, what: "the new room shown");
@@ -69,7 +70,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task A_paused_room_sends_nothing_and_messages_are_pinned_kept_deleted_and_copied()
     {
-        var (signedIn, chat, room) = await SubscribedAsync();
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         var vm = chat.ChatRoomViewModel;
         await app.OnUi(() => vm.PauseCommand.Execute().ToTask());
@@ -98,7 +99,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task The_summary_and_the_title_are_taken_from_the_conversation_by_the_model()
     {
-        var (signedIn, chat, room) = await SubscribedAsync();
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         await app.OnUi(() => { room.Input = "We plan a trip to Lisbon in May."; return room.SendInputAsync(false); });
         await app.OnUi(() => chat.ChatRoomViewModel.UpdateTitleCommand.Execute().ToTask());
@@ -111,7 +112,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task A_room_sandbox_moved_to_another_folder_is_linked_and_the_room_shown_is_mapped_to_the_drive_letter()
     {
-        var (signedIn, chat, room) = await SubscribedAsync();
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         var folder = Directory.CreateTempSubdirectory("evtanix-moved-").FullName;
         File.WriteAllText(Path.Combine(folder, "notes.txt"), "moved");
@@ -137,7 +138,7 @@ public class ChatTests(AppFixture app)
     [Fact]
     public async Task A_dictated_message_goes_into_the_input_through_the_microphone_and_the_transcription()
     {
-        var (signedIn, chat, room) = await SubscribedAsync();
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
         // The microphone stand-in records this file: a second and a half of a 440 Hz tone, 16 kHz mono.
         var wav = Path.Combine(Directory.CreateTempSubdirectory("evtanix-voice-").FullName, "voice.wav");
@@ -162,16 +163,6 @@ public class ChatTests(AppFixture app)
         Assert.StartsWith("Hi  \n", input);
         // Encoded as MP3 (the encoder adds a few frames) and transcribed with the participants as context.
         Assert.Matches(@"MP3 recording of 1\.[5-7] seconds .* Context given: .*Participants:? Ana", input);
-    }
-
-    /// <summary>A user subscribed to plan 2, signed in, and the room the chat page made and shows for them.</summary>
-    private async Task<(IAsyncDisposable SignedIn, ChatViewModel Chat, ChatRoomWrapper Room)> SubscribedAsync()
-    {
-        Assert.Null(app.StandInError);
-        var signedIn = await app.SignInAsync($"chat-{Guid.NewGuid():N}@example.com", Constants.PLAN_2_STRIPE_PROD_ID);
-        var chat = await app.Until(() => app.ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null, what: "the chat page");
-        var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper, what: "the room made for a new user");
-        return (signedIn, chat, room);
     }
 
     private Task<List<string>> Texts(ChatRoomWrapper room) => app.OnUi(() => room.ChatRoom.Messages.ToList().Select(m => m.Text).ToList());

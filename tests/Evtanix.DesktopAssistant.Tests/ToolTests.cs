@@ -1,4 +1,5 @@
 using System.Text.Json.Nodes;
+using Microsoft.Extensions.DependencyInjection;
 using Evtanix.DesktopAssistant.Bond;
 using Evtanix.DesktopAssistant.Client;
 using Evtanix.DesktopAssistant.Client.Model;
@@ -154,4 +155,99 @@ public class ToolTests(StandIn StandIn)
 		var answer = await kernel.InvokePromptAsync("Please Eval \"Pow(2, 10) + 1\" for me.", new KernelArguments(settings));
 		Assert.Contains("Eval gave 1025", answer.ToString());
 	}
+	/// <summary>A program setting as CI gives it, else the Debian program (or the stand-in beside the tests).</summary>
+	private static void Program(string Variable, string Path)
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(Variable))) Environment.SetEnvironmentVariable(Variable, Path);
+	}
+
+	[Fact]
+	public async Task GeoCalculator_FindsPlacesInTheGazetteer_AndMeasuresBetweenCoordinatesAndAddresses()
+	{
+		Environment.SetEnvironmentVariable("NOMINATIM_URL", StandIn.Url + "nominatim/");
+		try
+		{
+			var kernel = With(new GeoCalculator(new ServiceCollection().AddHttpClient().BuildServiceProvider().GetRequiredService<IHttpClientFactory>()), "Geo");
+			async Task<double> Km(string Function, KernelArguments Arguments) => (await kernel.InvokeAsync("Geo", Function, Arguments)).GetValue<double>();
+
+			Assert.InRange(await Km("DistanceBetweenCoordinates", new() { ["latitude1"] = 48.8566, ["longitude1"] = 2.3522, ["latitude2"] = 51.5074, ["longitude2"] = -0.1278 }), 343, 344);
+			Assert.InRange(await Km("DistanceBetweenAddresses", new() { ["address1"] = "Paris, France", ["address2"] = "Berlin" }), 877, 879);
+			Assert.Equal(35.6762, (double)JsonNode.Parse(await Call(kernel, "Geo", "AddressToCoordinates", new() { ["address"] = "Tokyo" }))!["Latitude"]!);
+			Assert.Equal("Paris", (string?)JsonNode.Parse(await Call(kernel, "Geo", "CoordinatesToAddress", new() { ["latitude"] = 48.85, ["longitude"] = 2.30 }))!["City"]);
+
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "Geo", "AddressToCoordinates", new() { ["address"] = "Paris, Texas" }));
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "Geo", "CoordinatesToAddress", new() { ["latitude"] = 0.0, ["longitude"] = 0.0 }));
+		}
+		finally { Environment.SetEnvironmentVariable("NOMINATIM_URL", null); }
+	}
+
+	[Fact]
+	public Task FileArchiver_ArchivesAndExtractsInsideTheRoom_AndReportsFailures() => InAppData(async sandbox =>
+	{
+		Program("SEVENZIP_PATH", "/usr/bin/7za");
+		var kernel = With(new FileArchiver(), "Archiver");
+		Task<string> SevenZip(string Arguments) => Call(kernel, "Archiver", "SevenZip", new() { ["Arguments"] = Arguments, ["chatroomId"] = "room1" });
+		Directory.CreateDirectory(sandbox + "docs/sub");
+		File.WriteAllText(sandbox + "docs/a.txt", "alpha");
+		File.WriteAllText(sandbox + "docs/sub/b.txt", "beta");
+
+		Assert.Contains("Everything is Ok", await SevenZip("a \"./all.7z\" \"./docs\""));
+		Assert.Contains("docs/sub/b.txt", await SevenZip("l \"./all.7z\""));
+		await SevenZip("x \"./all.7z\" -o\"./out\"");
+		Assert.Equal(("alpha", "beta"), (File.ReadAllText(sandbox + "out/docs/a.txt"), File.ReadAllText(sandbox + "out/docs/sub/b.txt")));
+
+		await Assert.ThrowsAsync<UnauthorizedAccessException>(() => SevenZip("a \"./all.7z\" /etc/passwd"));
+		Assert.Contains("Failed to run 7-Zip", (await Assert.ThrowsAnyAsync<Exception>(() => SevenZip("x \"./none.7z\""))).Message);
+	});
+
+	[Fact]
+	public Task CsvRead_DescribesAndQueriesRoomFiles_AndRefusesBadlyQuotedPaths() => InAppData(async sandbox =>
+	{
+		Program("DUCKDB_PATH", Path.Combine(AppContext.BaseDirectory, "duckdb"));
+		var kernel = With(new CsvRead(), "Csv");
+		Task<string> Do(string Function, KernelArguments Arguments) { Arguments["chatroomId"] = "room1"; return Call(kernel, "Csv", Function, Arguments); }
+		File.WriteAllText(sandbox + "people.csv", "id,name,score\n1,Ann,3.5\n2,Bob,4\n3,Cy,\n");
+		Directory.CreateDirectory(sandbox + "data");
+		File.WriteAllText(sandbox + "data/cities.csv", "id,city\n1,Lyon\n2,Rome\n");
+
+		Assert.Equal("""{"id":"BIGINT","name":"VARCHAR","score":"DOUBLE"}""", await Do("GetShema", new() { ["csvFilePath"] = "./people.csv" }));
+		var rows = JsonNode.Parse(await Do("Fetch", new() { ["sqlQuery"] = "SELECT p.name, c.city FROM './people.csv' p JOIN './data/cities.csv' c ON p.id = c.id WHERE p.score > 3.6;" }))!;
+		Assert.Equal("""[{"name":"Bob","city":"Rome"}]""", rows.ToJsonString());
+
+		await Assert.ThrowsAsync<ArgumentException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT * FROM \"./people.csv\"" }));
+		await Assert.ThrowsAsync<ArgumentException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT 1" }));
+		await Assert.ThrowsAsync<UnauthorizedAccessException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT * FROM '../people.csv'" }));
+	});
+
+	[Fact]
+	public Task ImageEditor_CreatesResizesAndIdentifiesImages_WithAllowedToolsOnly() => InAppData(async sandbox =>
+	{
+		Program("IMAGEMAGICK_PATH", "/usr/bin/convert");
+		var kernel = With(new ImageEditor(), "Image");
+		Task<string> Magick(string Tool, string Arguments) => Call(kernel, "Image", "ImageMagick", new() { ["Tool"] = Tool, ["Arguments"] = Arguments, ["chatroomId"] = "room1" });
+
+		await Magick("convert", "-size 40x20 xc:red \"./red.png\"");
+		await Magick("convert", "\"./red.png\" -resize 50% \"./small.jpg\"");
+		Assert.Equal("20x10 JPEG", await Magick("identify", "-format \"%wx%h %m\" \"./small.jpg\""));
+
+		await Assert.ThrowsAsync<ArgumentException>(() => Magick("rm", "\"./red.png\""));
+		await Assert.ThrowsAnyAsync<Exception>(() => Magick("identify", "\"./none.png\""));
+		Assert.True(File.Exists(sandbox + "red.png"));
+	});
+
+	[Fact]
+	public Task AudioVideoEditor_MakesAndProbesAudioAndVideo_WithFfmpegAndFfprobeOnly() => InAppData(async sandbox =>
+	{
+		Program("FFMPEG_PATH", "/usr/bin/ffmpeg");
+		var kernel = With(new AudioVideoEditor(), "Media");
+		Task<string> FFmpeg(string Tool, string Arguments) => Call(kernel, "Media", "FFmpeg", new() { ["Tool"] = Tool, ["Arguments"] = Arguments, ["chatroomId"] = "room1" });
+
+		await FFmpeg("ffmpeg", "-y -f lavfi -i sine=frequency=440:duration=2 -ac 1 \"./tone.wav\"");
+		await FFmpeg("ffmpeg", "-y -f lavfi -i testsrc=size=64x48:rate=5:duration=1 -pix_fmt yuv420p \"./clip.mp4\"");
+		Assert.Equal("2.000000", (await FFmpeg("ffprobe", "-v error -show_entries format=duration -of csv=p=0 \"./tone.wav\"")).Trim());
+		Assert.Equal("video,64,48,5", (await FFmpeg("ffprobe", "-v error -show_entries stream=codec_type,width,height,nb_frames -of csv=p=0 \"./clip.mp4\"")).Trim());
+
+		await Assert.ThrowsAsync<ArgumentException>(() => FFmpeg("ffplay", "\"./tone.wav\""));
+		Assert.Contains("Failed to run FFmpeg", (await Assert.ThrowsAnyAsync<Exception>(() => FFmpeg("ffprobe", "\"./none.wav\""))).Message);
+	});
 }

@@ -142,6 +142,8 @@ public static class CommandLineHelper
 		// Cancellation is reported only after the kill, so no child is left behind.
 		CancellationToken.ThrowIfCancellationRequested();
 		await Task.WhenAll(outputTask, errorTask);
+		// A process whose streams have closed may not be reaped yet; its exit code is read after it is.
+		await Process.WaitForExitAsync();
 		var jsonReadyObject = new CommandLineResult { StandardOutput = outputBuilder.ToString(), StandardError = errorBuilder.ToString(),
 			ExitCode = Process.ExitCode };
 		return jsonReadyObject;

@@ -143,6 +143,8 @@ public class DocumentRepository : IDisposable
         bool IncludeHidden = false)
     {
         Path = Path.Replace(System.IO.Path.AltDirectorySeparatorChar, System.IO.Path.DirectorySeparatorChar);
+        // A folder given by its full path under the data folder (a room's sandbox) is taken in the map's form.
+        Path = Path.Replace(AppUtils.GetAppDataPath().Replace(System.IO.Path.AltDirectorySeparatorChar, System.IO.Path.DirectorySeparatorChar), $"{System.IO.Path.DirectorySeparatorChar}");
         var pathSegments = Path.Split(System.IO.Path.DirectorySeparatorChar);
         var fileName = pathSegments.Last();
         // A trailing file name is replaced by an empty segment so the directory walk sees the path

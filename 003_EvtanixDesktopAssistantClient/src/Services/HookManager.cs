@@ -47,7 +47,7 @@ public class HookManager
     {
         // The hooks path is used with a trailing separator, and subject folders are appended
         // directly after it.
-        EventHooksPath = AppUtils.GetHooksPath(true) + "OnEvent\\";
+        EventHooksPath = AppUtils.GetHooksPath(true) + "OnEvent" + Path.DirectorySeparatorChar;
     }
 
     public HookManager(IInfoDisplay InfoDisplay)
@@ -61,7 +61,7 @@ public class HookManager
 
     public void RegisterEventHook(string Subject)
     {
-        var hookDirectoryPath = EventHooksPath + Subject + "\\";
+        var hookDirectoryPath = EventHooksPath + Subject + Path.DirectorySeparatorChar;
         if (!Directory.Exists(hookDirectoryPath))
         {
             var logMsg = $"creating event hook directory: path='{hookDirectoryPath}'";
@@ -77,7 +77,7 @@ public class HookManager
     /// </summary>
     public async Task CallEventHooksAsync(string Subject, string Sender, string Message, string Data = "")
     {
-        var hookDirectoryPath = EventHooksPath + Subject + "\\";
+        var hookDirectoryPath = EventHooksPath + Subject + Path.DirectorySeparatorChar;
         if (Directory.Exists(hookDirectoryPath))
         {
             var tasks = new List<Task>();

@@ -16,7 +16,8 @@ namespace Evtanix.DesktopAssistant.Client.Wrappers
         private static readonly Logger AnotarLogger = LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Wrappers.DuckDbWrapper");
 
         private static readonly string INSTALL_PATH = AppUtils.GetThirdPartyPath(true) + $@"DuckDB_v1.0.0\";
-        private static readonly string DUCKDB_EXE_PATH = INSTALL_PATH + "duckdb.exe";
+        // DUCKDB_PATH names another DuckDB command line (e.g. the stand-in of stubs/DuckDbCli).
+        private static string DUCKDB_EXE_PATH => Environment.GetEnvironmentVariable("DUCKDB_PATH") is { Length: > 0 } path ? path : INSTALL_PATH + "duckdb.exe";
         private const string DOWNLOAD_URL = "https://github.com/duckdb/duckdb/releases/download/v1.0.0/duckdb_cli-windows-amd64.zip";
 
         private static HashSet<string> _requiredExtentions = new HashSet<string>();

@@ -22,7 +22,8 @@ public static class FfMpegWrapper
 
 	private static readonly string INSTALL_PATH = $"{AppUtils.GetThirdPartyPath()}ffmpeg_v6.1.1\\";
 	private static readonly string BIN_PATH = $"{INSTALL_PATH}bin\\";
-	private static readonly string EXE_PATH = $"{BIN_PATH}ffmpeg.exe";
+	// FFMPEG_PATH names another ffmpeg program (e.g. Debian's /usr/bin/ffmpeg); ffprobe is beside it.
+	private static string EXE_PATH => Environment.GetEnvironmentVariable("FFMPEG_PATH") is { Length: > 0 } path ? path : $"{BIN_PATH}ffmpeg.exe";
 	private static readonly string[] _ALLOWED_TOOLS = ["ffmpeg", "ffprobe"];
 
 	private static bool _isInstalling = false;
@@ -112,7 +113,7 @@ public static class FfMpegWrapper
 		}
 
 		var fullCommand = $"{Tool} {Arguments}";
-		var fullExePath = $"{BIN_PATH}{Tool}.exe";
+		var fullExePath = Path.Combine(Path.GetDirectoryName(EXE_PATH)!, Tool + Path.GetExtension(EXE_PATH));
 		AnotarLogger.Info($"running FFmpeg command: '{fullCommand}'");
 
 		var res =

@@ -30,7 +30,8 @@ public static class ImageMagickWrapper
 	private static readonly string INSTALL_PATH =
 		$"{AppUtils.GetThirdPartyPath()}ImageMagick_v7.1.1-33\\";
 
-	private static readonly string EXE_PATH = $"{INSTALL_PATH}magick.exe";
+	// IMAGEMAGICK_PATH names another ImageMagick program (e.g. Debian's /usr/bin/convert); the other tools are beside it.
+	private static string EXE_PATH => Environment.GetEnvironmentVariable("IMAGEMAGICK_PATH") is { Length: > 0 } path ? path : $"{INSTALL_PATH}magick.exe";
 
 	private static readonly string[] _ALLOWED_TOOLS =
 		["compare", "composite", "conjure", "convert", "identify", "magick", "mogrify", "montage", "stream"];
@@ -126,7 +127,7 @@ public static class ImageMagickWrapper
 		}
 
 		var fullCommand = $"{Tool} {Arguments}";
-		var fullExePath = $"{INSTALL_PATH}{Tool}.exe";
+		var fullExePath = Path.Combine(Path.GetDirectoryName(EXE_PATH)!, Tool + Path.GetExtension(EXE_PATH));
 		AnotarLogger.Info($"running ImageMagick command: '{fullCommand}'");
 		var response =
 			await CommandLineHelper.ExecuteAsync(fullExePath, Arguments, WorkingDirectory);

@@ -14,7 +14,8 @@ public class SevenZipWrapper
     private static readonly NLog.Logger AnotarLogger = NLog.LogManager.GetLogger("Evtanix.DesktopAssistant.Client.Wrappers.SevenZipWrapper");
 
     private static readonly string INSTALL_PATH = AppUtils.GetThirdPartyAssetsPath() + @"7-Zip_v24.06\";
-    private static readonly string EXE_PATH = INSTALL_PATH + "7za.exe";
+    // SEVENZIP_PATH names another 7za program (e.g. Debian's /usr/bin/7za).
+    private static string EXE_PATH => Environment.GetEnvironmentVariable("SEVENZIP_PATH") is { Length: > 0 } path ? path : INSTALL_PATH + "7za.exe";
 
     public static async Task<string> Run(string Arguments, string WorkingDirectory = "")
     {

@@ -47,14 +47,15 @@ public class Camera(MediaTranscriber MediaTranscriber)
         else
         {
             imagePath = Helper.GetSandboxedPath(outputJpegPath, chatroomId);
-            imagePath = Path.GetDirectoryName(imagePath) + "\\" + Path.GetFileNameWithoutExtension(imagePath) + ".jpg"; // Force .jpg extension
+            imagePath = Path.Combine(Path.GetDirectoryName(imagePath)!, Path.GetFileNameWithoutExtension(imagePath) + ".jpg"); // Force .jpg extension
             isTemporary = false;
         }
 
         try
         {
-            // Capture the image
-            await FfMpegWrapper.RunAsync("ffmpeg", $"-y -f vfwcap -i 0 -frames:v 1 \"{imagePath.Replace("\"", "")}\"", "", true);
+            // Capture the image; CAMERA_INPUT gives ffmpeg another camera input (e.g. "-f v4l2 -i /dev/video0")
+            var input = Environment.GetEnvironmentVariable("CAMERA_INPUT") is { Length: > 0 } setting ? setting : "-f vfwcap -i 0";
+            await FfMpegWrapper.RunAsync("ffmpeg", $"-y {input} -frames:v 1 \"{imagePath.Replace("\"", "")}\"", "", true);
 
             if (!File.Exists(imagePath))
             {

@@ -35,7 +35,9 @@ public class Diagrams
             .ToBase64String(Compress(Encoding.UTF8.GetBytes(diagram)))
             .Replace("+", "-").Replace("/", "_").TrimEnd('=');
 
-        var url = $"https://kroki.io/mermaid/png/{normalizedDiagram}";
+        // KROKI_URL names another Kroki server (e.g. the local renderer of stubs/StandInServer)
+        var kroki = Environment.GetEnvironmentVariable("KROKI_URL") is { Length: > 0 } setting ? setting.TrimEnd('/') : "https://kroki.io";
+        var url = $"{kroki}/mermaid/png/{normalizedDiagram}";
         string fileExtension = ".png";
         var uniqueString = DateTime.Now.ToString("yyyyMMddHHmmssfff");
         var fileName = $"image_mermaid_{uniqueString}{fileExtension}";

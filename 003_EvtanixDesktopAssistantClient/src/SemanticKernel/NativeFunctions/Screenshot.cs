@@ -48,14 +48,15 @@ public class Screenshot(MediaTranscriber MediaTranscriber)
 		else
 		{
 		    imagePath = Helper.GetSandboxedPath(outputPath, chatroomId);
-		    imagePath = Path.GetDirectoryName(imagePath) + "\\" + Path.GetFileNameWithoutExtension(imagePath) + ".png";
+		    imagePath = Path.Combine(Path.GetDirectoryName(imagePath)!, Path.GetFileNameWithoutExtension(imagePath) + ".png");
 		    isTemporary = false;
 		}
 
 		try
 		{
-			// Capture the image with ffmpeg
-			await FfMpegWrapper.RunAsync("ffmpeg", $"-y -f gdigrab -framerate 1 -i desktop -frames:v 1 \"{imagePath}\"", InstallIfNeeded: true);
+			// Capture the image with ffmpeg; SCREEN_INPUT gives it another screen input (e.g. "-f x11grab -i :99")
+			var input = Environment.GetEnvironmentVariable("SCREEN_INPUT") is { Length: > 0 } setting ? setting : "-f gdigrab -framerate 1 -i desktop";
+			await FfMpegWrapper.RunAsync("ffmpeg", $"-y {input} -frames:v 1 \"{imagePath}\"", InstallIfNeeded: true);
 			if (!File.Exists(imagePath))
 			    throw new Exception("Failed to capture a screenshot with FFmpeg");
 

@@ -1,0 +1,93 @@
+// Context, events, hooks, custom tools and plugins of a subscribed user, as the program starts them
+// (its tool providers, context providers and event sources), through a room and an agent answering
+// with the model stand-in.
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using Evtanix.DesktopAssistant.Client;
+using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
+using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client.Services;
+using Evtanix.DesktopAssistant.Core;
+using Evtanix.DesktopAssistant.Core.Data;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Evtanix.DesktopAssistant.Gui.Tests;
+
+[Collection("App")]
+public class ExtensionTests(AppFixture app)
+{
+    [Fact]
+    public async Task An_agent_gets_its_context_calls_its_custom_tool_and_plugin_and_is_not_offered_a_tool_it_may_not_use()
+    {
+        var id = Guid.NewGuid().ToString("N")[..6];
+        File.WriteAllText(AppUtils.GetContextPath(true) + $"Garden{id}.txt", "Tomatoes need six hours of sun.");
+        var tool = Directory.CreateDirectory(AppUtils.GetCustomToolsPath(useBackwardsPathCompatibility: true) + "Echoer" + id).FullName;
+        File.WriteAllText(Path.Combine(tool, "manifest.json"), """
+            { "description": "Echoes words", "functions": [ { "name": "EchoWord", "description": "Echoes a word",
+              "parameters": [ { "name": "word", "description": "The word to echo" } ], "command": "echo echoed-{{word}}" } ] }
+            """);
+        // An OpenAI plugin whose OpenAPI document describes the stand-in server's version route.
+        var spec = Path.Combine(Directory.CreateTempSubdirectory("evtanix-plugin-").FullName, "openapi.json");
+        File.WriteAllText(spec, """
+            { "openapi": "3.0.1", "info": { "title": "Updates", "version": "1" }, "servers": [ { "url": "https://127.0.0.1:7443" } ],
+              "paths": { "/update/version/{app}": { "get": { "operationId": "GetLatestVersion", "summary": "The latest version of an app",
+                "parameters": [ { "name": "app", "in": "path", "required": true, "schema": { "type": "string" } } ],
+                "responses": { "200": { "description": "The version" } } } } } }
+            """);
+        File.WriteAllText(AppUtils.GetOpenAiPluginsPath(true) + $"Updates{id}.json",
+            $$"""{ "schema_version": "v1", "name_for_model": "updates", "description_for_model": "Versions", "api": { "type": "openapi", "url": "{{new Uri(spec)}}" } }""");
+        var tools = app.Services.GetRequiredService<ToolRegistry>();
+        await app.Until(() => tools.IsRegistered("Echoer" + id) && tools.IsRegistered("Updates" + id), what: "the custom tool and the plugin registered");
+
+        var (signedIn, chat, wrapper) = await app.SubscribedChatAsync();
+        var room = wrapper.ChatRoom;
+        await using var _ = signedIn;
+        await app.OnUi(() => chat.Data.Write(realm =>
+        {
+            var agent = realm.Add(new Agent { Name = "Toolsmith", Role = "Helper", Persona = "You help." });
+            agent.ContextSubscriptions.Add("Garden" + id);
+            agent.AllowedTools.Add("Echoer" + id);
+            agent.AllowedTools.Add("Updates" + id);
+            room.Agents.Add(agent);
+        }));
+        StandInServer.Updates.Latest = "7.7.6";
+
+        var echo = await Ask(room, "Toolsmith, please run EchoWord with the word banana.");
+        Assert.Contains("echoed-", echo.Text);
+        Assert.Contains("Tomatoes need six hours of sun", echo.DiagnosticData);
+        Assert.Contains("7.7.6", (await Ask(room, "Toolsmith, please call GetLatestVersion for the app planner.")).Text);
+        var clock = await Ask(room, "Toolsmith, please use the Clock tool now.");
+        Assert.DoesNotContain(" gave ", clock.Text);
+    }
+
+    [Fact]
+    public async Task A_dropped_event_file_becomes_a_message_of_the_subscribed_room_and_runs_its_hook_with_its_environment()
+    {
+        var (signedIn, chat, wrapper) = await app.SubscribedChatAsync();
+        var room = wrapper.ChatRoom;
+        await using var _ = signedIn;
+        var subject = "Custom.Oven" + Guid.NewGuid().ToString("N")[..6];
+        var output = Path.Combine(Path.GetTempPath(), subject + ".out");
+        var hook = Directory.CreateDirectory(HookManager.EventHooksPath + subject).FullName + "/hook.sh";
+        File.WriteAllText(hook, $"#!/bin/sh\nprintf '%s|%s|%s|%s' \"$SENDER\" \"$MESSAGE\" \"$DATA\" \"$1\" > '{output}'\n");
+        File.SetUnixFileMode(hook, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        await app.OnUi(() => chat.Data.Write(realm => room.Configuration.EventSubscriptions.Add(subject)));
+
+        // Dropped whole into the folder (written beside it, then moved in), as a file manager does.
+        var written = Path.Combine(Path.GetTempPath(), subject + ".json");
+        File.WriteAllText(written, $$"""{ "subject": "{{subject}}", "displayName": "Oven", "message": "The oven is hot", "data": { "celsius": 220 } }""");
+        File.Move(written, AppUtils.GetEventsPath(true) + subject + ".json");
+        await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.Text.Contains("The oven is hot")), what: "the event as a room message");
+        var ran = await app.Until(() => File.Exists(output) ? File.ReadAllText(output) : null, what: "the hook's output");
+        Assert.Matches(@"^CustomEventSource\|The oven is hot\|\{\s*""celsius"": 220\s*\}\|The oven is hot$", ran);
+    }
+
+    /// <summary>Sends text to the room shown and waits for the agent's answer to it.</summary>
+    private async Task<Message> Ask(ChatRoom room, string text)
+    {
+        var chat = (ChatViewModel)await app.OnUi(() => app.ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null);
+        var before = await app.OnUi(() => room.Messages.Count());
+        await app.OnUi(() => { chat.ChatRoomViewModel.ChatRoomWrapper.Input = text; return chat.ChatRoomViewModel.SendCommand.Execute(false).ToTask(); });
+        return await app.Until(() => room.Messages.ToList().Skip(before).FirstOrDefault(m => m.AuthorRole == Role.Agent), TimeSpan.FromSeconds(60), "the agent's answer to: " + text);
+    }
+}
