@@ -165,5 +165,19 @@ public class ChatTests(AppFixture app)
         Assert.Matches(@"MP3 recording of 1\.[5-7] seconds .* Context given: .*Participants:? Ana", input);
     }
 
+    [Fact]
+    public async Task New_rooms_take_the_default_settings_edited_on_the_settings_page()
+    {
+        var (signedIn, chat, first) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var defaults = await app.Until(() => chat.ConfigurationViewModel.ChatRoomConfigurationViewModel, what: "the default room settings");
+        Assert.True(defaults.IsDefault);
+        await app.OnUi(() => { defaults.ChatRoom_IsConfidential.Value = true; defaults.ChatRoom_AgentSpeed.Value = 0.25f; });
+        await app.OnUi(() => chat.CreateChatRoom());
+        var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper is { } w && w != first ? w.ChatRoom : null, what: "the new room shown");
+        Assert.Equal((true, 0.25f), await app.OnUi(() => (room.Configuration.IsConfidential, room.Configuration.AgentSpeed)));
+        Assert.False(await app.OnUi(() => first.ChatRoom.Configuration.IsConfidential));
+    }
+
     private Task<List<string>> Texts(ChatRoomWrapper room) => app.OnUi(() => room.ChatRoom.Messages.ToList().Select(m => m.Text).ToList());
 }

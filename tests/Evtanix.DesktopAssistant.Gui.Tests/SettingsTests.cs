@@ -1,0 +1,69 @@
+// The settings page's jobs of a subscribed user, through ConfigurationViewModel as the chat page holds
+// it: the settings that need a restart, and the local model runner's list from the model stand-in.
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using Evtanix.DesktopAssistant.Bond;
+using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
+using Evtanix.DesktopAssistant.Client.Services;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Evtanix.DesktopAssistant.Gui.Tests;
+
+[Collection("App")]
+public class SettingsTests(AppFixture app)
+{
+    [Fact]
+    public async Task Theme_transparency_and_log_level_each_ask_for_a_restart()
+    {
+        var (signedIn, chat, _) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var settings = chat.ConfigurationViewModel.InstanceConfiguration;
+        var info = app.Services.GetRequiredService<InfoDisplayViewModel>();
+        var (theme, transparent, level) = (settings.VisualTheme, settings.TransparentBackground, settings.LogLevel);
+        var prompts = 0;
+        System.ComponentModel.PropertyChangedEventHandler count = (_, e) => { if (e.PropertyName == nameof(info.IsOpen) && info.IsOpen && info.ActionText == "Restart now") prompts++; };
+        info.PropertyChanged += count;
+        try
+        {
+            foreach (var change in new Action[] { () => settings.VisualTheme = VisualTheme.Dark, () => settings.TransparentBackground = !transparent, () => settings.LogLevel = LogLevel.Debug })
+            {
+                var before = await app.OnUi(() => prompts);
+                await app.OnUi(change);
+                await app.Until(() => prompts > before, what: "the restart prompt");
+                Assert.Equal(("Changes will take effect after application restart.", InfoSeverity.Warning), await app.OnUi(() => (info.Message, info.Severity)));
+            }
+        }
+        finally
+        {
+            info.PropertyChanged -= count;
+            await app.OnUi(() => { settings.VisualTheme = theme; settings.TransparentBackground = transparent; settings.LogLevel = level; });
+        }
+    }
+
+    [Fact]
+    public async Task Enabling_the_local_model_runner_lists_its_models_for_the_agents_and_disabling_it_removes_them()
+    {
+        var (signedIn, chat, _) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var configuration = chat.ConfigurationViewModel;
+        var models = app.Services.GetRequiredService<LanguageModelFactory>();
+        var url = configuration.InstanceConfiguration.OllamaServerUrl;
+        try
+        {
+            await app.OnUi(() => configuration.InstanceConfiguration.OllamaServerUrl = "https://127.0.0.1:7443/ollama");
+            await app.OnUi(() => configuration.EnableOllamaCommand.Execute().ToTask());
+            var listed = (await app.OnUi(() => configuration.OllamaModels)).Split('\n');
+            Assert.NotEmpty(listed);
+            Assert.All(listed, name => Assert.StartsWith("ollama/", name));
+            Assert.Contains(listed[0], await app.OnUi(() => models.GetAvailableLanguageModelNames(2).ToList()));
+
+            await app.OnUi(() => configuration.DisableOllamaCommand.Execute().ToTask());
+            Assert.Equal("", await app.OnUi(() => configuration.OllamaModels));
+            Assert.DoesNotContain(listed[0], await app.OnUi(() => models.GetAvailableLanguageModelNames(2).ToList()));
+        }
+        finally
+        {
+            await app.OnUi(() => configuration.InstanceConfiguration.OllamaServerUrl = url);
+        }
+    }
+}
