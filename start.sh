@@ -9,6 +9,9 @@ if [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 -nolisten tcp >/dev/null 2>&1 &
   sleep 1
 fi
+# File pickers (avatar, agent import and export, a room's folder) ask the desktop portal over D-Bus: without
+# a session bus, the rest runs in one of its own (dbus-run-session; xdg-desktop-portal-gtk shows the dialogs).
+if [ -z "${DBUS_SESSION_BUS_ADDRESS:-}" ] && command -v dbus-run-session >/dev/null; then exec dbus-run-session -- "$PWD/$(basename "$0")" "$@"; fi
 # The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST).
 export PATH="$PWD/stubs/WindowsPrograms:$PATH"
 # The tools' programs: Debian's, the DuckDB command-line stand-in, and the stand-in server's renderer and gazetteer.

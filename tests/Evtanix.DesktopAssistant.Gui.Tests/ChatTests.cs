@@ -97,11 +97,13 @@ public class ChatTests(AppFixture app)
     }
 
     [Fact]
-    public async Task The_summary_and_the_title_are_taken_from_the_conversation_by_the_model()
+    public async Task A_message_to_a_room_without_agents_opens_the_agent_pane_and_the_model_gives_summary_and_title()
     {
         var (signedIn, chat, room) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
-        await app.OnUi(() => { room.Input = "We plan a trip to Lisbon in May."; return room.SendInputAsync(false); });
+        // Sent to a room without agents: the agent pane opens with its tip, and the message still goes.
+        await app.OnUi(() => { chat.ChatRoomViewModel.IsRightPaneVisible = false; room.Input = "We plan a trip to Lisbon in May."; return chat.ChatRoomViewModel.SendCommand.Execute(false).ToTask(); });
+        Assert.True(await app.OnUi(() => chat.ChatRoomViewModel.IsRightPaneVisible && chat.ChatRoomViewModel.IsEmptyChatRoomTeachingTipOpen));
         await app.OnUi(() => chat.ChatRoomViewModel.UpdateTitleCommand.Execute().ToTask());
         var (name, summary) = await app.OnUi(() => (room.ChatRoom.Name, room.ChatRoom.Summary));
         Assert.Contains("Lisbon", summary);
