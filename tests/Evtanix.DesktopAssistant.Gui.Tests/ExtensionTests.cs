@@ -61,7 +61,7 @@ public class ExtensionTests(AppFixture app)
     }
 
     [Fact]
-    public async Task A_dropped_event_file_becomes_a_message_of_the_subscribed_room_and_runs_its_hook_with_its_environment()
+    public async Task A_dropped_event_file_and_a_timer_event_become_messages_of_the_subscribed_room_and_the_file_runs_its_hook()
     {
         var (signedIn, chat, wrapper) = await app.SubscribedChatAsync();
         var room = wrapper.ChatRoom;
@@ -71,7 +71,7 @@ public class ExtensionTests(AppFixture app)
         var hook = Directory.CreateDirectory(HookManager.EventHooksPath + subject).FullName + "/hook.sh";
         File.WriteAllText(hook, $"#!/bin/sh\nprintf '%s|%s|%s|%s' \"$SENDER\" \"$MESSAGE\" \"$DATA\" \"$1\" > '{output}'\n");
         File.SetUnixFileMode(hook, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        await app.OnUi(() => chat.Data.Write(realm => room.Configuration.EventSubscriptions.Add(subject)));
+        await app.OnUi(() => chat.Data.Write(realm => { room.Configuration.EventSubscriptions.Add(subject); room.Configuration.EventSubscriptions.Add("Timer.EveryMinute"); }));
 
         // Dropped whole into the folder (written beside it, then moved in), as a file manager does.
         var written = Path.Combine(Path.GetTempPath(), subject + ".json");
@@ -80,6 +80,10 @@ public class ExtensionTests(AppFixture app)
         await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.Text.Contains("The oven is hot")), what: "the event as a room message");
         var ran = await app.Until(() => File.Exists(output) ? File.ReadAllText(output) : null, what: "the hook's output");
         Assert.Matches(@"^CustomEventSource\|The oven is hot\|\{\s*""celsius"": 220\s*\}\|The oven is hot$", ran);
+        // The timer source's event of the next whole minute comes the same way.
+        var timerEvents = await app.OnUi(() => chat.Data.Events.Count(e => e.Subject == "Timer.EveryMinute"));
+        await app.Until(() => chat.Data.Events.Count(e => e.Subject == "Timer.EveryMinute") > timerEvents, TimeSpan.FromSeconds(75), "the next minute's timer event");
+        await app.Until(() => room.Messages.ToList().Count(m => m.AuthorName == "Timer") > 0, what: "the timer event as a room message");
     }
 
     /// <summary>Sends text to the room shown and waits for the agent's answer to it.</summary>
