@@ -2,7 +2,11 @@
 // it: the settings that need a restart, and the local model runner's list from the model stand-in.
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using System.Reflection;
 using Evtanix.DesktopAssistant.Bond;
+using Evtanix.DesktopAssistant.Client;
+using Evtanix.DesktopAssistant.Client.Gui.Uno;
+using Evtanix.DesktopAssistant.Core.Bond;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client.Services;
 using Microsoft.Extensions.DependencyInjection;
@@ -13,7 +17,7 @@ namespace Evtanix.DesktopAssistant.Gui.Tests;
 public class SettingsTests(AppFixture app)
 {
     [Fact]
-    public async Task Theme_transparency_and_log_level_each_ask_for_a_restart()
+    public async Task Theme_transparency_and_log_level_each_ask_for_a_restart_and_are_saved_for_the_next_start()
     {
         var (signedIn, chat, _) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
@@ -32,6 +36,10 @@ public class SettingsTests(AppFixture app)
                 await app.Until(() => prompts > before, what: "the restart prompt");
                 Assert.Equal(("Changes will take effect after application restart.", InfoSeverity.Warning), await app.OnUi(() => (info.Message, info.Severity)));
             }
+            // What the restart (and closing the window) saves is what the next start reads.
+            await app.OnUi(() => typeof(App).GetMethod("SaveConfiguration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Microsoft.UI.Xaml.Application.Current, null));
+            var saved = BondUtils.LoadOrCreate<InstanceConfiguration>(AppUtils.GetAppDataPath() + "BrainSoup.conf");
+            Assert.Equal((VisualTheme.Dark, !transparent, LogLevel.Debug), (saved.VisualTheme, saved.TransparentBackground, saved.LogLevel));
         }
         finally
         {
