@@ -5,6 +5,9 @@
 //   /kroki/mermaid/png/{diagram}            stand-in for the Kroki diagram renderer: the diagram (deflated, base64url) is
 //                                           read as a Mermaid graph and drawn as a plain PNG, one box per node, one row per
 //                                           step from the first nodes, one line per edge; dark when the diagram asks for it.
+//   /youtube/watch?v={id}, /youtube/api/timedtext   stand-in for the video site the YouTube tool reads: a watch page with the
+//                                           title and caption tracks of a video of the small catalogue below, and its
+//                                           timed-text XML, each line timed by its words (a video not in it has no captions).
 using System.Globalization;
 using System.IO.Compression;
 using System.Text;
@@ -30,8 +33,33 @@ static class WebServices
         new("Sydney", "New South Wales", "Australia", "au", -33.8688, 151.2093),
     ];
 
+    record Video(string Title, string Language, string[] Lines);
+
+    static readonly Dictionary<string, Video> Videos = new()
+    {
+        ["dQw4w9WgXcQ"] = new("Baking bread at home", "en", ["Today we bake a simple loaf.", "Mix flour, water, salt & yeast.", "Let it rise for two hours, then bake at 230 degrees."]),
+        ["9bZkp7q19f0"] = new("Le vélo en ville", "fr", ["Bonjour à tous.", "Aujourd'hui, on parle du vélo en ville."]),
+    };
+
     public static void Map(WebApplication app)
     {
+        app.MapGet("/youtube/watch", (string v) => Results.Content(Videos.TryGetValue(v ?? "", out var video)
+            ? $"<html><head><title>{System.Net.WebUtility.HtmlEncode(video.Title)} - YouTube</title></head><body><script>var ytInitialPlayerResponse = "
+              + $"{{\"captions\":{{\"playerCaptionsTracklistRenderer\":{{\"captionTracks\":[{{\"baseUrl\":\"/youtube/api/timedtext?v={v}&lang={video.Language}&fmt=srv3\",\"languageCode\":\"{video.Language}\",\"kind\":\"asr\"}}]}}}}}};</script></body></html>"
+            : "<html><head><title>YouTube</title></head><body>This video isn't available.</body></html>", "text/html"));
+        app.MapGet("/youtube/api/timedtext", (string v, string lang) =>
+        {
+            if (!Videos.TryGetValue(v ?? "", out var video) || video.Language != lang) return Results.Content("", "text/xml");
+            var xml = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\" ?><transcript>");
+            var start = 0.0;
+            foreach (var line in video.Lines)
+            {
+                var seconds = 0.4 * line.Split(' ').Length;
+                xml.Append(CultureInfo.InvariantCulture, $"<text start=\"{start:0.##}\" dur=\"{seconds:0.##}\">{System.Net.WebUtility.HtmlEncode(line)}</text>");
+                start += seconds;
+            }
+            return Results.Content(xml.Append("</transcript>").ToString(), "text/xml");
+        });
         app.MapGet("/nominatim/search", (string q) => Results.Json(Gazetteer
             .Where(p => Regex.IsMatch(q ?? "", $@"\b{Regex.Escape(p.City)}\b", RegexOptions.IgnoreCase)
                 && (!q.Contains(',') || q.Split(',').Skip(1).All(part => part.Trim().Length == 0 || (p.Country + " " + p.State + " " + p.CountryCode).Contains(part.Trim(), StringComparison.OrdinalIgnoreCase))))

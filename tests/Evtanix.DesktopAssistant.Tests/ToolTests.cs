@@ -181,6 +181,59 @@ public class ToolTests(StandIn StandIn)
 		finally { Environment.SetEnvironmentVariable("NOMINATIM_URL", null); }
 	}
 
+	/// <summary>The stand-ins of the Windows programs (stubs/WindowsPrograms), as start.sh has them.</summary>
+	private static string WindowsPrograms()
+	{
+		var root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "EvtanixDesktopAssistant.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'))!;
+		return Path.Combine(root, "stubs", "WindowsPrograms");
+	}
+
+	[Fact]
+	public async Task PowerShell_and_CMD_RunACommand_AndAnswerWithTheErrorOutputOfAFailure()
+	{
+		// As start.sh: the Windows programs' stand-ins first on PATH, PowerShell 7 (the PowerShell dotnet tool) beside.
+		var tools = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dotnet", "tools");
+		Environment.SetEnvironmentVariable("PATH", WindowsPrograms() + ":" + tools + ":" + Environment.GetEnvironmentVariable("PATH"));
+		var kernel = With(new PowerShell(), "PowerShell");
+		kernel.Plugins.AddFromObject(new CMD(), "CMD");
+		Assert.Equal("5", await Call(kernel, "PowerShell", "Run", new() { ["command"] = "Write-Output (2+3)" }));
+		Assert.Contains("NoSuchCmdlet", await Call(kernel, "PowerShell", "Run", new() { ["command"] = "NoSuchCmdlet" }));
+		Assert.Equal("hi", await Call(kernel, "CMD", "Run", new() { ["command"] = "echo hi" }));
+		Assert.Contains("not found", await Call(kernel, "CMD", "Run", new() { ["command"] = "no-such-program" }));
+	}
+
+	[Fact]
+	public async Task GuiAutomator_SendsMessageBoxesToItsOutput_AndRefusesForbiddenCommands()
+	{
+		Environment.SetEnvironmentVariable("AUTOHOTKEY_PATH", Path.Combine(WindowsPrograms(), "AutoHotkey"));
+		try
+		{
+			var kernel = With(new GuiAutomator(), "Gui");
+			Assert.Equal("Window count: 3", (await Call(kernel, "Gui", "AutoHotKey", new() { ["script"] = "Sleep, 10\nMsgBox Window count: 3" })).Trim());
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "Gui", "AutoHotKey", new() { ["script"] = "FileDelete, C:\\notes.txt" }));
+		}
+		finally { Environment.SetEnvironmentVariable("AUTOHOTKEY_PATH", null); }
+	}
+
+	[Fact]
+	public async Task YouTube_GivesATimedTranscriptInTheVideosLanguage_AndRefusesMissingOnesAndOtherAddresses()
+	{
+		Environment.SetEnvironmentVariable("YOUTUBE_URL", StandIn.Url + "youtube");
+		try
+		{
+			var kernel = With(new YouTube(), "YouTube");
+			Assert.Equal("Title: Baking bread at home\nLanguage: en (auto-generated)\n\n[0:00] Today we bake a simple loaf.\n[0:02] Mix flour, water, salt & yeast.\n"
+				+ "[0:04] Let it rise for two hours, then bake at 230 degrees.", await Call(kernel, "YouTube", "GetTranscript", new() { ["videoUrlOrId"] = "https://youtu.be/dQw4w9WgXcQ" }));
+			Assert.StartsWith("Title: Le vélo en ville\nLanguage: fr (auto-generated)\n\nBonjour", await Call(kernel, "YouTube", "GetTranscript", new() { ["videoUrlOrId"] = "9bZkp7q19f0", ["language"] = "fr", ["withTimestamps"] = false }));
+
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "YouTube", "GetTranscript", new() { ["videoUrlOrId"] = "dQw4w9WgXcQ", ["language"] = "de" }));
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "YouTube", "GetTranscript", new() { ["videoUrlOrId"] = "aaaaaaaaaaa" }));
+			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "YouTube", "GetTranscript", new() { ["videoUrlOrId"] = "https://example.com/watch" }));
+		}
+		finally { Environment.SetEnvironmentVariable("YOUTUBE_URL", null); }
+	}
+
 	[Fact]
 	public Task FileArchiver_ArchivesAndExtractsInsideTheRoom_AndReportsFailures() => InAppData(async sandbox =>
 	{
