@@ -4,7 +4,9 @@
 // prompts and the model stand-in.
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
+using Microsoft.UI.Xaml.Controls;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client;
 using Evtanix.DesktopAssistant.Client.Gui.Wrappers;
@@ -165,6 +167,24 @@ public class ChatTests(AppFixture app)
         Assert.StartsWith("Hi  \n", input);
         // Encoded as MP3 (the encoder adds a few frames) and transcribed with the participants as context.
         Assert.Matches(@"MP3 recording of 1\.[5-7] seconds .* Context given: .*Participants:? Ana", input);
+    }
+
+    [Fact]
+    public async Task The_room_view_browses_the_rooms_sandbox()
+    {
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var sandbox = await app.OnUi(() => room.SandboxedFileSystemPath);
+        Directory.CreateDirectory(Path.Combine(sandbox, "plans"));
+        File.WriteAllText(Path.Combine(sandbox, "plans", "trip.md"), "# Trip");
+        File.WriteAllText(Path.Combine(sandbox, "notes.txt"), "notes");
+        var explorer = await app.Until(() => AppFixture.RegionFrame(app.ShellFrame.Content as ChatView, "MainFrame")?.Content is ChatRoomView view
+            ? AppFixture.Descendants(view).OfType<FileExplorer>().FirstOrDefault(e => e.RootPath == sandbox) : null, what: "the room's file explorer");
+        var list = await app.OnUi(() => AppFixture.Descendants(explorer).OfType<ListView>().Single());
+        await app.OnUi(explorer.Refresh);
+        Assert.Equal(["plans/", "notes.txt"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
+        await app.OnUi(() => explorer.CurrentPath = Path.Combine(sandbox, "plans"));
+        Assert.Equal(["..", "trip.md"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
     }
 
     [Fact]
