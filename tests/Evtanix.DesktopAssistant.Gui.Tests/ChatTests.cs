@@ -7,6 +7,7 @@ using System.Reactive.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media.Imaging;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client;
 using Evtanix.DesktopAssistant.Client.Gui.Wrappers;
@@ -185,6 +186,18 @@ public class ChatTests(AppFixture app)
         Assert.Equal(["plans/", "notes.txt"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
         await app.OnUi(() => explorer.CurrentPath = Path.Combine(sandbox, "plans"));
         Assert.Equal(["..", "trip.md"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
+    }
+
+    [Fact]
+    public async Task A_message_in_Markdown_shows_the_image_its_relative_address_names_in_the_sandbox()
+    {
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var sandbox = await app.OnUi(() => room.SandboxedFileSystemPath);
+        await app.OnUi(() => { room.Input = "The plan: ![plan](./plan.png)"; return room.SendInputAsync(false); });
+        var image = await app.Until(() => AppFixture.RegionFrame(app.ShellFrame.Content as ChatView, "MainFrame")?.Content is ChatRoomView view
+            ? AppFixture.Descendants(view).OfType<Image>().Select(i => (i.Source as BitmapImage)?.UriSource).FirstOrDefault(u => u?.ToString().EndsWith("plan.png") == true) : null, what: "the message's image");
+        Assert.Equal(new Uri(sandbox + "plan.png"), image);
     }
 
     [Fact]
