@@ -1,4 +1,4 @@
-// Stand-in for two web services the tools call, served beside the other hosts:
+// Stand-in for the three web services the tools call, served beside the other hosts:
 //   /nominatim/search, /nominatim/reverse   stand-in for the Nominatim geocoder (jsonv2 answers), computed from the small
 //                                           gazetteer below: a place is found by its name in the query, and coordinates
 //                                           give the nearest place within 50 km (else Nominatim's "Unable to geocode").

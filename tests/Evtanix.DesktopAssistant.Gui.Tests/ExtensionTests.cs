@@ -4,10 +4,8 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client;
-using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client.Services;
-using Evtanix.DesktopAssistant.Core;
 using Evtanix.DesktopAssistant.Core.Data;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -52,11 +50,11 @@ public class ExtensionTests(AppFixture app)
         }));
         StandInServer.Updates.Latest = "7.7.6";
 
-        var echo = await Ask(room, "Toolsmith, please run EchoWord with the word banana.");
+        var echo = await Ask(chat, room, "Toolsmith, please run EchoWord with the word banana.");
         Assert.Contains("echoed-", echo.Text);
         Assert.Contains("Tomatoes need six hours of sun", echo.DiagnosticData);
-        Assert.Contains("7.7.6", (await Ask(room, "Toolsmith, please call GetLatestVersion for the app planner.")).Text);
-        var clock = await Ask(room, "Toolsmith, please use the Clock tool now.");
+        Assert.Contains("7.7.6", (await Ask(chat, room, "Toolsmith, please call GetLatestVersion for the app planner.")).Text);
+        var clock = await Ask(chat, room, "Toolsmith, please use the Clock tool now.");
         Assert.DoesNotContain(" gave ", clock.Text);
     }
 
@@ -86,10 +84,9 @@ public class ExtensionTests(AppFixture app)
         await app.Until(() => room.Messages.ToList().Count(m => m.AuthorName == "Timer") > 0, what: "the timer event as a room message");
     }
 
-    /// <summary>Sends text to the room shown and waits for the agent's answer to it.</summary>
-    private async Task<Message> Ask(ChatRoom room, string text)
+    /// <summary>Sends text to the room the chat page shows and waits for the agent's answer to it.</summary>
+    private async Task<Message> Ask(ChatViewModel chat, ChatRoom room, string text)
     {
-        var chat = (ChatViewModel)await app.OnUi(() => app.ShellFrame.Content is ChatView { DataContext: ChatViewModel vm } ? vm : null);
         var before = await app.OnUi(() => room.Messages.Count());
         await app.OnUi(() => { chat.ChatRoomViewModel.ChatRoomWrapper.Input = text; return chat.ChatRoomViewModel.SendCommand.Execute(false).ToTask(); });
         return await app.Until(() => room.Messages.ToList().Skip(before).FirstOrDefault(m => m.AuthorRole == Role.Agent), TimeSpan.FromSeconds(60), "the agent's answer to: " + text);
