@@ -43,7 +43,8 @@ public sealed class StandIn : IAsyncLifetime
 		if (!File.Exists(trusted) || File.ReadAllText(trusted) != File.ReadAllText(Path.Combine(data, "standin.crt")))
 		{
 			File.Copy(Path.Combine(data, "standin.crt"), trusted, true);
-			Process.Start("update-ca-certificates")!.WaitForExit();
+			// One update at a time: the other test project updates the trust store too, and concurrent runs write one bundle.
+			Process.Start("flock", ["/tmp/update-ca-certificates.lock", "update-ca-certificates"])!.WaitForExit();
 		}
 	}
 
