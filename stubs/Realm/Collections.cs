@@ -19,8 +19,11 @@ namespace Realms
         public static IRealmCollection<T> AsRealmCollection<T>(this IList<T> list) => list as IRealmCollection<T> ?? throw new ArgumentException("not a list of the database", nameof(list));
     }
 
-    /// <summary>Base of the collections that notify their listeners after a committed write.</summary>
-    public abstract class NotifyingCollection<T> : IRealmCollection<T>, Store.IRefreshable
+    /// <summary>
+    /// Base of the collections that notify their listeners after a committed write. As the package's
+    /// collections, each is a read-only IList too: XAML lists follow the changes of an IList source only.
+    /// </summary>
+    public abstract class NotifyingCollection<T> : IRealmCollection<T>, IList, Store.IRefreshable
     {
         private NotifyCollectionChangedEventHandler _collectionChanged;
         private List<T> _lastSeen;
@@ -29,7 +32,7 @@ namespace Realms
         public bool IsValid => true;
         public abstract IEnumerator<T> GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public int Count => this.AsEnumerable().Count();
+        public int Count => this.AsEnumerable().ToList().Count; // Enumerable.Count would ask ICollection.Count, this
         public T this[int index] => this.AsEnumerable().ElementAt(index);
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -44,6 +47,20 @@ namespace Realms
         }
 
         internal bool HasListeners => _collectionChanged != null;
+
+        object IList.this[int index] { get => this[index]; set => throw new NotSupportedException(); }
+        bool IList.IsReadOnly => true;
+        bool IList.IsFixedSize => false;
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => this;
+        int IList.IndexOf(object value) => value is T item ? this.AsEnumerable().ToList().IndexOf(item) : -1;
+        bool IList.Contains(object value) => ((IList)this).IndexOf(value) >= 0;
+        void ICollection.CopyTo(Array array, int index) => this.AsEnumerable().ToArray().CopyTo(array, index);
+        int IList.Add(object value) => throw new NotSupportedException();
+        void IList.Insert(int index, object value) => throw new NotSupportedException();
+        void IList.Remove(object value) => throw new NotSupportedException();
+        void IList.RemoveAt(int index) => throw new NotSupportedException();
+        void IList.Clear() => throw new NotSupportedException();
 
         void Store.IRefreshable.Refresh() => Refresh();
 

@@ -18,6 +18,7 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
 using MongoDB.Bson;
 using Uno.Extensions.Navigation;
+using Windows.UI.Input.Preview.Injection;
 
 namespace Evtanix.DesktopAssistant.Gui.Tests;
 
@@ -228,6 +229,29 @@ public sealed class AppFixture : IDisposable
         await OnUi(() => ((IInvokeProvider)new ButtonAutomationPeer(buttons.Single(b => Equals(b.Content, label)))).Invoke());
         await Until(() => OpenDialog() is null, what: "the dialog to close");
         return texts;
+    }
+
+    /// <summary>Clicks the middle of element with the mouse through the window's input, as a user does (on the UI thread).</summary>
+    public static void Click(FrameworkElement element, bool right = false, int times = 1)
+    {
+        var at = element.TransformToVisual(null).TransformPoint(new Windows.Foundation.Point(element.ActualWidth / 2, element.ActualHeight / 2));
+        var (down, up) = right ? (InjectedInputMouseOptions.RightDown, InjectedInputMouseOptions.RightUp) : (InjectedInputMouseOptions.LeftDown, InjectedInputMouseOptions.LeftUp);
+        InputInjector.TryCreate().InjectMouseInput(Enumerable.Repeat(new[] { new InjectedInputMouseInfo { MouseOptions = down }, new InjectedInputMouseInfo { MouseOptions = up } }, times)
+            .SelectMany(c => c).Prepend(new InjectedInputMouseInfo { MouseOptions = InjectedInputMouseOptions.Move, DeltaX = (int)at.X, DeltaY = (int)at.Y }));
+    }
+
+    /// <summary>Types text, then presses the given keys, key by key through the window's input (on the UI thread).</summary>
+    public static void Type(string text, params Windows.System.VirtualKey[] keys) => InputInjector.TryCreate().InjectKeyboardInput(
+        text.Select(c => new InjectedInputKeyboardInfo { KeyOptions = InjectedInputKeyOptions.Unicode, ScanCode = c })
+            .Concat(keys.Select(k => new InjectedInputKeyboardInfo { VirtualKey = (ushort)k }))
+            .SelectMany(down => new[] { down, new InjectedInputKeyboardInfo { KeyOptions = down.KeyOptions | InjectedInputKeyOptions.KeyUp, ScanCode = down.ScanCode, VirtualKey = down.VirtualKey } }));
+
+    /// <summary>Waits for the menu open in the window and clicks its item labelled text.</summary>
+    public async Task ClickMenuItem(string text)
+    {
+        var item = await Until(() => VisualTreeHelper.GetOpenPopupsForXamlRoot(Shell.XamlRoot).SelectMany(p => Descendants(p.Child))
+            .OfType<MenuFlyoutItem>().FirstOrDefault(i => i.Text == text), what: "the menu item " + text);
+        await OnUi(() => ((IInvokeProvider)new MenuFlyoutItemAutomationPeer(item)).Invoke());
     }
 
     public static IEnumerable<DependencyObject> Descendants(DependencyObject root) => Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(root))

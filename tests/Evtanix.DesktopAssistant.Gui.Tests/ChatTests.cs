@@ -6,7 +6,9 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
+using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Windows.System;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client;
@@ -22,7 +24,7 @@ namespace Evtanix.DesktopAssistant.Gui.Tests;
 public class ChatTests(AppFixture app)
 {
     [Fact]
-    public async Task A_message_sent_to_a_room_with_two_agents_is_answered_by_an_agent_and_stored()
+    public async Task A_message_typed_in_the_window_and_sent_with_Enter_is_answered_by_an_agent_and_shown()
     {
         var (signedIn, chat, wrapper) = await app.SubscribedChatAsync();
         await using var _ = signedIn;
@@ -34,16 +36,45 @@ public class ChatTests(AppFixture app)
         }));
         await app.Until(() => room.Messages.ToList().Count(m => m.Text.EndsWith(" joined the conversation")) == 2, what: "the agents joining");
 
-        await app.OnUi(async () =>
-        {
-            chat.ChatRoomViewModel.ChatRoomWrapper.Input = "Hello Alice, how are you?";
-            await chat.ChatRoomViewModel.SendCommand.Execute(false);
-        });
+        var input = await app.Until(() => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<TextBox>().FirstOrDefault(t => t.Name == "Input"), what: "the input");
+        await app.OnUi(() => { input.Focus(FocusState.Programmatic); AppFixture.Type("Hello Alice, how are you?"); });
+        await app.Until(() => wrapper.IsHumanTyping, what: "the user typing");
+        await app.OnUi(() => AppFixture.Type("", VirtualKey.Enter));
         var human = await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.AuthorRole == Role.Human), what: "the human message");
         Assert.Equal("Hello Alice, how are you?", human.Text);
+        Assert.Equal(("", ""), await app.OnUi(() => (wrapper.Input, input.Text)));
         var answer = await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.AuthorRole == Role.Agent), TimeSpan.FromSeconds(60), "an agent's answer");
         Assert.Contains(answer.AuthorName, names);
         Assert.Contains("how are you", answer.Text);
+        await Drawn("Messages", answer.Equals);
+    }
+
+    [Fact]
+    public async Task The_agent_pane_draws_the_agents_and_its_check_box_double_click_and_row_menu_act_on_them()
+    {
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var name = "Pane " + Guid.NewGuid().ToString("N")[..6];
+        var agent = await app.OnUi(() => chat.Data.Write(realm => realm.Add(new Agent { Name = name, Role = "Helper", Persona = "You help." })));
+        var row = await Drawn("NonParticipants", x => (x as AgentViewModel)?.Agent == agent);
+        await app.OnUi(() => AppFixture.Click(AppFixture.Descendants(row).OfType<CheckBox>().Single()));
+        await app.Until(() => room.ChatRoom.Agents.Contains(agent), what: "the agent in the room");
+        row = await Drawn("Participants", x => (x as AgentViewModel)?.Agent == agent);
+
+        await app.OnUi(() => AppFixture.Click(row, times: 2));
+        var (_, editor) = await app.Answer<AgentEditorViewModel>(vm => vm.CancelAsync());
+        Assert.Equal(name, editor.Agent.Name);
+        await Task.Delay(500);
+        Assert.Null(await app.OnUi(app.OpenDialog)); // one editor for one double-click
+
+        await app.OnUi(() => AppFixture.Click(row, right: true));
+        await app.ClickMenuItem("Clone");
+        var clone = await app.Until(() => chat.Data.Agents.FirstOrDefault(a => a.Name == name + " #1"), what: "the clone");
+        row = await Drawn("NonParticipants", x => (x as AgentViewModel)?.Agent == clone);
+        await app.OnUi(() => AppFixture.Click(row, right: true));
+        await app.ClickMenuItem("Delete");
+        await app.Click("Delete");
+        await app.Until(() => !chat.Data.Agents.Any(a => a.Name == name + " #1") && !Rows("NonParticipants").Any(r => (r.Content as AgentViewModel)?.Agent == clone), what: "the clone deleted");
     }
 
     [Fact]
@@ -53,6 +84,15 @@ public class ChatTests(AppFixture app)
         await using var _ = signedIn;
         await app.OnUi(async () => await chat.CreateChatRoomCommand.Execute());
         var room = await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper is { } w && w != first ? w : null, what: "the new room shown");
+        // A plain click on another room's row shows that room, and it stays shown.
+        foreach (var shown in new[] { first.ChatRoom, room.ChatRoom })
+        {
+            var row = await Drawn("ChatRooms", shown.Equals);
+            await app.OnUi(() => AppFixture.Click(row));
+            await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper?.ChatRoom == shown, what: "the clicked room shown");
+            await Task.Delay(500);
+            Assert.Equal((shown, 1), await app.OnUi(() => (chat.ChatRoomViewModel.ChatRoomWrapper.ChatRoom, Rows("ChatRooms").Count(r => r.IsSelected))));
+        }
         var name = "Trip " + Guid.NewGuid().ToString("N")[..6];
         await app.OnUi(() => room.Name.Value = name);
         Assert.Equal(name, await app.OnUi(() => room.ChatRoom.Name));
@@ -68,6 +108,7 @@ public class ChatTests(AppFixture app)
         await app.OnUi(async () => await chat.ArchiveSelectedChatRoomCommand.Execute());
         Assert.True(await app.OnUi(() => room.ChatRoom.IsArchived && !room.ChatRoom.IsActive && !chat.Data.ChatRooms.Contains(room.ChatRoom)));
         Assert.NotEqual(room.ChatRoom, await app.OnUi(() => chat.SelectedChatRoom));
+        await app.Until(() => !Rows("ChatRooms").Any(r => Equals(r.Content, room.ChatRoom)), what: "the archived room's row gone");
     }
 
     [Fact]
@@ -213,6 +254,13 @@ public class ChatTests(AppFixture app)
         Assert.Equal((true, 0.25f), await app.OnUi(() => (room.Configuration.IsConfidential, room.Configuration.AgentSpeed)));
         Assert.False(await app.OnUi(() => first.ChatRoom.Configuration.IsConfidential));
     }
+
+    /// <summary>The rows the list named list of the chat page has drawn.</summary>
+    private List<ListViewItem> Rows(string list) => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<ListView>()
+        .Where(l => l.Name == list).SelectMany(AppFixture.Descendants).OfType<ListViewItem>().Where(r => r.ActualHeight > 0).ToList();
+
+    /// <summary>Waits for the list named list of the chat page to draw a row of an item that matches.</summary>
+    private Task<ListViewItem> Drawn(string list, Func<object, bool> item) => app.Until(() => Rows(list).FirstOrDefault(r => item(r.Content)), what: "a row drawn in " + list);
 
     private Task<List<string>> Texts(ChatRoomWrapper room) => app.OnUi(() => room.ChatRoom.Messages.ToList().Select(m => m.Text).ToList());
 }

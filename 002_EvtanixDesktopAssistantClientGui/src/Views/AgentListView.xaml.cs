@@ -19,6 +19,17 @@ public sealed partial class AgentListView : UserControl
 		this.InitializeComponent();
 	}
 
+	// The row's menu is outside the view's name scope, where Uno resolves no ElementName binding.
+	private void EditAgent_Click(object sender, RoutedEventArgs e) => RunOnAgent(sender, ((AgentListViewModel)DataContext).EditAgentCommand);
+	private void CloneAgent_Click(object sender, RoutedEventArgs e) => RunOnAgent(sender, ((AgentListViewModel)DataContext).CloneAgentCommand);
+	private void DeleteAgent_Click(object sender, RoutedEventArgs e) => RunOnAgent(sender, ((AgentListViewModel)DataContext).DeleteAgentCommand);
+
+	private static void RunOnAgent(object sender, ReactiveCommand<Agent, System.Reactive.Unit> command)
+	{
+		if (((MenuFlyoutItem)sender).DataContext is AgentViewModel { Agent: { } agent })
+			command.Execute(agent).Subscribe();
+	}
+
 	private async void ExportAgent_Click(object sender, RoutedEventArgs e)
 	{
 		// Get the agent from the clicked menu item

@@ -52,8 +52,10 @@ public sealed partial class ChatRoomView : Page
         }
 
         // Marking the event handled before sending keeps Enter from also inserting a newline into
-        // the input.
+        // the input. Uno's TextBox inserts it all the same unless it is read-only for this key.
         e.Handled = true;
+        Input.IsReadOnly = true;
+        DispatcherQueue.TryEnqueue(() => Input.IsReadOnly = false);
 
         bool isControlPressed = InputKeyboardSource.GetKeyStateForCurrentThread(VirtualKey.Control).HasFlag(CoreVirtualKeyStates.Down);
 

@@ -105,6 +105,15 @@ public sealed partial class ChatView : Page {
             ChatRooms.ScrollIntoView(model);
     }
 
+    private void ChatRoom_PointerPressed(object sender, PointerRoutedEventArgs e) {
+        // A plain click selects just the clicked room, as on WinUI. Uno's extended selection first
+        // unselects the shown room, and the view model answers that empty selection by selecting the
+        // shown room again; selecting the clicked room before the list handles the click avoids it.
+        if (e.KeyModifiers != Windows.System.VirtualKeyModifiers.None || !e.GetCurrentPoint(sender as UIElement).Properties.IsLeftButtonPressed) return;
+        if ((sender as FrameworkElement)?.DataContext is ChatRoom chatRoom && ViewModel is { } viewModel)
+            viewModel.SelectedChatRoom = chatRoom;
+    }
+
     private void ChatRoom_RightTapped(object sender, RightTappedRoutedEventArgs e) {
         var chatRoom = (sender as FrameworkElement)?.DataContext as ChatRoom;
 
