@@ -112,7 +112,8 @@ public class AgentTests(AppFixture app)
     private async Task<AgentViewModel> Row(AgentListViewModel agents, Agent agent)
     {
         await app.OnUi(() => { var room = agents.ChatRoomWrapper; agents.ChatRoomWrapper = null; agents.ChatRoomWrapper = room; });
-        return await app.Until(() => agents.Agents.FirstOrDefault(a => a.Agent.Id == agent.Id), what: "the agent in the list");
+        // A row the first rebinding made may be dropped by the second: the row returned is one the split lists hold.
+        return await app.Until(() => agents.Agents.FirstOrDefault(a => a.Agent.Id == agent.Id) is { } row && (agents.Participants.Contains(row) || agents.NonParticipants.Contains(row)) ? row : null, what: "the agent in the list");
     }
 
     /// <summary>A stored agent with settings and sets away from their defaults.</summary>

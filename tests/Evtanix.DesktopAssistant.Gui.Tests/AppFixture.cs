@@ -231,9 +231,11 @@ public sealed class AppFixture : IDisposable
         return texts;
     }
 
-    /// <summary>Clicks the middle of element with the mouse through the window's input, as a user does (on the UI thread).</summary>
+    /// <summary>Scrolls element into view and clicks its middle with the mouse through the window's input, as a user does (on the UI thread).</summary>
     public static void Click(FrameworkElement element, bool right = false, int times = 1)
     {
+        element.StartBringIntoView(new BringIntoViewOptions { AnimationDesired = false });
+        element.UpdateLayout();
         var at = element.TransformToVisual(null).TransformPoint(new Windows.Foundation.Point(element.ActualWidth / 2, element.ActualHeight / 2));
         var (down, up) = right ? (InjectedInputMouseOptions.RightDown, InjectedInputMouseOptions.RightUp) : (InjectedInputMouseOptions.LeftDown, InjectedInputMouseOptions.LeftUp);
         InputInjector.TryCreate().InjectMouseInput(Enumerable.Repeat(new[] { new InjectedInputMouseInfo { MouseOptions = down }, new InjectedInputMouseInfo { MouseOptions = up } }, times)
@@ -246,12 +248,22 @@ public sealed class AppFixture : IDisposable
             .Concat(keys.Select(k => new InjectedInputKeyboardInfo { VirtualKey = (ushort)k }))
             .SelectMany(down => new[] { down, new InjectedInputKeyboardInfo { KeyOptions = down.KeyOptions | InjectedInputKeyOptions.KeyUp, ScanCode = down.ScanCode, VirtualKey = down.VirtualKey } }));
 
-    /// <summary>Waits for the menu open in the window and clicks its item labelled text.</summary>
-    public async Task ClickMenuItem(string text)
+    /// <summary>
+    /// Opens a menu by open (on the UI thread, again while none shows: an info bar opening moves what
+    /// was clicked), clicks its item labelled text and waits for the menu to close.
+    /// </summary>
+    public async Task ClickMenuItem(Action open, string text)
     {
-        var item = await Until(() => VisualTreeHelper.GetOpenPopupsForXamlRoot(Shell.XamlRoot).SelectMany(p => Descendants(p.Child))
-            .OfType<MenuFlyoutItem>().FirstOrDefault(i => i.Text == text), what: "the menu item " + text);
+        IEnumerable<MenuFlyoutItem> Items() => VisualTreeHelper.GetOpenPopupsForXamlRoot(Shell.XamlRoot).SelectMany(p => Descendants(p.Child)).OfType<MenuFlyoutItem>();
+        MenuFlyoutItem item = null;
+        for (var sw = Stopwatch.StartNew(); item is null; item = await OnUi(() => Items().FirstOrDefault(i => i.Text == text)))
+        {
+            if (sw.Elapsed > TimeSpan.FromSeconds(10)) throw new TimeoutException("Timed out waiting for the menu item " + text);
+            if (await OnUi(() => !Items().Any())) await OnUi(open);
+            await Task.Delay(200);
+        }
         await OnUi(() => ((IInvokeProvider)new MenuFlyoutItemAutomationPeer(item)).Invoke());
+        await Until(() => !Items().Any(), what: "the menu to close");
     }
 
     public static IEnumerable<DependencyObject> Descendants(DependencyObject root) => Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(root))

@@ -8,6 +8,7 @@ using Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
 using Windows.System;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
@@ -67,12 +68,10 @@ public class ChatTests(AppFixture app)
         await Task.Delay(500);
         Assert.Null(await app.OnUi(app.OpenDialog)); // one editor for one double-click
 
-        await app.OnUi(() => AppFixture.Click(row, right: true));
-        await app.ClickMenuItem("Clone");
+        await app.ClickMenuItem(() => AppFixture.Click(row, right: true), "Clone");
         var clone = await app.Until(() => chat.Data.Agents.FirstOrDefault(a => a.Name == name + " #1"), what: "the clone");
         row = await Drawn("NonParticipants", x => (x as AgentViewModel)?.Agent == clone);
-        await app.OnUi(() => AppFixture.Click(row, right: true));
-        await app.ClickMenuItem("Delete");
+        await app.ClickMenuItem(() => AppFixture.Click(row, right: true), "Delete");
         await app.Click("Delete");
         await app.Until(() => !chat.Data.Agents.Any(a => a.Name == name + " #1") && !Rows("NonParticipants").Any(r => (r.Content as AgentViewModel)?.Agent == clone), what: "the clone deleted");
     }
@@ -97,8 +96,13 @@ public class ChatTests(AppFixture app)
         await app.OnUi(() => room.Name.Value = name);
         Assert.Equal(name, await app.OnUi(() => room.ChatRoom.Name));
 
-        await app.OnUi(() => chat.UpdateSearchSuggestions(name));
-        Assert.Contains(await app.OnUi(() => chat.SearchSuggestions.ToList()), r => r.ChatRoomId == room.ChatRoom.Id && !r.IsMessage);
+        // Typed in the search box, the room's name is offered as a suggestion showing it, and choosing that shows the room.
+        var search = await app.OnUi(() => AppFixture.Descendants(AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<AutoSuggestBox>().Single()).OfType<TextBox>().First());
+        await app.OnUi(() => { chat.SelectedChatRoom = first.ChatRoom; search.Focus(FocusState.Programmatic); AppFixture.Type(name); });
+        var suggestion = await app.Until(() => VisualTreeHelper.GetOpenPopupsForXamlRoot(app.Shell.XamlRoot).SelectMany(p => AppFixture.Descendants(p.Child)).OfType<ListViewItem>()
+            .FirstOrDefault(i => AppFixture.Descendants(i).OfType<TextBlock>().Any(t => t.Text == name)), what: "the room's name among the suggestions");
+        await app.OnUi(() => AppFixture.Click(suggestion));
+        await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper?.ChatRoom == room.ChatRoom, what: "the chosen room shown");
 
         await app.OnUi(async () => await chat.FavoriteChatRoomsCommand.Execute([room.ChatRoom]));
         Assert.True(await app.OnUi(() => room.ChatRoom.IsFavorite));
@@ -129,15 +133,22 @@ public class ChatTests(AppFixture app)
         foreach (var text in new[] { "one", "two", "three", "four" })
         {
             await app.OnUi(() => { room.Input = text; return room.SendInputAsync(false); });
-            if (text == "one") await app.OnUi(() => vm.ToggleIsPinned(room.ChatRoom.Messages.Single()));
+            if (text == "one") await MessageMenu(room.ChatRoom.Messages.Single(), "Pin / unpin");
         }
         Assert.Equal(["one", "three", "four"], await Texts(room));
         Assert.Contains("three", await app.OnUi(() => room.GetChatAsString(WithTimestamps: false, WithEvents: false)));
 
-        await app.OnUi(() => vm.DeleteThisAndAllSubsequentMessage(room.ChatRoom.Messages.ToList().Single(m => m.Text == "three")));
-        Assert.Equal(["one"], await Texts(room));
-        await app.OnUi(() => vm.DeleteMessage(room.ChatRoom.Messages.Single()));
-        Assert.Empty(await Texts(room));
+        await MessageMenu(room.ChatRoom.Messages.ToList().Single(m => m.Text == "three"), "Delete this and all subsequent messages");
+        await app.Until(() => room.ChatRoom.Messages.ToList().Select(m => m.Text).SequenceEqual(["one"]), what: "the messages from three on deleted");
+        await MessageMenu(room.ChatRoom.Messages.Single(), "Delete");
+        await app.Until(() => room.ChatRoom.Messages.Count() == 0, what: "the message deleted");
+    }
+
+    /// <summary>Right-clicks the author of message in its drawn row and clicks the item labelled item of the row's menu.</summary>
+    private async Task MessageMenu(Message message, string item)
+    {
+        var row = await Drawn("Messages", message.Equals);
+        await app.ClickMenuItem(() => AppFixture.Click(AppFixture.Descendants(row).OfType<TextBlock>().First(t => t.Text == message.AuthorName), right: true), item);
     }
 
     [Fact]
@@ -223,8 +234,10 @@ public class ChatTests(AppFixture app)
         var explorer = await app.Until(() => AppFixture.RegionFrame(app.ShellFrame.Content as ChatView, "MainFrame")?.Content is ChatRoomView view
             ? AppFixture.Descendants(view).OfType<FileExplorer>().FirstOrDefault(e => e.RootPath == sandbox) : null, what: "the room's file explorer");
         var list = await app.OnUi(() => AppFixture.Descendants(explorer).OfType<ListView>().Single());
-        await app.OnUi(explorer.Refresh);
-        Assert.Equal(["plans/", "notes.txt"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
+        string[] Drawn() => AppFixture.Descendants(list).OfType<ListViewItem>().Where(i => i.ActualHeight > 0).Select(i => (string)i.Content).Order().ToArray();
+        await app.Until(Drawn, d => d.SequenceEqual(["notes.txt", "plans/"]), "the sandbox's entries drawn");
+        File.WriteAllText(Path.Combine(sandbox, "later.txt"), "written later");
+        await app.Until(Drawn, d => d.Contains("later.txt"), "a file written later drawn");
         await app.OnUi(() => explorer.CurrentPath = Path.Combine(sandbox, "plans"));
         Assert.Equal(["..", "trip.md"], await app.OnUi(() => ((IEnumerable<string>)list.ItemsSource).ToList()));
     }
@@ -257,7 +270,7 @@ public class ChatTests(AppFixture app)
 
     /// <summary>The rows the list named list of the chat page has drawn.</summary>
     private List<ListViewItem> Rows(string list) => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<ListView>()
-        .Where(l => l.Name == list).SelectMany(AppFixture.Descendants).OfType<ListViewItem>().Where(r => r.ActualHeight > 0).ToList();
+        .Where(l => l.Name == list).SelectMany(AppFixture.Descendants).OfType<ListViewItem>().Where(r => r.ActualHeight > 0 && r.ContentTemplateRoot is not null).ToList();
 
     /// <summary>Waits for the list named list of the chat page to draw a row of an item that matches.</summary>
     private Task<ListViewItem> Drawn(string list, Func<object, bool> item) => app.Until(() => Rows(list).FirstOrDefault(r => item(r.Content)), what: "a row drawn in " + list);

@@ -12,11 +12,15 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
 public sealed partial class FileExplorer : UserControl
 {
     private readonly ListView _entries = new() { SelectionMode = ListViewSelectionMode.Single };
+    private FileSystemWatcher? _watcher;
 
     public FileExplorer()
     {
         _entries.DoubleTapped += (sender, e) => Open(_entries.SelectedItem as string);
         Content = _entries;
+        // Lists CurrentPath when shown, and again whenever an entry appears, goes or is renamed there while shown.
+        Loaded += (sender, e) => Refresh();
+        Unloaded += (sender, e) => Watch(null);
     }
 
     public string RootPath
@@ -50,6 +54,23 @@ public sealed partial class FileExplorer : UserControl
             entries.AddRange(Directory.GetFiles(CurrentPath).Select(Path.GetFileName));
         }
         _entries.ItemsSource = entries;
+        Watch(IsLoaded && Directory.Exists(CurrentPath) ? CurrentPath : null);
+    }
+
+    private void Watch(string? path)
+    {
+        if (_watcher?.Path == path)
+        {
+            return;
+        }
+        _watcher?.Dispose();
+        _watcher = path == null ? null : new FileSystemWatcher(path) { EnableRaisingEvents = true };
+        if (_watcher != null)
+        {
+            _watcher.Created += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
+            _watcher.Deleted += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
+            _watcher.Renamed += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
+        }
     }
 
     private bool IsRoot(string path)

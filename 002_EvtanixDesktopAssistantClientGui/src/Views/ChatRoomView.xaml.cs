@@ -91,6 +91,17 @@ public sealed partial class ChatRoomView : Page
         Clipboard.SetContent(data);
     }
 
+    // The message's menu is outside the view's name scope, where Uno resolves no ElementName binding.
+    private void ToggleIsPinned_Click(object sender, RoutedEventArgs e) => RunOnMessage(sender, (DataContext as ChatRoomViewModel)?.ToggleIsPinnedCommand);
+    private void DeleteMessage_Click(object sender, RoutedEventArgs e) => RunOnMessage(sender, (DataContext as ChatRoomViewModel)?.DeleteMessageCommand);
+    private void DeleteThisAndAllSubsequentMessage_Click(object sender, RoutedEventArgs e) => RunOnMessage(sender, (DataContext as ChatRoomViewModel)?.DeleteThisAndAllSubsequentMessageCommand);
+
+    private static void RunOnMessage(object sender, ReactiveUI.ReactiveCommand<Message, System.Reactive.Unit>? command)
+    {
+        if ((sender as MenuFlyoutItem)?.DataContext is Message message)
+            command?.Execute(message).Subscribe();
+    }
+
     private void CopySummaryToClipboard_Click(object sender, RoutedEventArgs e)
     {
         if (this.DataContext is not ChatRoomViewModel { ChatRoomWrapper: { } chatRoom } viewModel)
