@@ -10,6 +10,11 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.SemanticKernel;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
+using Microsoft.UI.Xaml.Media;
+using Microsoft.UI.Xaml.Media.Imaging;
+using Evtanix.DesktopAssistant.Client;
+using Evtanix.DesktopAssistant.Client.Gui.Uno.Controls;
+using MongoDB.Bson;
 
 namespace Evtanix.DesktopAssistant.Gui.Tests;
 
@@ -30,6 +35,38 @@ public class AccountTests(AppFixture app)
 
         await app.OnUi(() => first.Hide()); // closed as a user would, without a subscription
         await app.Until(() => !auth.IsAuthenticated && app.ShellFrame.Content is LoginPage, what: "the sign-out and the login page");
+        // The chat pages earlier tests showed (their view models live on) each put up a paywall too, one after
+        // the other: closed the same way, until none has come for a second.
+        for (var quiet = System.Diagnostics.Stopwatch.StartNew(); quiet.Elapsed < TimeSpan.FromSeconds(1); await Task.Delay(100))
+            if (await app.OnUi(() => app.OpenDialog() as SubscribeDialog) is { } more) { await app.OnUi(more.Hide); quiet.Restart(); }
+    }
+
+    [Fact]
+    public async Task The_profile_editor_shows_the_chosen_avatar_lists_the_others_and_takes_lines_in_its_description()
+    {
+        var (signedIn, chat, _) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        await app.Until(() => app.OpenDialog() is null, what: "no dialog");
+        var editing = app.OnUi(chat.EditUserAsync);
+        var dialog = Assert.IsType<UserEditorDialog>(await app.Until(() => app.OpenDialog(), what: "the profile editor"));
+        var (selector, description) = await app.OnUi(() => (AppFixture.Descendants(dialog).OfType<AvatarSelector>().Single(), AppFixture.Descendants(dialog).OfType<TextBox>().Single(t => Equals(t.Header, "Description"))));
+
+        // The flyout lists "no avatar" and each picture of the avatars folder; choosing one shows it on the button.
+        await app.OnUi(() => ((SplitButton)selector.Content).Flyout.ShowAt(selector));
+        var avatars = await app.Until(() => VisualTreeHelper.GetOpenPopupsForXamlRoot(app.Shell.XamlRoot).SelectMany(p => AppFixture.Descendants(p.Child)).OfType<GridViewItem>().ToList(), l => l.Count > 1, "the avatars listed");
+        var pictures = await app.OnUi(() => avatars.Select(a => ((a.ContentTemplateRoot as PersonPicture)?.ProfilePicture as BitmapImage)?.UriSource?.LocalPath).ToList());
+        Assert.Equal(new AvatarCollection(null).GetAvatarIds().Select(id => AppUtils.GetAvatarsPath() + id).Prepend(null).Order(), pictures.Order());
+        var (item, chosen) = await app.OnUi(() => avatars.Select(a => (a, a.Content)).First(a => a.Content is ObjectId));
+        await app.OnUi(() => AppFixture.Click(item));
+        await app.Until(() => (AppFixture.Descendants(selector).OfType<PersonPicture>().First().ProfilePicture as BitmapImage)?.UriSource?.LocalPath == AppUtils.GetAvatarsPath() + chosen, what: "the chosen avatar on the button");
+        await app.OnUi(() => ((SplitButton)selector.Content).Flyout.Hide());
+
+        await app.OnUi(() => { description.Focus(Microsoft.UI.Xaml.FocusState.Programmatic); AppFixture.Type("line one", Windows.System.VirtualKey.Enter); AppFixture.Type("line two"); });
+        Assert.Same(dialog, await app.OnUi(app.OpenDialog));
+        // OK clicked as a user does: the description's text goes to the profile when the box loses the focus.
+        await app.OnUi(() => AppFixture.Click(AppFixture.Descendants(dialog).OfType<Button>().Single(b => Equals(b.Content, "OK"))));
+        await editing;
+        Assert.Equal(("line one\rline two", chosen), await app.OnUi(() => (chat.Data.CurrentUser.Description, (object)chat.Data.CurrentUser.AvatarId)));
     }
 }
 

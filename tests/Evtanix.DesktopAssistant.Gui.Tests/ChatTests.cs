@@ -270,7 +270,7 @@ public class ChatTests(AppFixture app)
 
     /// <summary>The rows the list named list of the chat page has drawn.</summary>
     private List<ListViewItem> Rows(string list) => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<ListView>()
-        .Where(l => l.Name == list).SelectMany(AppFixture.Descendants).OfType<ListViewItem>().Where(r => r.ActualHeight > 0 && r.ContentTemplateRoot is not null).ToList();
+        .Where(l => l.Name == list).SelectMany(AppFixture.Descendants).OfType<ListViewItem>().Where(r => r.ActualHeight > 0 && r.ContentTemplateRoot is { } root && AppFixture.Descendants(r).Contains(root)).ToList();
 
     /// <summary>Waits for the list named list of the chat page to draw a row of an item that matches.</summary>
     private Task<ListViewItem> Drawn(string list, Func<object, bool> item) => app.Until(() => Rows(list).FirstOrDefault(r => item(r.Content)), what: "a row drawn in " + list);

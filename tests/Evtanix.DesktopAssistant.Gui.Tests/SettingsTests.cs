@@ -10,6 +10,10 @@ using Evtanix.DesktopAssistant.Core.Bond;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client.Services;
 using Microsoft.Extensions.DependencyInjection;
+using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
+using Microsoft.UI.Xaml.Automation.Peers;
+using Microsoft.UI.Xaml.Automation.Provider;
+using Microsoft.UI.Xaml.Controls;
 
 namespace Evtanix.DesktopAssistant.Gui.Tests;
 
@@ -73,5 +77,35 @@ public class SettingsTests(AppFixture app)
         {
             await app.OnUi(() => configuration.InstanceConfiguration.OllamaServerUrl = url);
         }
+    }
+
+    [Fact]
+    public async Task The_settings_page_shows_model_providers_and_models_as_they_are_added_edited_and_deleted()
+    {
+        var (signedIn, chat, _) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var page = await app.OnUi(() => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<NavigationViewItem>().Single(i => Equals(i.Content, "Settings")));
+        await app.OnUi(() => AppFixture.Click(page));
+        var view = await app.Until(() => AppFixture.RegionFrame(app.ShellFrame.Content as ChatView, "MainFrame")?.Content as ConfigurationView, what: "the settings page");
+        var (provider, model) = ("p" + Guid.NewGuid().ToString("N")[..6], "m" + Guid.NewGuid().ToString("N")[..6]);
+        bool Shows(string text) => AppFixture.Descendants(view).OfType<TextBlock>().Any(t => t.Text == text && t.ActualHeight > 0);
+        // Presses the button labelled label, of the row of item when one is given.
+        Task Press(string label, object item = null) => app.OnUi(() => ((IInvokeProvider)new ButtonAutomationPeer(AppFixture.Descendants(view).OfType<Button>()
+            .First(b => Equals(b.Content, label) && (item is null || b.DataContext == item)))).Invoke());
+
+        await Press("Add provider");
+        await app.Answer<ExternalModelProviderEditorViewModel>(vm => { vm.ExternalModelProviderName = provider; vm.ExternalModelProviderUrl = "http://127.0.0.1:9"; return vm.OkAsync(); });
+        await app.Until(() => Shows(provider), what: "the provider shown");
+        var stored = await app.OnUi(() => chat.ConfigurationViewModel.InstanceConfiguration.ExternalModelProviders.Single(p => p.Name == provider));
+        await Press("Add model", stored);
+        await app.Answer<ExternalModelEditorViewModel>(vm => { vm.ExternalModelName = model; vm.ExternalModelMaxTokens = 8; vm.ExternalModelMaxCompletionTokens = 8; return vm.OkAsync(); });
+        await app.Until(() => Shows(model), what: "the model shown");
+        await Press("Edit", stored);
+        await app.Answer<ExternalModelProviderEditorViewModel>(vm => { vm.ExternalModelProviderName = provider + "x"; return vm.OkAsync(); });
+        await app.Until(() => Shows(provider + "x") && !Shows(provider), what: "the renamed provider shown");
+        await Press("Delete", stored.Models.Single());
+        await app.Until(() => !Shows(model), what: "the model gone");
+        await Press("Delete", stored);
+        await app.Until(() => !Shows(provider + "x"), what: "the provider gone");
     }
 }

@@ -20,6 +20,8 @@ public sealed partial class AvatarSelector : MegaSearchUserControl, INotifyPrope
         // Point the template's bindings at this control's own properties, not at the DataContext
         // inherited from the host view.
         Root.DataContext = this;
+        // The flyout's list is not under Root, so it is pointed at this control too.
+        AvatarList.DataContext = this;
     }
 
     public IEnumerable AvatarSource
