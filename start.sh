@@ -12,7 +12,7 @@ fi
 # File pickers (avatar, agent import and export, a room's folder) ask the desktop portal over D-Bus: without
 # a session bus, the rest runs in one of its own (dbus-run-session; xdg-desktop-portal-gtk shows the dialogs).
 if [ -z "${DBUS_SESSION_BUS_ADDRESS:-}" ] && command -v dbus-run-session >/dev/null; then exec dbus-run-session -- "$PWD/$(basename "$0")" "$@"; fi
-# The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST).
+# The stand-ins of the Windows programs the program starts (explorer.exe, powershell.exe, cmd.exe, SUBST, msiexec.exe).
 # PowerShell 7 (`dotnet tool install --global PowerShell --version 7.6.10`) stands behind powershell.exe.
 export PATH="$PWD/stubs/WindowsPrograms:$HOME/.dotnet/tools:$PATH"
 # The tools' programs: Debian's, the DuckDB command-line stand-in, and the stand-in server's renderer and gazetteer.

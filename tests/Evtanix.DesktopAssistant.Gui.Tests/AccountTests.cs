@@ -112,4 +112,25 @@ public class CrashHandlerTests(AppFixture app)
         await app.Until(() => app.OpenDialog() is null, what: "the dialog to close");
         Assert.IsType<Shell>(await app.OnUi(() => App.MainWindow.Content));
     }
+
+    [Fact]
+    public async Task An_error_a_command_leaves_unhandled_reaches_the_crash_handler_through_the_dispatcher()
+    {
+        var (chat, _) = await app.Chat;
+        await app.Until(() => app.OpenDialog() is null, what: "no dialog");
+        var latest = StandInServer.Updates.Latest;
+        StandInServer.Updates.Latest = "beta"; // not a version: comparing it throws
+        try
+        {
+            await app.OnUi(() => ((System.Windows.Input.ICommand)chat.ConfigurationViewModel.CheckForUpdatesCommand).Execute(null)); // as its button does
+            var dialog = await app.Until(() => app.OpenDialog() as FatalErrorDialog, what: "the fatal error dialog");
+            Assert.Contains(await app.OnUi(() => AppFixture.Descendants(dialog).OfType<TextBlock>().Select(t => t.Text).ToList()), t => t.Contains("Versions must contain only numbers and dots"));
+            await app.OnUi(() => dialog.Hide());
+            await app.Until(() => app.OpenDialog() is null, what: "the dialog to close");
+        }
+        finally
+        {
+            StandInServer.Updates.Latest = latest;
+        }
+    }
 }

@@ -45,7 +45,7 @@ public class ExtensionTests(AppFixture app)
             var agent = realm.Add(new Agent { Name = "Toolsmith", Role = "Helper", Persona = "You help." });
             agent.ContextSubscriptions.Add("Garden" + id);
             agent.AllowedTools.Add("Echoer" + id);
-            agent.AllowedTools.Add("Updates" + id);
+            room.Configuration.AllowedTools.Add("Updates" + id); // the room's tools reach its agents too
             room.Agents.Add(agent);
         }));
         StandInServer.Updates.Latest = "7.7.6";
@@ -71,10 +71,10 @@ public class ExtensionTests(AppFixture app)
         File.SetUnixFileMode(hook, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         await app.OnUi(() => chat.Data.Write(realm => { room.Configuration.EventSubscriptions.Add(subject); room.Configuration.EventSubscriptions.Add("Timer.EveryMinute"); }));
 
-        // Dropped whole into the folder (written beside it, then moved in), as a file manager does.
+        // Copied into the folder as cp does, by a writer that locks nothing and writes a moment after creating it.
         var written = Path.Combine(Path.GetTempPath(), subject + ".json");
         File.WriteAllText(written, $$"""{ "subject": "{{subject}}", "displayName": "Oven", "message": "The oven is hot", "data": { "celsius": 220 } }""");
-        File.Move(written, AppUtils.GetEventsPath(true) + subject + ".json");
+        System.Diagnostics.Process.Start("sh", ["-c", "{ sleep 0.5; cat \"$0\"; } > \"$1\"", written, AppUtils.GetEventsPath(true) + subject + ".json"]);
         await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.Text.Contains("The oven is hot")), what: "the event as a room message");
         var ran = await app.Until(() => File.Exists(output) ? File.ReadAllText(output) : null, what: "the hook's output");
         Assert.Matches(@"^CustomEventSource\|The oven is hot\|\{\s*""celsius"": 220\s*\}\|The oven is hot$", ran);

@@ -51,22 +51,27 @@ public class CustomEventSource : IDisposable
 		try
 		{
 			// Spins until an exclusive open succeeds, so a file still being written is not read
-			// half-done; this never gives up if the file stays locked.
-			while (true)
+			// half-done; this never gives up if the file stays locked. Where that open does not hold
+			// off a writer (Linux), it also waits until the length stops changing (a second at most
+			// for a file that stays empty).
+			long length = -1;
+			for (var tries = 0; ; tries++)
 			{
 				try
 				{
-					using (File.Open(FilePath, FileMode.Open, FileAccess.Read, FileShare.None))
+					using (var file = File.Open(FilePath, FileMode.Open, FileAccess.Read, FileShare.None))
 					{
-						break;
+						if (file.Length == length && (length > 0 || tries >= 10))
+							break;
+						length = file.Length;
 					}
 				}
 				catch (IOException)
 				{
 					var methodMessage = $"waiting for custom event file '{FilePath}' to be fully written";
 					AnotarLogger.Trace(methodMessage);
-					Thread.Sleep(100);
 				}
+				Thread.Sleep(100);
 			}
 
 			var creationTime = (DateTimeOffset)File.GetCreationTimeUtc(FilePath);

@@ -149,7 +149,9 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
                     ["agentAvatarUrl"] = AppUtils.GetOnlineAvatarUrl(agent.AvatarId).ToString()
                 }));
 
-            semanticKernel.Plugins.AddRange(_toolRegistry.Where(t => agent.AllowedTools.Contains(t.Key)).Select(t => t.Value));
+            // The agent's tools and the room's, as its context subscriptions and document paths.
+            var allowedTools = agent.AllowedTools.Concat(ChatRoom.Configuration.AllowedTools).Distinct().ToList();
+            semanticKernel.Plugins.AddRange(_toolRegistry.Where(t => allowedTools.Contains(t.Key)).Select(t => t.Value));
             // Tool schemas count against the window even when the model cannot call functions,
             // because their description is then sent as a plain text instruction.
             var functionsTokenCount = semanticKernel.Plugins.Sum(p => p.ComputeTokenCount(languageModelToUse.Name, AnotarLogger));
@@ -220,7 +222,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
             // Function call delegation
             // Trigger if we are NOT on the delegated language model, the agent has allowed tools,
             // the model does not support function calls and the answer asks for a tool.
-            if (delegatedLanguageModel is null && agent.AllowedTools.Count() > 0 &&
+            if (delegatedLanguageModel is null && allowedTools.Count > 0 &&
                 !languageModelToUse.SupportsFunctionCall && (chatMessage.Contains("ACTIVATETOOL") ||
                 semanticKernel.Plugins.Select(p => p.Name).Where(name => chatMessage.Contains(name)).Count() > 0))
             {
