@@ -6,8 +6,10 @@
 // Endpoints under v1/: chat/completions (JSON or stream: true SSE), embeddings, images/generations, audio/transcriptions,
 // models. Generated images are served at GET /images/{seed}-{w}x{h}.png.
 // Chat replies: (a) a tool call when the last user/system message names an offered tool, then a text that carries the
-// tool's result; (b) a JSON object when the prompt asks for JSON (keys of the prompt's JSON example, values taken from
-// the conversation); (c) otherwise a short text naming the speaker and taking up the last message.
+// tool's result (its arguments from the message: name="value" or name=«value» pairs for any parameter, then the other
+// quoted strings and numbers in turn for the required parameters, and those left for the optional ones, in order);
+// (b) a JSON object when the prompt asks for JSON (keys of the prompt's JSON example, values taken from the
+// conversation); (c) otherwise a short text naming the speaker and taking up the last message.
 using System.Collections.Concurrent;
 using System.IO.Compression;
 using System.Security.Cryptography;
@@ -239,22 +241,39 @@ public static class Models
         return best;
     }
 
-    /// <summary>Arguments for the required parameters: quoted strings and numbers of the message in turn, an enum
-    /// value the message names, else the parameter's name.</summary>
+    /// <summary>Arguments for a tool call, from the message. A pair name="value" (also name=“value”, name=«value» or
+    /// name=number) gives the parameter of that name its value. Each other required parameter takes the message's other
+    /// quoted strings and numbers in turn (an enum the value the message names), else its own name; each other optional
+    /// parameter takes what quoted strings and numbers are left, in the schema's order, and is left out when none is.</summary>
     static string Arguments(JsonObject schema, string text)
     {
+        var properties = schema?["properties"] as JsonObject ?? [];
+        var required = (schema?["required"] as JsonArray ?? []).Select(r => (string)r).ToList();
+        static string Type(JsonNode prop) => prop?["type"] is JsonArray types ? types.Select(t => (string)t).FirstOrDefault(t => t != "null") : (string)prop?["type"];
+        var args = new JsonObject();
+        foreach (Match pair in Regex.Matches(text, @"(?<![\p{L}\p{N}_])([\p{L}_][\p{L}\p{N}_]*)\s*=\s*(?:""([^""]*)""|“([^”]*)”|«\s*([^»]*?)\s*»|(-?\d+(?:\.\d+)?)(?![\p{L}\d]|\.\d))"))
+        {
+            if (properties.Select(p => p.Key).FirstOrDefault(k => k.Equals(pair.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) is not { } name) continue;
+            var value = pair.Groups.Values.Skip(2).First(g => g.Success).Value;
+            args[name] = Type(properties[name]) switch
+            {
+                "integer" => (long)double.Parse(value),
+                "number" => double.Parse(value),
+                "boolean" => value.Equals("true", StringComparison.OrdinalIgnoreCase),
+                "array" => new JsonArray(value),
+                _ => value,
+            };
+            text = text.Replace(pair.Value, " ");
+        }
         var quoted = new Queue<string>(Regex.Matches(text, "\"([^\"]+)\"|“([^”]+)”|«\\s*([^»]+?)\\s*»")
             .Select(m => m.Groups.Values.Skip(1).First(g => g.Success).Value));
         var numbers = new Queue<string>(Regex.Matches(text, @"(?<![\p{L}\d.])-?\d+(?:\.\d+)?").Select(m => m.Value));
-        var args = new JsonObject();
-        var properties = schema?["properties"] as JsonObject;
-        foreach (var p in (schema?["required"] as JsonArray ?? []).Select(r => (string)r))
+        foreach (var p in required.Where(p => !args.ContainsKey(p)))
         {
-            var prop = properties?[p];
-            var type = prop?["type"] is JsonArray types ? types.Select(t => (string)t).FirstOrDefault(t => t != "null") : (string)prop?["type"];
+            var prop = properties[p];
             args[p] = prop?["enum"] is JsonArray { Count: > 0 } options
                 ? (options.FirstOrDefault(o => text.Contains(o?.ToString() ?? "\0", StringComparison.OrdinalIgnoreCase)) ?? options[0])!.DeepClone()
-                : type switch
+                : Type(prop) switch
                 {
                     "integer" => numbers.TryDequeue(out var n) ? (long)double.Parse(n) : 1,
                     "number" => numbers.TryDequeue(out var n) ? double.Parse(n) : 1,
@@ -263,6 +282,19 @@ public static class Models
                     "object" => new JsonObject(),
                     _ => quoted.TryDequeue(out var q) ? q : p,
                 };
+        }
+        foreach (var (p, prop) in properties.Where(p => !required.Contains(p.Key) && !args.ContainsKey(p.Key)))
+        {
+            JsonNode value = prop?["enum"] is JsonArray { Count: > 0 } options
+                ? options.FirstOrDefault(o => text.Contains(o?.ToString() ?? "\0", StringComparison.OrdinalIgnoreCase))?.DeepClone()
+                : Type(prop) switch
+                {
+                    "integer" when numbers.TryDequeue(out var n) => (long)double.Parse(n),
+                    "number" when numbers.TryDequeue(out var n) => double.Parse(n),
+                    "string" or null when quoted.TryDequeue(out var q) => q,
+                    _ => null,
+                };
+            if (value != null) args[p] = value;
         }
         return args.ToJsonString();
     }

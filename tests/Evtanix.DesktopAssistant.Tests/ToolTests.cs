@@ -116,9 +116,9 @@ public class ToolTests(StandIn StandIn)
 		Assert.Equal(("60.12:00:00", 60.5, 1452.0), ((string?)duration["DaysHoursMinutesSeconds"], (double)duration["TotalDays"]!, (double)duration["TotalHours"]!));
 		Assert.Equal(-60.0, (double)JsonNode.Parse(await Do("GetDuration", new() { ["startDateTime"] = "2024-03-01", ["endDateTime"] = "2024-01-01" }))!["TotalDays"]!);
 
-		// Months first (31 January + 1 month = 29 February), then days, then hours.
-		var shifted = JsonNode.Parse(await Do("AddOrSubtract", new() { ["dateTime"] = "2024-01-31T10:00:00", ["months"] = 1, ["days"] = -1, ["hours"] = 25 }))!;
-		Assert.Equal(("2024-02-29T11:00:00", "Thursday", 9), ((string?)shifted["DateTime"], (string?)shifted["dayOfWeek"], (int)shifted["weekOfYear"]!));
+		// Months first (31 January + 1 month = 29 February), then days, then hours; asked of the model, which gives the optional values.
+		var shifted = await Ask(new DateTimeCalculator(), "Date", "Please AddOrSubtract with dateTime=\"2024-01-31T10:00:00\" months=1 days=-1 hours=25.");
+		Assert.Matches(@"AddOrSubtract gave \{""DateTime"":""2024-02-29T11:00:00"",""dayOfWeek"":""Thursday"",""weekOfYear"":9\}", shifted);
 
 		Assert.Equal("Saturday", await Do("GetDayOfWeek", new() { ["date"] = "2020-08-01" }));
 		Assert.Equal("29", await Do("GetWeekOfYear", new() { ["date"] = "2001-07-18" }));
@@ -137,8 +137,11 @@ public class ToolTests(StandIn StandIn)
 		Assert.Equal((TimeZoneInfo.Local.Id, DateTimeOffset.Parse(text).DayOfWeek.ToString()), ((string?)now["timeZoneId"], (string?)now["dayOfWeek"]));
 	}
 
-	[Fact]
-	public async Task ExternalModel_CallsTheCalculatorItIsAskedFor_AndAnswersWithItsResult()
+	/// <summary>
+	/// Asks the model stand-in, an external provider as an agent may have, with the tool offered: the model calls it with
+	/// the values the message gives, in the injected room, and its answer carries what the tool gave.
+	/// </summary>
+	private async Task<string> Ask(object Tool, string Name, string Message)
 	{
 		var configuration = new InstanceConfiguration
 		{
@@ -149,11 +152,17 @@ public class ToolTests(StandIn StandIn)
 			}],
 		};
 		var kernel = new SemanticKernelFactory(null!, null!, new ExternalLanguageModelClient(configuration)).CreateTransient(ModelProvider.External, "Local/chat", "chat");
-		kernel.Plugins.AddFromObject(new Calculator(), "Calculator");
+		kernel.Plugins.AddFromObject(Tool, Name);
+		kernel.FunctionInvocationFilters.Add(new ContextEnricherFunctionInvocationFilter(new KernelArguments { ["chatroomId"] = "room1" }));
 		// As PromptExecutionSettingsFactory sets it for an external model that supports function calls.
-		var settings = new OpenAIPromptExecutionSettings { MaxTokens = 200, ToolCallBehavior = ToolCallBehavior.AutoInvokeKernelFunctions };
-		var answer = await kernel.InvokePromptAsync("Please Eval \"Pow(2, 10) + 1\" for me.", new KernelArguments(settings));
-		Assert.Contains("Eval gave 1025", answer.ToString());
+		var settings = new OpenAIPromptExecutionSettings { MaxTokens = 1000, ToolCallBehavior = ToolCallBehavior.AutoInvokeKernelFunctions };
+		return (await kernel.InvokePromptAsync(Message, new KernelArguments(settings))).ToString();
+	}
+
+	[Fact]
+	public async Task ExternalModel_CallsTheCalculatorItIsAskedFor_AndAnswersWithItsResult()
+	{
+		Assert.Contains("Eval gave 1025", await Ask(new Calculator(), "Calculator", "Please Eval \"Pow(2, 10) + 1\" for me."));
 	}
 	/// <summary>A program setting as CI gives it, else the Debian program (or the stand-in beside the tests).</summary>
 	private static void Program(string Variable, string Path)
@@ -244,9 +253,11 @@ public class ToolTests(StandIn StandIn)
 		File.WriteAllText(sandbox + "docs/a.txt", "alpha");
 		File.WriteAllText(sandbox + "docs/sub/b.txt", "beta");
 
-		Assert.Contains("Everything is Ok", await SevenZip("a \"./all.7z\" \"./docs\""));
-		Assert.Contains("docs/sub/b.txt", await SevenZip("l \"./all.7z\""));
-		await SevenZip("x \"./all.7z\" -o\"./out\"");
+		// Asked of the model, which gives the optional arguments.
+		Task<string> AskSevenZip(string Arguments) => Ask(new FileArchiver(), "Archiver", $"Please run SevenZip with Arguments=«{Arguments}».");
+		Assert.Contains("Everything is Ok", await AskSevenZip("a \"./all.7z\" \"./docs\""));
+		Assert.Contains("docs/sub/b.txt", await AskSevenZip("l \"./all.7z\""));
+		await AskSevenZip("x \"./all.7z\" -o\"./out\"");
 		Assert.Equal(("alpha", "beta"), (File.ReadAllText(sandbox + "out/docs/a.txt"), File.ReadAllText(sandbox + "out/docs/sub/b.txt")));
 
 		await Assert.ThrowsAsync<UnauthorizedAccessException>(() => SevenZip("a \"./all.7z\" /etc/passwd"));
@@ -279,9 +290,11 @@ public class ToolTests(StandIn StandIn)
 		var kernel = With(new ImageEditor(), "Image");
 		Task<string> Magick(string Tool, string Arguments) => Call(kernel, "Image", "ImageMagick", new() { ["Tool"] = Tool, ["Arguments"] = Arguments, ["chatroomId"] = "room1" });
 
-		await Magick("convert", "-size 40x20 xc:red \"./red.png\"");
-		await Magick("convert", "\"./red.png\" -resize 50% \"./small.jpg\"");
-		Assert.Equal("20x10 JPEG", await Magick("identify", "-format \"%wx%h %m\" \"./small.jpg\""));
+		// Asked of the model, which gives the optional arguments.
+		Task<string> AskMagick(string Tool, string Arguments) => Ask(new ImageEditor(), "Image", $"Please run ImageMagick with Tool=\"{Tool}\" Arguments=«{Arguments}».");
+		await AskMagick("convert", "-size 40x20 xc:red \"./red.png\"");
+		await AskMagick("convert", "\"./red.png\" -resize 50% \"./small.jpg\"");
+		Assert.Contains("ImageMagick gave 20x10 JPEG", await AskMagick("identify", "-format \"%wx%h %m\" \"./small.jpg\""));
 
 		await Assert.ThrowsAsync<ArgumentException>(() => Magick("rm", "\"./red.png\""));
 		await Assert.ThrowsAnyAsync<Exception>(() => Magick("identify", "\"./none.png\""));
@@ -295,9 +308,11 @@ public class ToolTests(StandIn StandIn)
 		var kernel = With(new AudioVideoEditor(), "Media");
 		Task<string> FFmpeg(string Tool, string Arguments) => Call(kernel, "Media", "FFmpeg", new() { ["Tool"] = Tool, ["Arguments"] = Arguments, ["chatroomId"] = "room1" });
 
-		await FFmpeg("ffmpeg", "-y -f lavfi -i sine=frequency=440:duration=2 -ac 1 \"./tone.wav\"");
-		await FFmpeg("ffmpeg", "-y -f lavfi -i testsrc=size=64x48:rate=5:duration=1 -pix_fmt yuv420p \"./clip.mp4\"");
-		Assert.Equal("2.000000", (await FFmpeg("ffprobe", "-v error -show_entries format=duration -of csv=p=0 \"./tone.wav\"")).Trim());
+		// Asked of the model, which gives the optional arguments.
+		Task<string> AskFFmpeg(string Tool, string Arguments) => Ask(new AudioVideoEditor(), "Media", $"Please run FFmpeg with Tool=\"{Tool}\" Arguments=«{Arguments}».");
+		await AskFFmpeg("ffmpeg", "-y -f lavfi -i sine=frequency=440:duration=2 -ac 1 \"./tone.wav\"");
+		await AskFFmpeg("ffmpeg", "-y -f lavfi -i testsrc=size=64x48:rate=5:duration=1 -pix_fmt yuv420p \"./clip.mp4\"");
+		Assert.Contains("FFmpeg gave 2.000000", await AskFFmpeg("ffprobe", "-v error -show_entries format=duration -of csv=p=0 \"./tone.wav\""));
 		Assert.Equal("video,64,48,5", (await FFmpeg("ffprobe", "-v error -show_entries stream=codec_type,width,height,nb_frames -of csv=p=0 \"./clip.mp4\"")).Trim());
 
 		await Assert.ThrowsAsync<ArgumentException>(() => FFmpeg("ffplay", "\"./tone.wav\""));
