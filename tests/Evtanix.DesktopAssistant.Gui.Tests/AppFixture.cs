@@ -75,8 +75,8 @@ public sealed class AppFixture : IDisposable
         var data = Path.Combine(Path.GetTempPath(), "standin-gui-tests");
         Environment.SetEnvironmentVariable("STANDIN_DATA", data);
         _standIn = StandInServer.StandInHost.Create(["--urls=https://127.0.0.1:7443/"]);
-        try { _standIn.StartAsync().GetAwaiter().GetResult(); }
-        catch (IOException e) { (StandInError, _standIn) = (e, null); return; } // the tests without it still run
+        // Trusted before the server starts: starting builds the certificate's chain, and the process keeps the trust
+        // store it read then for some seconds, so a certificate trusted after it would be refused meanwhile.
         var trusted = "/usr/local/share/ca-certificates/standin-gui-tests.crt";
         if (!File.Exists(trusted) || File.ReadAllText(trusted) != File.ReadAllText(Path.Combine(data, "standin.crt")))
         {
@@ -84,6 +84,8 @@ public sealed class AppFixture : IDisposable
             // One update at a time: the other test project updates the trust store too, and concurrent runs write one bundle.
             Process.Start("flock", ["/tmp/update-ca-certificates.lock", "update-ca-certificates"]).WaitForExit();
         }
+        try { _standIn.StartAsync().GetAwaiter().GetResult(); }
+        catch (IOException e) { (StandInError, _standIn) = (e, null); } // the tests without it still run
     }
 
     [System.Runtime.InteropServices.DllImport("libc")]

@@ -38,7 +38,8 @@ public sealed class StandIn : IAsyncLifetime
 		Url = $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
 		listener.Stop();
 		_app = StandInHost.Create([$"--urls={Url}"]);
-		await _app.StartAsync();
+		// Trusted before the server starts: starting builds the certificate's chain, and the process keeps the trust
+		// store it read then for some seconds, so a certificate trusted after it would be refused meanwhile.
 		var trusted = "/usr/local/share/ca-certificates/standin-tests.crt";
 		if (!File.Exists(trusted) || File.ReadAllText(trusted) != File.ReadAllText(Path.Combine(data, "standin.crt")))
 		{
@@ -46,6 +47,7 @@ public sealed class StandIn : IAsyncLifetime
 			// One update at a time: the other test project updates the trust store too, and concurrent runs write one bundle.
 			Process.Start("flock", ["/tmp/update-ca-certificates.lock", "update-ca-certificates"])!.WaitForExit();
 		}
+		await _app.StartAsync();
 	}
 
 	public async Task DisposeAsync() => await _app.DisposeAsync();
