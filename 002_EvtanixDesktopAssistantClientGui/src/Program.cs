@@ -34,7 +34,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
         {
             private static readonly MethodInfo RaiseUnhandledException = typeof(Application).GetMethod("RaiseRecoverableUnhandledException", BindingFlags.Instance | BindingFlags.NonPublic)!;
 
-            private bool IsDispatcher => category == "Uno.UI.Dispatching.NativeDispatcher";
+            private bool Raises(LogLevel logLevel) => category == "Uno.UI.Dispatching.NativeDispatcher" && logLevel >= LogLevel.Error;
 
             public ILogger CreateLogger(string categoryName) => new DispatcherExceptionLog(categoryName);
             public void AddProvider(ILoggerProvider provider) { }
@@ -42,11 +42,11 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
             public IDisposable? BeginScope<TState>(TState state) where TState : notnull => null;
 
             // Uno takes a logger's level from the first level it is enabled for; None turns the others off.
-            public bool IsEnabled(LogLevel logLevel) => logLevel == LogLevel.None || IsDispatcher && logLevel >= LogLevel.Error;
+            public bool IsEnabled(LogLevel logLevel) => logLevel == LogLevel.None || Raises(logLevel);
 
             public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception? exception, Func<TState, Exception?, string> formatter)
             {
-                if (IsDispatcher && logLevel >= LogLevel.Error && exception != null)
+                if (Raises(logLevel) && exception != null)
                     RaiseUnhandledException.Invoke(Application.Current, [exception]);
             }
         }

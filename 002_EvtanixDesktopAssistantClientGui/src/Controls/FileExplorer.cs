@@ -64,14 +64,20 @@ public sealed partial class FileExplorer : UserControl
             return;
         }
         _watcher?.Dispose();
-        _watcher = path == null ? null : new FileSystemWatcher(path) { EnableRaisingEvents = true };
-        if (_watcher != null)
+        _watcher = null;
+        if (path == null)
         {
-            _watcher.Created += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
-            _watcher.Deleted += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
-            _watcher.Renamed += (sender, e) => DispatcherQueue.TryEnqueue(Refresh);
+            return;
         }
+        _watcher = new FileSystemWatcher(path);
+        _watcher.Created += OnEntriesChanged;
+        _watcher.Deleted += OnEntriesChanged;
+        _watcher.Renamed += OnEntriesChanged;
+        // Raising only once handled, so that no change in between is lost.
+        _watcher.EnableRaisingEvents = true;
     }
+
+    private void OnEntriesChanged(object sender, FileSystemEventArgs e) => DispatcherQueue.TryEnqueue(Refresh);
 
     private bool IsRoot(string path)
         => string.IsNullOrEmpty(RootPath) || Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar) == Path.GetFullPath(RootPath).TrimEnd(Path.DirectorySeparatorChar);
