@@ -57,10 +57,15 @@ public class ChatTests(AppFixture app)
         await using var _ = signedIn;
         var name = "Pane " + Guid.NewGuid().ToString("N")[..6];
         var agent = await app.OnUi(() => chat.Data.Write(realm => realm.Add(new Agent { Name = name, Role = "Helper", Persona = "You help." })));
-        var row = await Drawn("NonParticipants", x => (x as AgentViewModel)?.Agent == agent);
-        await app.OnUi(() => AppFixture.Click(AppFixture.Descendants(row).OfType<CheckBox>().Single()));
-        await app.Until(() => room.ChatRoom.Agents.Contains(agent), what: "the agent in the room");
-        row = await Drawn("Participants", x => (x as AgentViewModel)?.Agent == agent);
+        await Drawn("NonParticipants", x => (x as AgentViewModel)?.Agent == agent);
+        // The row's check box is looked up and clicked in one step: the list may draw its rows anew meanwhile.
+        await app.Until(() =>
+        {
+            if (Rows("NonParticipants").Where(r => (r.Content as AgentViewModel)?.Agent == agent).SelectMany(AppFixture.Descendants).OfType<CheckBox>().FirstOrDefault() is { } box)
+                AppFixture.Click(box);
+            return room.ChatRoom.Agents.Contains(agent);
+        }, what: "the agent in the room");
+        var row = await Drawn("Participants", x => (x as AgentViewModel)?.Agent == agent);
 
         await app.OnUi(() => AppFixture.Click(row, times: 2));
         var (_, editor) = await app.Answer<AgentEditorViewModel>(vm => vm.CancelAsync());
