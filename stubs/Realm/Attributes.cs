@@ -99,6 +99,12 @@ namespace Realms
         public void UnsubscribeFromNotifications() => _notify = null;
         public TypeInfo GetTypeInfo(IRealmObjectBase obj) => obj.GetType().GetTypeInfo();
         internal void Notify(string name) => _notify?.Invoke(name);
+
+        /// <summary>Called by the woven setters of the data classes (stubs/Realm.Weaver): an object in no database tells of a change at once.</summary>
+        public static void NotifyUnmanaged(object obj, string name)
+        {
+            if (!Of(obj).IsManaged && obj is IGeneratedRealmObject g) g.NotifyPropertyChanged(name);
+        }
     }
 
     /// <summary>Property values kept in memory, for classes whose generated code reads through an accessor.</summary>

@@ -2,6 +2,7 @@
 // the stand-in server the fixture hosts: the
 // subscription paywall (SubscribeDialog) and App's crash handler.
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using Evtanix.DesktopAssistant.Client.Gui.Uno;
 using Evtanix.DesktopAssistant.Client.Gui.Uno.Views;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
@@ -60,6 +61,14 @@ public class AccountTests(AppFixture app)
         await app.OnUi(() => AppFixture.Click(item));
         await app.Until(() => (AppFixture.Descendants(selector).OfType<PersonPicture>().First().ProfilePicture as BitmapImage)?.UriSource?.LocalPath == AppUtils.GetAvatarsPath() + chosen, what: "the chosen avatar on the button");
         await app.OnUi(() => ((SplitButton)selector.Content).Flyout.Hide());
+
+        // A picture added with "+" (the file picker hands its path to the command) becomes the avatar on the button at once.
+        var picture = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        File.Copy(AppUtils.GetAvatarsPath() + chosen, picture);
+        var editor = await app.OnUi(() => (UserEditorViewModel)dialog.DataContext);
+        await app.OnUi(() => editor.AddAvatarCommand.Execute(picture).ToTask());
+        chosen = await app.OnUi(() => (object)editor.User.AvatarId);
+        await app.Until(() => (AppFixture.Descendants(selector).OfType<PersonPicture>().First().ProfilePicture as BitmapImage)?.UriSource?.LocalPath == AppUtils.GetAvatarsPath() + chosen, what: "the added avatar on the button");
 
         await app.OnUi(() => { description.Focus(Microsoft.UI.Xaml.FocusState.Programmatic); AppFixture.Type("line one", Windows.System.VirtualKey.Enter); AppFixture.Type("line two"); });
         Assert.Same(dialog, await app.OnUi(app.OpenDialog));

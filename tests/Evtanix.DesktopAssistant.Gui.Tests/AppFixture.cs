@@ -206,6 +206,21 @@ public sealed class AppFixture : IDisposable
         throw new TimeoutException("Timed out waiting for " + what);
     }
 
+    /// <summary>
+    /// Clicks as click does (on the UI thread), and again, three times at most, while done does not hold
+    /// within two seconds: a click misses when the layout moves meanwhile (a row laid out anew, an info bar opening).
+    /// </summary>
+    public async Task ClickUntil(Action click, Func<bool> done, string what)
+    {
+        for (var tries = 0; tries < 3; tries++)
+        {
+            await OnUi(click);
+            for (var sw = Stopwatch.StartNew(); sw.Elapsed < TimeSpan.FromSeconds(2); await Task.Delay(50))
+                if (await OnUi(done)) return;
+        }
+        throw new TimeoutException("Timed out waiting for " + what);
+    }
+
     /// <summary>The ContentDialog open in the window, if any.</summary>
     public ContentDialog OpenDialog() => VisualTreeHelper.GetOpenPopupsForXamlRoot(Shell.XamlRoot)
         .Select(p => p.Child).OfType<ContentDialog>().FirstOrDefault(d => d.IsLoaded);

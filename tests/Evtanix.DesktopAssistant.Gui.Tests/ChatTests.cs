@@ -13,6 +13,7 @@ using Windows.System;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Evtanix.DesktopAssistant.Client.Gui.ViewModels;
 using Evtanix.DesktopAssistant.Client;
+using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Client.Gui.Wrappers;
 using Evtanix.DesktopAssistant.Bond;
 using Microsoft.Extensions.DependencyInjection;
@@ -79,6 +80,38 @@ public class ChatTests(AppFixture app)
         await app.ClickMenuItem(() => AppFixture.Click(row, right: true), "Delete");
         await app.Click("Delete");
         await app.Until(() => !chat.Data.Agents.Any(a => a.Name == name + " #1") && !Rows("NonParticipants").Any(r => (r.Content as AgentViewModel)?.Agent == clone), what: "the clone deleted");
+    }
+
+    [Fact]
+    public async Task The_agent_editor_follows_the_chosen_model_and_the_edited_agents_row_shows_its_new_role_at_once()
+    {
+        var (signedIn, chat, room) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
+        var name = "Editor " + Guid.NewGuid().ToString("N")[..6];
+        var agent = await app.OnUi(() => chat.Data.Write(realm => { var added = realm.Add(new Agent { Name = name, Role = "Helper", Persona = "You help." }); room.ChatRoom.Agents.Add(added); return added; }));
+        var row = await Drawn("Participants", x => (x as AgentViewModel)?.Agent == agent);
+        // The list may lay a new row out once more just after drawing it.
+        await app.ClickUntil(() => AppFixture.Click(row, times: 2), () => app.OpenDialog() is not null, "the agent editor");
+        var dialog = Assert.IsType<AgentEditorDialog>(await app.OnUi(app.OpenDialog));
+        var editor = await app.OnUi(() => (AgentEditorViewModel)dialog.DataContext);
+        var caption = await app.Until(() => AppFixture.Descendants(dialog).OfType<TextBlock>().FirstOrDefault(t => t.Text.StartsWith("Max: ")), what: "the model's caption");
+
+        // Another model chosen in the list: its caption and the working memory it allows follow at once.
+        var factory = app.Services.GetRequiredService<LanguageModelFactory>();
+        var shown = await app.OnUi(() => factory.Create(editor.Agent.LanguageModelString).MaxTokens);
+        var other = await app.OnUi(() => editor.LanguageModels.First(m => factory.TryCreate(m)?.MaxTokens is { } max && max != shown));
+        var tokens = factory.Create(other).MaxTokens;
+        await app.OnUi(() => AppFixture.Descendants(dialog).OfType<ComboBox>().Single(c => Equals(c.Header, "Language model")).IsDropDownOpen = true);
+        var item = await app.Until(() => VisualTreeHelper.GetOpenPopupsForXamlRoot(app.Shell.XamlRoot).SelectMany(p => AppFixture.Descendants(p.Child)).OfType<ComboBoxItem>().FirstOrDefault(i => Equals(i.Content, other)), what: "the model listed");
+        await app.OnUi(() => AppFixture.Click(item));
+        await app.Until(() => caption.Text, t => t.StartsWith($"Max: {tokens} tokens"), "the chosen model's caption");
+        Assert.Equal((float)Math.Min(8192, tokens) / tokens, await app.OnUi(() => editor.Agent.MaxContextWindow), 3);
+
+        var role = await app.OnUi(() => AppFixture.Descendants(dialog).OfType<TextBox>().Single(t => Equals(t.Header, "Role")));
+        await app.OnUi(() => { role.Focus(FocusState.Programmatic); role.SelectAll(); AppFixture.Type("Tutor"); });
+        await app.OnUi(() => AppFixture.Click(AppFixture.Descendants(dialog).OfType<Button>().Single(b => Equals(b.Content, "OK"))));
+        await app.Until(() => app.OpenDialog() is null, what: "the editor to close");
+        await app.Until(() => Rows("Participants").Any(r => (r.Content as AgentViewModel)?.Agent == agent && AppFixture.Descendants(r).OfType<TextBlock>().Any(t => t.Text == name + " (Tutor)")), what: "the row's new role");
     }
 
     [Fact]
@@ -169,6 +202,20 @@ public class ChatTests(AppFixture app)
         Assert.Contains("Lisbon", summary);
         Assert.NotEqual("New chat", name);
         Assert.False(string.IsNullOrWhiteSpace(name));
+
+        // "Refresh" in the window rebuilds the summary from three messages or more, while the ring beside it turns.
+        await app.OnUi(() => chat.Data.Write(realm =>
+        {
+            foreach (var text in new[] { "Then we take the train to Porto.", "And we stay three nights there." })
+                realm.Add(new Message { ChatRoom = room.ChatRoom, Text = text, AuthorName = "Ada", AuthorRole = Role.Human });
+        }));
+        var refresh = await app.OnUi(() => AppFixture.Descendants(app.ShellFrame.Content as ChatView).OfType<Button>().Single(b => Equals(b.Content, "Refresh")));
+        var turned = new List<bool>();
+        await app.OnUi(() => ((Panel)refresh.Parent).Children.OfType<ProgressRing>().Single()
+            .RegisterPropertyChangedCallback(ProgressRing.IsActiveProperty, (ring, _) => turned.Add(((ProgressRing)ring).IsActive)));
+        await app.ClickUntil(() => AppFixture.Click(refresh), () => turned.Count > 0, "the ring to turn");
+        await app.Until(() => room.ChatRoom.Summary, s => s != summary, "the refreshed summary");
+        await app.Until(() => turned.ToList(), t => t.SequenceEqual([true, false]), "the ring turning, then stopping");
     }
 
     [Fact]

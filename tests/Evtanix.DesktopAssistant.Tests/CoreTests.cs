@@ -3,6 +3,7 @@ using Evtanix.DesktopAssistant.Core.Bond;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Core.Json;
+using MongoDB.Bson;
 using Realms;
 
 namespace Evtanix.DesktopAssistant.Tests;
@@ -88,6 +89,29 @@ public class CoreTests
 		realm.Write(() => realm.Remove(agent));
 		Assert.False(agent.IsValid);
 		Assert.Empty(room.Agents);
+	}
+
+	[Fact]
+	public void DataObjects_InNoDatabaseTellOfAChangeAtOnce_AndAnAgentsDecoratedNameFollowsItsNameInOne()
+	{
+		var changed = new List<string>();
+		var user = new Core.Data.User();
+		user.PropertyChanged += (_, e) => changed.Add(e.PropertyName!);
+		user.AvatarId = ObjectId.GenerateNewId();
+		Assert.Equal([nameof(Core.Data.User.AvatarId)], changed);
+
+		var realm = Realm.GetInstance(TempFile());
+		var agent = new Agent { Name = "Bob" };
+		agent.PropertyChanged += (_, e) => changed.Add(e.PropertyName!);
+		changed.Clear();
+		agent.LanguageModelString = "gpt-4o";
+		Assert.Contains(nameof(Agent.LanguageModelString), changed);
+
+		realm.Write(() => realm.Add(agent));
+		changed.Clear();
+		realm.Write(() => agent.Role = "Tutor");
+		Assert.Contains(nameof(Agent.DecoratedName), changed);
+		realm.Dispose();
 	}
 
 	[Fact]

@@ -106,6 +106,7 @@ public partial class ChatRoomViewModel : ViewModelBase, IDisposable
 
         // IsUpdatingSummary follows the busy state of RefreshSummaryCommand only.
         // UpdateSummaryCommand does not affect it.
+        RefreshSummaryCommand = ReactiveCommand.CreateFromTask(RefreshSummaryAsync);
         _isUpdatingSummary = RefreshSummaryCommand.IsExecuting.ToProperty(this, x => x.IsUpdatingSummary);
     }
 
@@ -151,7 +152,7 @@ public partial class ChatRoomViewModel : ViewModelBase, IDisposable
         await ChatRoomWrapper.UpdateSummaryAsync();
     }
 
-    public ReactiveCommand<Unit, Unit> RefreshSummaryCommand => ReactiveCommand.CreateFromTask(RefreshSummaryAsync);
+    public ReactiveCommand<Unit, Unit> RefreshSummaryCommand { get; }
     public async Task RefreshSummaryAsync()
     {
         if (ChatRoomWrapper == null)
