@@ -17,7 +17,9 @@ namespace Realms.Weaver
             var notify = ModuleDefinition.ImportReference(FindTypeDefinition("Realms.ObjectState").Methods.First(m => m.Name == "NotifyUnmanaged"));
             foreach (var type in ModuleDefinition.GetTypes().Where(t => t.Interfaces.Any(i => i.InterfaceType.FullName is "Realms.IRealmObject" or "Realms.IEmbeddedObject")))
                 foreach (var property in type.Properties.Where(p => p.SetMethod is { IsStatic: false, HasBody: true } && type.Fields.Any(f => f.Name == $"<{p.Name}>k__BackingField")
-                             && p.CustomAttributes.All(a => a.AttributeType.FullName != "Realms.IgnoredAttribute")))
+                             && p.CustomAttributes.All(a => a.AttributeType.FullName != "Realms.IgnoredAttribute")
+                             // A setter that PropertyChanged.Fody made raise its own name already tells of it.
+                             && !p.SetMethod.Body.Instructions.Any(i => i.OpCode == OpCodes.Ldstr && (string)i.Operand == p.Name)))
                 {
                     var body = property.SetMethod.Body;
                     body.SimplifyMacros();
