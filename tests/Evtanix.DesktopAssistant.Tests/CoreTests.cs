@@ -33,6 +33,25 @@ public class CoreTests
 	}
 
 	[Fact]
+	public void ChatRoomConfiguration_AgentSpeedGoesOnFromItsMiddlePastOneHalf()
+	{
+		var configuration = new ChatRoomConfiguration { AgentSpeed = 0.5f };
+		Assert.Equal((40f, 20f), (configuration.AgentReadingSpeed, configuration.AgentWritingSpeed));
+		configuration.AgentSpeed = 0.51f;
+		Assert.InRange(configuration.AgentReadingSpeed, 40f, 42f);
+	}
+
+	[Fact]
+	public async Task CommandLineHelper_ReadsBothOutputsWhole_AndGivesTheExitCodeOfAProgramThatClosesItsOutputEarly()
+	{
+		// More error output than a pipe holds, written before the standard output ends.
+		var result = await Task.Run(() => CommandLineHelper.Execute("sh -c \"head -c 100000 /dev/zero >&2; echo done\"")).WaitAsync(TimeSpan.FromSeconds(30));
+		Assert.Equal(("done", 100000), (result.StandardOutput.Trim(), result.StandardError.Length));
+		// Standard output closed long before the program ends: it runs on to its own exit code.
+		Assert.Equal(3, (await CommandLineHelper.ExecuteAsync("sh -c \"exec >&-; sleep 0.5; exit 3\"")).ExitCode);
+	}
+
+	[Fact]
 	public void Realm_ObjectsWrittenAreReadBackAfterReopening_WithListsAndBacklinks()
 	{
 		var path = TempFile();

@@ -85,9 +85,9 @@ namespace Evtanix.DesktopAssistant.Core.Data
             if (Value <= 0.5)
                 return Middle * 2 * Value;
 
-            // Above 0.5 the speed grows hyperbolically without bound, e.g. Middle 40 at 0.75 gives
-            // 160.
-            return Middle / (1f - Value);
+            // Above 0.5 the speed grows hyperbolically without bound, going on from Middle at 0.5,
+            // e.g. Middle 40 at 0.75 gives 80.
+            return Middle / (2f * (1f - Value));
         }
     }
 }

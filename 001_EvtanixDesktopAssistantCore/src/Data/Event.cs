@@ -86,9 +86,9 @@ namespace Evtanix.DesktopAssistant.Core.Data
         [Preserve]
         static Event()
         {
-            // Subject, DisplayName, Message and Data are declared non-nullable even though the
-            // unmanaged fields start as null. The property names here must match the strings used
-            // in the accessors and the serializer.
+            // Subject, DisplayName, Message and Data are declared non-nullable, so the unmanaged
+            // fields start empty. The property names here must match the strings used in the
+            // accessors and the serializer.
             var ___schemaBuilder = new ObjectSchema.Builder("DA_Event", ObjectSchema.ObjectType.RealmObject)
             {
                 Property.Primitive("_id", RealmValueType.ObjectId, isPrimaryKey: true, indexType: IndexType.None, isNullable: false, managedName: "Id"),
@@ -419,7 +419,7 @@ namespace Evtanix.DesktopAssistant.Core.Data
                 }
             }
 
-            private string _subject;
+            private string _subject = string.Empty;
             public string Subject
             {
                 get => _subject;
@@ -430,7 +430,7 @@ namespace Evtanix.DesktopAssistant.Core.Data
                 }
             }
 
-            private string _displayName;
+            private string _displayName = string.Empty;
             public string DisplayName
             {
                 get => _displayName;
@@ -441,7 +441,7 @@ namespace Evtanix.DesktopAssistant.Core.Data
                 }
             }
 
-            private string _message;
+            private string _message = string.Empty;
             public string Message
             {
                 get => _message;
@@ -452,7 +452,7 @@ namespace Evtanix.DesktopAssistant.Core.Data
                 }
             }
 
-            private string _data;
+            private string _data = string.Empty;
             public string Data
             {
                 get => _data;

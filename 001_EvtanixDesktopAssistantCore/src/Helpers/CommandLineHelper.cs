@@ -35,7 +35,7 @@ public static class CommandLineHelper
 		{
 			TranslateToShellOpenCommand(ref ExecutablePath, ref Arguments);
 		}
-		var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
+		using var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
 		return RunProcess(process);
 	}
 
@@ -47,7 +47,7 @@ public static class CommandLineHelper
 		{
 			TranslateToShellOpenCommand(ref ExecutablePath, ref Arguments);
 		}
-		var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
+		using var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
 		return RunProcess(process);
 	}
 
@@ -59,7 +59,7 @@ public static class CommandLineHelper
 		{
 			TranslateToShellOpenCommand(ref ExecutablePath, ref Arguments);
 		}
-		var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
+		using var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
 		return await RunProcessAsync(process, CancellationToken);
 	}
 
@@ -71,7 +71,7 @@ public static class CommandLineHelper
 		{
 			TranslateToShellOpenCommand(ref ExecutablePath, ref Arguments);
 		}
-		var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
+		using var process = CreateProcess(ExecutablePath, Arguments, WorkingDirectory, Environment);
 		return await RunProcessAsync(process, CancellationToken);
 	}
 
@@ -113,11 +113,12 @@ public static class CommandLineHelper
 
 	private static CommandLineResult RunProcess(Process Process)
 	{
-		// Standard output is read to the end before standard error; a process that fills the error
-		// pipe meanwhile blocks both sides.
+		// Standard error is read meanwhile standard output is read to the end, so a process that
+		// fills the error pipe first does not block.
 		Process.Start();
+		var errorTask = Process.StandardError.ReadToEndAsync();
 		var output = Process.StandardOutput.ReadToEnd();
-		var error = Process.StandardError.ReadToEnd();
+		var error = errorTask.Result;
 		Process.WaitForExit();
 		var jsonReadyObject = new CommandLineResult { StandardOutput = output, StandardError = error, ExitCode = Process.ExitCode };
 		return jsonReadyObject;
@@ -130,13 +131,12 @@ public static class CommandLineHelper
 		Process.Start();
 		var outputTask = ReadOutputAsync(Process.StandardOutput, outputBuilder, CancellationToken);
 		var errorTask = ReadOutputAsync(Process.StandardError, errorBuilder, CancellationToken);
-		// Waits until either stream finishes or the token is cancelled, not for the process
+		// Waits until both streams finish or the token is cancelled, not for the process
 		// itself.
-		await Task.WhenAny(outputTask, errorTask, Task.Delay(Timeout.Infinite, CancellationToken));
-		if (!Process.HasExited)
+		await Task.WhenAny(Task.WhenAll(outputTask, errorTask), Task.Delay(Timeout.Infinite, CancellationToken));
+		if (CancellationToken.IsCancellationRequested && !Process.HasExited)
 		{
-			// Killing here ends a process that closed one stream but keeps running, or one left
-			// running by cancellation.
+			// Killing here ends a process left running by cancellation.
 			Process.Kill();
 		}
 		// Cancellation is reported only after the kill, so no child is left behind.
