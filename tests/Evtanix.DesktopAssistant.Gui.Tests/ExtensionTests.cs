@@ -71,6 +71,8 @@ public class ExtensionTests(AppFixture app)
         File.SetUnixFileMode(hook, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         await app.OnUi(() => chat.Data.Write(realm => { room.Configuration.EventSubscriptions.Add(subject); room.Configuration.EventSubscriptions.Add("Timer.EveryMinute"); }));
 
+        // An event file removed before it could be read is passed over, and the next one is read.
+        System.Diagnostics.Process.Start("sh", ["-c", "echo '{}' > \"$0\"; rm \"$0\"", AppUtils.GetEventsPath(true) + subject + "-gone.json"])!.WaitForExit();
         // Copied into the folder as cp does, by a writer that locks nothing and writes a moment after creating it.
         var written = Path.Combine(Path.GetTempPath(), subject + ".json");
         File.WriteAllText(written, $$"""{ "subject": "{{subject}}", "displayName": "Oven", "message": "The oven is hot", "data": { "celsius": 220 } }""");
@@ -78,6 +80,12 @@ public class ExtensionTests(AppFixture app)
         await app.Until(() => room.Messages.ToList().FirstOrDefault(m => m.Text.Contains("The oven is hot")), what: "the event as a room message");
         var ran = await app.Until(() => File.Exists(output) ? File.ReadAllText(output) : null, what: "the hook's output");
         Assert.Matches(@"^CustomEventSource\|The oven is hot\|\{\s*""celsius"": 220\s*\}\|The oven is hot$", ran);
+        // A file deleted in the room's folder is told as a deletion.
+        var deleted = AppUtils.GetSandboxedFileSystemPath(await app.OnUi(() => room.Id.ToString())) + subject + ".txt";
+        File.WriteAllText(deleted, "x");
+        await Task.Delay(2000);
+        File.Delete(deleted);
+        await app.Until(() => chat.Data.Events.ToList().FirstOrDefault(e => e.Subject == "FileSystem.Deleted" && e.Message.Contains(subject + ".txt")), what: "the deletion told");
         // The timer source's event of the next whole minute comes the same way.
         var timerEvents = await app.OnUi(() => chat.Data.Events.Count(e => e.Subject == "Timer.EveryMinute"));
         await app.Until(() => chat.Data.Events.Count(e => e.Subject == "Timer.EveryMinute") > timerEvents, TimeSpan.FromSeconds(75), "the next minute's timer event");

@@ -10,6 +10,7 @@ using Evtanix.DesktopAssistant.Client.Services;
 using Evtanix.DesktopAssistant.Core;
 using Evtanix.DesktopAssistant.Core.Services;
 using Microsoft.Extensions.DependencyInjection;
+using MongoDB.Bson;
 using UglyToad.PdfPig.Writer;
 
 namespace Evtanix.DesktopAssistant.Gui.Tests;
@@ -56,10 +57,25 @@ public class KnowledgeTests(AppFixture app)
     [Fact]
     public async Task CleanupMemoryCollections_deletes_the_memory_files_of_no_document()
     {
+        var (signedIn, _, _) = await app.SubscribedChatAsync();
+        await using var _ = signedIn;
         var repository = app.Services.GetRequiredService<DocumentRepository>();
+        // A file in a room's folder (a hidden repository), then edited to the same size later on: it is hashed anew.
+        var listed = AppUtils.GetSandboxedFileSystemPath(ObjectId.GenerateNewId().ToString()) + "list.txt";
+        File.WriteAllText(listed, "apples");
+        string Hash() => repository.GetAllFiles(listed, IncludeHidden: true).FirstOrDefault()?.Hash;
+        await app.OnUi(() => repository.UpdateAsync());
+        var first = await app.Until(Hash, TimeSpan.FromSeconds(60), "the room's file mapped");
+        File.WriteAllText(listed, "grapes");
+        File.SetLastWriteTime(listed, DateTime.Now.AddSeconds(10));
+        await app.OnUi(() => repository.UpdateAsync());
+        var edited = await app.Until(Hash, TimeSpan.FromSeconds(60), "the edited file hashed anew", hash => hash != first);
+        var index = AppUtils.GetMemoryStorePath(true) + edited + ".bsm1";
+        if (!File.Exists(index)) File.WriteAllText(index, "");
+
         var orphan = AppUtils.GetMemoryStorePath(true) + new string('0', 64) + ".bsm1";
         File.WriteAllText(orphan, "");
-        var kept = repository.GetAllCollections().Select(hash => AppUtils.GetMemoryStorePath() + hash + ".bsm1").Where(File.Exists).ToList();
+        var kept = repository.GetAllCollections().Select(hash => AppUtils.GetMemoryStorePath() + hash + ".bsm1").Where(File.Exists).Append(index).ToList();
         Assert.True(await app.OnUi(() => repository.CleanupMemoryCollections()) >= 1);
         Assert.False(File.Exists(orphan));
         Assert.All(kept, file => Assert.True(File.Exists(file)));

@@ -5,6 +5,8 @@ using Evtanix.DesktopAssistant.Client.Wrappers;
 using Evtanix.DesktopAssistant.Core.Data;
 using Evtanix.DesktopAssistant.Core.Helpers;
 using Evtanix.DesktopAssistant.Core.Json;
+using Microsoft.SemanticKernel;
+using Microsoft.SemanticKernel.Embeddings;
 using Microsoft.SemanticKernel.Memory;
 using MongoDB.Bson;
 
@@ -41,6 +43,57 @@ public class ClientTests
 		Assert.Single(data.SearchChatRooms("holiday"));
 		Assert.Empty(data.SearchChatRooms("work"));
 		data.Close();
+	}
+
+	[Fact]
+	public async Task EventBroker_DescribesRegisteredSubjectsBeforeTheStoreOpens_AndStoresAnEventAtTheCallersTime()
+	{
+		Environment.SetEnvironmentVariable("EVTANIX_APPDATA", TempFolder());
+		try
+		{
+			var data = new RealmWrapper(Path.Combine(TempFolder(), "test.realm"));
+			var broker = new EventBroker(data, new HookManager(null!));
+			broker.Register("Oven.Hot", "When the oven is hot");
+			Assert.Equal("When the oven is hot", broker.Descriptions["Oven.Hot"]);
+
+			await data.OpenAsync();
+			data.UserId = ObjectId.GenerateNewId();
+			var time = new DateTimeOffset(2024, 5, 1, 12, 0, 0, TimeSpan.Zero);
+			broker.AddEvent(this, time, "Oven.Hot", "Oven", "The oven is hot");
+			Assert.Equal(time, Assert.Single(data.Events!).Timestamp);
+			data.Close();
+		}
+		finally { Environment.SetEnvironmentVariable("EVTANIX_APPDATA", null); }
+	}
+
+	[Fact]
+	public void CustomContext_DescribesASubjectKeptInATextAndAJsonFileOnce()
+	{
+		Environment.SetEnvironmentVariable("EVTANIX_APPDATA", TempFolder());
+		try
+		{
+			File.WriteAllText(AppUtils.GetContextPath(true) + "Garden.txt", "Tomatoes need sun.");
+			File.WriteAllText(AppUtils.GetContextPath(true) + "Garden.json", "{ \"plant\": \"tomato\" }");
+			var aggregator = new ContextAggregator();
+			new CustomContextProvider(aggregator);
+			Assert.Equal("Custom context", aggregator.Descriptions["Garden"]);
+		}
+		finally { Environment.SetEnvironmentVariable("EVTANIX_APPDATA", null); }
+	}
+
+	private sealed class FirstOnly : ITextEmbeddingGenerationService
+	{
+		public IReadOnlyDictionary<string, object?> Attributes { get; } = new Dictionary<string, object?>();
+
+		public Task<IList<ReadOnlyMemory<float>>> GenerateEmbeddingsAsync(IList<string> data, Kernel? kernel = null, CancellationToken cancellationToken = default)
+			=> Task.FromResult<IList<ReadOnlyMemory<float>>>([new float[] { 1f }]);
+	}
+
+	[Fact]
+	public async Task CachedEmbeddings_GiveAnEmptyVectorForATextTheServiceLeftOut()
+	{
+		var embeddings = await new CachedTextEmbeddingGenerationService(new FirstOnly()).GenerateEmbeddingsAsync(["first", "second"]);
+		Assert.Equal((1, 0), (embeddings[0].Length, embeddings[1].Length));
 	}
 
 	[Fact]

@@ -55,7 +55,7 @@ public class ToolTests(StandIn StandIn)
 	{
 		foreach (var path in new[] { "/etc/passwd", "..", "./.." })
 			Assert.ThrowsAny<Exception>(() => Helper.GetSandboxedPath(path, "room1"));
-		foreach (var line in new[] { "a ./all.7z ..", "-i ..\\..\\x" })
+		foreach (var line in new[] { "a ./all.7z ..", "-i ..\\..\\x", "-i ~/x" })
 			Assert.ThrowsAny<Exception>(() => Helper.SanitizeCommandLine(line, "room1"));
 		return Task.CompletedTask;
 	});
@@ -92,6 +92,19 @@ public class ToolTests(StandIn StandIn)
 		await Do("Write", "Delete", new() { ["paths"] = "./b.txt; ./old" });
 		Assert.Empty(Directory.EnumerateFileSystemEntries(sandbox));
 		await Assert.ThrowsAsync<FileNotFoundException>(() => Do("Write", "Delete", new() { ["paths"] = "./b.txt" }));
+	});
+
+	[Fact]
+	public Task FileSystemExecute_RunsTheRoomsProgramInTheRoom_AndRefusesArgumentsOutsideIt() => InAppData(async sandbox =>
+	{
+		File.WriteAllText(sandbox + "count.sh", "#!/bin/sh\nwc -c < \"$1\"\n");
+		File.SetUnixFileMode(sandbox + "count.sh", UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+		File.WriteAllText(sandbox + "a.txt", "hello");
+		var kernel = With(new FileSystemExecute(), "Execute");
+		Task<string> Run(string Arguments) => Call(kernel, "Execute", "Run", new() { ["executablePath"] = "./count.sh", ["arguments"] = Arguments, ["chatroomId"] = "room1" });
+		var result = JsonNode.Parse(await Run("./a.txt"))!;
+		Assert.Equal(("5", 0), (((string?)result["stdout"])!.Trim(), (int)result["exitCode"]!));
+		await Assert.ThrowsAsync<UnauthorizedAccessException>(() => Run("/etc/hostname"));
 	});
 
 	[Fact]
@@ -210,6 +223,12 @@ public class ToolTests(StandIn StandIn)
 		Assert.Contains("NoSuchCmdlet", await Call(kernel, "PowerShell", "Run", new() { ["command"] = "NoSuchCmdlet" }));
 		Assert.Equal("hi", await Call(kernel, "CMD", "Run", new() { ["command"] = "echo hi" }));
 		Assert.Contains("not found", await Call(kernel, "CMD", "Run", new() { ["command"] = "no-such-program" }));
+		// Double quotes reach PowerShell within the one command.
+		Assert.Equal("a b", await Call(kernel, "PowerShell", "Run", new() { ["command"] = "Write-Output \"a b\"" }));
+		// More error output than a pipe holds, written before the standard output ends.
+		Task<string> Large(string Plugin, string Command) => Task.Run(() => Call(kernel, Plugin, "Run", new() { ["command"] = Command })).WaitAsync(TimeSpan.FromSeconds(60));
+		Assert.Equal(100000, (await Large("CMD", "head -c 100000 /dev/zero | tr '\\0' e >&2; echo done")).Length);
+		Assert.Equal(100000, (await Large("PowerShell", "[Console]::Error.Write('e' * 100000); 'done'")).Length);
 	}
 
 	[Fact]
@@ -220,7 +239,8 @@ public class ToolTests(StandIn StandIn)
 		{
 			var kernel = With(new GuiAutomator(), "Gui");
 			Assert.Equal("Window count: 3", (await Call(kernel, "Gui", "AutoHotKey", new() { ["script"] = "Sleep, 10\nMsgBox Window count: 3" })).Trim());
-			await Assert.ThrowsAnyAsync<Exception>(() => Call(kernel, "Gui", "AutoHotKey", new() { ["script"] = "FileDelete, C:\\notes.txt" }));
+			foreach (var script in new[] { "FileDelete, C:\\notes.txt", "filedelete, C:\\notes.txt" })
+				await Assert.ThrowsAsync<ArgumentException>(() => Call(kernel, "Gui", "AutoHotKey", new() { ["script"] = script }));
 		}
 		finally { Environment.SetEnvironmentVariable("AUTOHOTKEY_PATH", null); }
 	}
@@ -281,6 +301,8 @@ public class ToolTests(StandIn StandIn)
 		await Assert.ThrowsAsync<ArgumentException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT * FROM \"./people.csv\"" }));
 		await Assert.ThrowsAsync<ArgumentException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT 1" }));
 		await Assert.ThrowsAsync<UnauthorizedAccessException>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT * FROM '../people.csv'" }));
+		// A file outside the room named beside a room's file, here through another reading function, is refused by the engine.
+		await Assert.ThrowsAnyAsync<Exception>(() => Do("Fetch", new() { ["sqlQuery"] = "SELECT p.name, t.content FROM './people.csv' p, read_text('/etc/hostname') t" }));
 	});
 
 	[Fact]

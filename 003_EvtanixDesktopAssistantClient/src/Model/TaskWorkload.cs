@@ -120,8 +120,8 @@ namespace Evtanix.DesktopAssistant.Client.Model
                 if (disposing)
                 {
                     _cancellationTokenSource?.Dispose();
-                    // Task.Dispose throws unless the task has completed.
-                    Task?.Dispose();
+                    // Task.Dispose throws unless the task has completed; a running one is left to the collector.
+                    if (Task?.IsCompleted == true) Task.Dispose();
                 }
 
                 disposedValue = true;

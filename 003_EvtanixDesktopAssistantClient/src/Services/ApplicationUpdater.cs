@@ -198,7 +198,8 @@ namespace Evtanix.DesktopAssistant.Client.Services
                     {
                         await localStream.WriteAsync(buffer, 0, bytesRead, CancellationToken);
                         totalBytesRead += bytesRead;
-                        Progress.Report((float)totalBytesRead / fileSize);
+                        // Without a known size (-1) no progress can be told.
+                        if (fileSize > 0) Progress.Report((float)totalBytesRead / fileSize);
                     }
                 }
             }

@@ -102,7 +102,12 @@ namespace Evtanix.DesktopAssistant.Client.Services
             // refresh the authentication token every 30 minutes
             _timer = Observable.Timer(TimeSpan.FromMinutes(30), TimeSpan.FromMinutes(30))
                 .ObserveOn(RxApp.MainThreadScheduler)
-                .Subscribe(async x => await RefreshTokenAsync());
+                .Subscribe(async x =>
+                {
+                    // A failed refresh is logged; the next one tries again.
+                    try { await RefreshTokenAsync(); }
+                    catch (Exception ex) { AnotarLogger.Warn(ex, "failed to refresh authentication token"); }
+                });
         }
 
         public AuthenticationResult AuthenticationResult

@@ -45,6 +45,6 @@ public class CachedTextEmbeddingGenerationService : ITextEmbeddingGenerationServ
 
 		// Reads every item from the cache again, so an entry evicted between the check and this
 		// line comes back as a default empty vector.
-		return data.Select(d => (ReadOnlyMemory<float>)_cache.Get(d)).ToList();
+		return data.Select(d => _cache.Get<ReadOnlyMemory<float>>(d)).ToList();
 	}
 }

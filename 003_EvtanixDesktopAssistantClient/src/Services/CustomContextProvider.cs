@@ -38,13 +38,13 @@ public class CustomContextProvider : IContextProvider
 	}
 
 	/// <summary>
-	/// A subject appearing twice in Subjects makes ToDictionary throw.
+	/// A subject appearing twice in Subjects is described once.
 	/// </summary>
 	public IDictionary<string, string> Descriptions
 	{
 		get
 		{
-			return Subjects.Select(subject => new KeyValuePair<string, string>(subject, "Custom context")).
+			return Subjects.Distinct().Select(subject => new KeyValuePair<string, string>(subject, "Custom context")).
 				ToDictionary(x => x.Key, x => x.Value);
 		}
 	}

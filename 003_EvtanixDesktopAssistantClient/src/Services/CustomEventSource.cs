@@ -66,7 +66,7 @@ public class CustomEventSource : IDisposable
 						length = file.Length;
 					}
 				}
-				catch (IOException)
+				catch (IOException) when (File.Exists(FilePath))
 				{
 					var methodMessage = $"waiting for custom event file '{FilePath}' to be fully written";
 					AnotarLogger.Trace(methodMessage);

@@ -88,7 +88,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
                     environmentVariables[$"ARGS_{kvp.Key.ToUpper()}"] = kvp.Value;
                 }
 
-                var cts = new CancellationTokenSource(TimeSpan.FromSeconds(Timeout));
+                using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(Timeout));
                 var result = await CommandLineHelper.ExecuteAsync(command, workingDirectory, environmentVariables, cts.Token);
                 return JsonHelper.Serialize(result, Formatting.Indented, null);
             }

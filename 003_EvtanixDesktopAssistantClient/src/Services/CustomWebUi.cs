@@ -33,6 +33,8 @@ namespace Evtanix.DesktopAssistant.Client.Services
             _cancellationToken = CancellationToken;
             this.AuthorizationUri = AuthorizationUri.ToString();
             _tcs = new TaskCompletionSource<Uri>();
+            var tcs = _tcs;
+            CancellationToken.Register(() => tcs.TrySetCanceled());
             return _tcs.Task;
         }
 

@@ -39,6 +39,7 @@ public class DocumentRepository : IDisposable
     private ISet<string> _hiddenRepositories = new HashSet<string>();
     private ISet<string> _systemRepositories = new HashSet<string>();
     private readonly Subject<FileSystemEventArgs> _onFileSystemChanged = new();
+    private readonly IDisposable _onFileSystemChangedSubscription;
     private SemaphoreSlim _updateMapLock = new (1, 1);
     private bool _mapUpdateNeeded = false;
 
@@ -83,7 +84,7 @@ public class DocumentRepository : IDisposable
         _semanticMemory = SemanticMemory;
         // Bursts of watcher events are coalesced into one update that runs once no event has
         // arrived for five seconds, so copying many files triggers a single rescan.
-        _onFileSystemChanged
+        _onFileSystemChangedSubscription = _onFileSystemChanged
             .Throttle(TimeSpan.FromSeconds(5), RxApp.MainThreadScheduler)
             .Subscribe(async e =>
             {
@@ -217,7 +218,7 @@ public class DocumentRepository : IDisposable
 
             } while (_mapUpdateNeeded);
         }
-        catch (RealmWrapperException e)
+        catch (Exception e) when (e is RealmWrapperException or IOException or UnauthorizedAccessException)
         {
             var message = $"failed to update document repository map: reason='{ e.Message }'";
             AnotarLogger.Warn(message);
@@ -298,9 +299,8 @@ public class DocumentRepository : IDisposable
             AnotarLogger.Info(message);
         }
 
-        // Hidden repositories are left out here by the default arguments, so their index files
-        // count as unknown and are deleted too.
-        var knownHashes = GetAllCollections();
+        // Hidden repositories are counted too, so their index files are kept.
+        var knownHashes = GetAllFiles(IncludeHidden: true).Select(f => f.Hash);
         // Every file in the store whose name is not a known hash plus ".bsm1" is deleted,
         // including files of any other name.
         var unknownHashes = Directory
@@ -424,12 +424,12 @@ public class DocumentRepository : IDisposable
             if (fileInfo.Length == 0) continue;
 
             // An existing entry is reused, keeping its hash, only when name and size match and the
-            // stored modification time is no more than one second later than the file's; otherwise
-            // the file is hashed again.
+            // stored modification time is within one second of the file's; otherwise the file is
+            // hashed again.
             var f = DirectoryMap?.Files.FirstOrDefault(f =>
                 f.Name == fileInfo.Name &&
                 (ulong)f.Size == (ulong)fileInfo.Length &&
-                f.Modification - fileInfo.LastWriteTime.ToUniversalTime() < TimeSpan.FromSeconds(1));
+                (f.Modification - fileInfo.LastWriteTime.ToUniversalTime()).Duration() < TimeSpan.FromSeconds(1));
 
             if (f == null)
             {
@@ -627,6 +627,8 @@ public class DocumentRepository : IDisposable
         {
             if (disposing)
             {
+                // A throttled update still pending is dropped with the subscription.
+                _onFileSystemChangedSubscription.Dispose();
                 // Iterates over a copy because removing a repository changes the dictionary.
                 foreach (var repository in _fileSystemWatchers.Keys.ToArray())
                     RemoveRepositoryAsync(repository, false).Wait();

@@ -30,7 +30,7 @@ namespace Evtanix.DesktopAssistant.Client.Services {
         /// </summary>
         public IDictionary<string, string> Descriptions =>
             _registeredSubjects.Where(kvp => !string.IsNullOrWhiteSpace(kvp.Value))
-                                .Concat(_realmWrapper.Events.Select(e => e.Subject)
+                                .Concat((_realmWrapper.Events?.Select(e => e.Subject) ?? [])
                                                             .Where(s => !_registeredSubjects.ContainsKey(s))
                                                             .Distinct()
                                                             .Select(s => new KeyValuePair<string, string>(s, "Custom event")))
@@ -115,6 +115,7 @@ namespace Evtanix.DesktopAssistant.Client.Services {
                 realm.Write(() => {
                     realm.Add(new Event {
                         Id = objId,
+                        Timestamp = Timestamp,
                         ChatRoomId = ChatRoomId,
                         Subject = Subject,
                         DisplayName = DisplayName,

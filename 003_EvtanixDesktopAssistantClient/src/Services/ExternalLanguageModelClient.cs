@@ -89,9 +89,8 @@ namespace Evtanix.DesktopAssistant.Client.Services {
             if (parts.Length < 2) {
                 throw new System.ArgumentException($"Invalid external model name: '{Name}'");
             }
-            // Everything after the first segment is kept, so "a/b/c" gives "b/c"; the replace
-            // removes every "a/" occurrence, not only the leading one.
-            return Name.Replace($"{parts[0]}/", "");
+            // Everything after the first segment is kept, so "a/b/c" gives "b/c".
+            return string.Join('/', parts.Skip(1));
         }
 
         private class ExternalLanguageModelsHttpMessageHandler : HttpClientHandler {

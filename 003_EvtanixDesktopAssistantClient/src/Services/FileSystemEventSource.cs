@@ -83,7 +83,8 @@ public class FileSystemEventSource : IDisposable
             var logMsg = "change detected in the sandboxed file system";
             AnotarLogger.Info($"{logMsg}"); // NOTE: Do not force culture here.
 
-            ProcessChanges();
+            // The watcher's thread fills the sets meanwhile; both sides hold the same lock.
+            lock (_changedItems) ProcessChanges();
         });
 
         // Handlers are attached before raising is enabled, so no early event can arrive before the
@@ -138,8 +139,7 @@ public class FileSystemEventSource : IDisposable
             }
 
             // This guard lets rooms whose changes were all filtered out post nothing. The
-            // deletion, creation and rename sections have no such guard and can post an empty
-            // text.
+            // deletion and rename sections have no such guard and can post an empty text.
             if (changedItems.Any())
                 _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CHANGED_SUBJECT, CHANGED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId);
         }
@@ -234,6 +234,9 @@ public class FileSystemEventSource : IDisposable
                 text += filesText;
             }
 
+            // Only the room's own folder was created: nothing to tell.
+            if (text == "") continue;
+
             _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, CREATED_SUBJECT, CREATED_DISPLAY_NAME, text.TrimEnd(), ChatRoomId: chatRoomId);
         }
         _createdItems.Clear();
@@ -314,31 +317,34 @@ public class FileSystemEventSource : IDisposable
         if (chatRoomId == null)
             return;
 
-        if (e.ChangeType == WatcherChangeTypes.Created)
+        lock (_changedItems)
         {
-            if (!_createdItems.ContainsKey(chatRoomId.Value))
-                _createdItems[chatRoomId.Value] = new HashSet<string>();
-            _createdItems[chatRoomId.Value].Add(e.FullPath);
-        }
-        else if (e.ChangeType == WatcherChangeTypes.Deleted)
-        {
-            if (!_deletedItems.ContainsKey(chatRoomId.Value))
-                _deletedItems[chatRoomId.Value] = new HashSet<string>();
-            _deletedItems[chatRoomId.Value].Add(e.FullPath);
-        }
-        else if (e.ChangeType == WatcherChangeTypes.Renamed)
-        {
-            // Renamed events are RenamedEventArgs, which carry both paths.
-            var re = e as RenamedEventArgs;
-            if (!_renamedItems.ContainsKey(chatRoomId.Value))
-                _renamedItems[chatRoomId.Value] = new HashSet<Tuple<string, string>>();
-            _renamedItems[chatRoomId.Value].Add(Tuple.Create(re.OldFullPath, re.FullPath));
-        }
-        else if (e.ChangeType == WatcherChangeTypes.Changed)
-        {
-            if (!_changedItems.ContainsKey(chatRoomId.Value))
-                _changedItems[chatRoomId.Value] = new HashSet<string>();
-            _changedItems[chatRoomId.Value].Add(e.FullPath);
+            if (e.ChangeType == WatcherChangeTypes.Created)
+            {
+                if (!_createdItems.ContainsKey(chatRoomId.Value))
+                    _createdItems[chatRoomId.Value] = new HashSet<string>();
+                _createdItems[chatRoomId.Value].Add(e.FullPath);
+            }
+            else if (e.ChangeType == WatcherChangeTypes.Deleted)
+            {
+                if (!_deletedItems.ContainsKey(chatRoomId.Value))
+                    _deletedItems[chatRoomId.Value] = new HashSet<string>();
+                _deletedItems[chatRoomId.Value].Add(e.FullPath);
+            }
+            else if (e.ChangeType == WatcherChangeTypes.Renamed)
+            {
+                // Renamed events are RenamedEventArgs, which carry both paths.
+                var re = e as RenamedEventArgs;
+                if (!_renamedItems.ContainsKey(chatRoomId.Value))
+                    _renamedItems[chatRoomId.Value] = new HashSet<Tuple<string, string>>();
+                _renamedItems[chatRoomId.Value].Add(Tuple.Create(re.OldFullPath, re.FullPath));
+            }
+            else if (e.ChangeType == WatcherChangeTypes.Changed)
+            {
+                if (!_changedItems.ContainsKey(chatRoomId.Value))
+                    _changedItems[chatRoomId.Value] = new HashSet<string>();
+                _changedItems[chatRoomId.Value].Add(e.FullPath);
+            }
         }
 
         // This fires even when the ChangeType matched none of the branches above, and that still
@@ -351,12 +357,15 @@ public class FileSystemEventSource : IDisposable
         if (System.IO.Path.GetFileName(Path).StartsWith("."))
             return true; // Hidden files and directories on UNIX systems
 
-        // A path that is gone already, for example after a deletion, makes GetAttributes throw,
-        // and the event is then ignored.
+        // A path that is gone already, for example after a deletion, has no attributes to read;
+        // its event is kept.
         try
         {
             if ((File.GetAttributes(Path) & (FileAttributes.Hidden | FileAttributes.System)) != 0)
                 return true;
+        }
+        catch (IOException) when (!File.Exists(Path) && !Directory.Exists(Path))
+        {
         }
         catch
         {

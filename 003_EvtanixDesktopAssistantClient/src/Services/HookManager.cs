@@ -112,7 +112,8 @@ public class HookManager
                 { "DATA", Data },
             };
 
-            var result = await CommandLineHelper.ExecuteAsync(HookFilePath, arguments, Path.GetDirectoryName(HookFilePath), environmentVariables, new CancellationTokenSource(TimeSpan.FromSeconds(TIMEOUT)).Token);
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(TIMEOUT));
+            var result = await CommandLineHelper.ExecuteAsync(HookFilePath, arguments, Path.GetDirectoryName(HookFilePath), environmentVariables, timeout.Token);
 
             if (result.ExitCode != 0)
             {

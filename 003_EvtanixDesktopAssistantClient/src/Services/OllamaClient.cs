@@ -165,10 +165,10 @@ namespace Evtanix.DesktopAssistant.Client.Services
                 return null;
             }
 
-            // Each parameter line is split on spaces, so a row is a name followed by its value;
-            // blank lines are dropped.
+            // Each parameter line is split at its first spaces, so a row is a name followed by its
+            // whole value; blank lines are dropped.
             var parameterRows = modelInfo.Parameters.Split('\n', StringSplitOptions.RemoveEmptyEntries)
-                .Select(x => x.Split(" ", StringSplitOptions.RemoveEmptyEntries));
+                .Select(x => x.Split(" ", 2, StringSplitOptions.RemoveEmptyEntries));
 
             // A "num_ctx" row like "num_ctx 4096" yields 4096; with no such row FirstOrDefault
             // gives 0, which falls back to the default below.

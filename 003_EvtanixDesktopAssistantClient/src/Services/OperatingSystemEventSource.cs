@@ -94,7 +94,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
                     SystemEvents.PowerModeChanged -= OnPowerModeChanged;
                     _eventBroker.Unregister(USER_PRESENCE_SUBJECT);
                     _eventBroker.Unregister(POWER_MODE_SUBJECT);
-                    _eventListenerThread.Abort();
+                    _eventListenerThread.Join();
                 }
                 disposedValue = true;
             }

@@ -56,7 +56,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
             // The first scan runs before the watcher exists and is not awaited, so changes made
             // during it are not seen until a later event. While _initialized is still false no
             // message is shown, so plugins found at startup are not reported as added.
-            RefreshAsync();
+            RefreshAsync().ContinueWith(t => AnotarLogger.Error(t.Exception, $"failed to scan '{WatchedDirectory}'"), TaskContinuationOptions.OnlyOnFaulted);
 
             // A burst of events, such as a copy raising Created and several Changed, collapses
             // into one refresh once five seconds pass with no new event. The refresh runs on the
@@ -82,7 +82,7 @@ namespace Evtanix.DesktopAssistant.Client.Services
             // up by comparing the folder listing with the registered set.
             if (e.ChangeType == WatcherChangeTypes.Changed && _filterFile(e.FullPath))
             {
-                _modifiedFiles.Add(e.FullPath);
+                lock (_modifiedFiles) _modifiedFiles.Add(e.FullPath);
             }
             _onFileSystemChanged.OnNext(e);
         }
@@ -120,10 +120,14 @@ namespace Evtanix.DesktopAssistant.Client.Services
             // the added list.
             var removedFiles = _registeredFiles.Where(f => !files.Contains(f)).ToList();
             var addedFiles = files.Where(f => !_registeredFiles.Contains(f)).ToList();
-            var modifiedFiles = _modifiedFiles.Where(f => !removedFiles.Contains(f) && !addedFiles.Contains(f)).ToList();
+            List<string> modifiedFiles;
             // Cleared before the awaits below, so Changed events that arrive during this refresh
-            // are kept for the next one.
-            _modifiedFiles.Clear();
+            // are kept for the next one; the watcher's thread adds under the same lock.
+            lock (_modifiedFiles)
+            {
+                modifiedFiles = _modifiedFiles.Where(f => !removedFiles.Contains(f) && !addedFiles.Contains(f)).ToList();
+                _modifiedFiles.Clear();
+            }
 
             int removedCount = 0;
             // Modified files are unregistered along with removed ones and then registered again

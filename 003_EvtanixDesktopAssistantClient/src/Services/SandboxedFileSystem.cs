@@ -116,9 +116,9 @@ namespace Evtanix.DesktopAssistant.Client.Services
                 try
                 {
                     // Whatever is at the link name is deleted first, which may be an older link or
-                    // a real folder. Failures are logged and the link is still attempted, so one
-                    // room cannot stop the others.
-                    Directory.Delete(Path.Combine(_sandboxedFileSystemPath, linkPair.Key), recursive: true);
+                    // an empty folder; a folder holding files is kept. Failures are logged and the
+                    // link is still attempted, so one room cannot stop the others.
+                    Directory.Delete(Path.Combine(_sandboxedFileSystemPath, linkPair.Key), recursive: false);
                 }
                 catch (Exception ex)
                 {

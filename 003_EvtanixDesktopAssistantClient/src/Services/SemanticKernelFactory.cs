@@ -104,7 +104,7 @@ public class SemanticKernelFactory
 
 		// Configure a default HTTP client for all the services that SemanticKernel can use
 		l_KernelBuilder.Services.ConfigureHttpClientDefaults(
-			httpClientBuilder => httpClientBuilder.ConfigurePrimaryHttpMessageHandler(() => _delegatingHandler));
+			httpClientBuilder => httpClientBuilder.ConfigurePrimaryHttpMessageHandler(() => _delegatingHandler).SetHandlerLifetime(Timeout.InfiniteTimeSpan));
 
 		// Create the kernel from the builder's services
 		var l_Kernel = l_KernelBuilder.Build();
@@ -173,7 +173,7 @@ public class SemanticKernelFactory
 
 		// Configure a default HTTP client for all the services that SemanticKernel can use
 		l_KernelBuilder.Services.ConfigureHttpClientDefaults(
-			httpClientBuilder => httpClientBuilder.ConfigurePrimaryHttpMessageHandler(() => _delegatingHandler));
+			httpClientBuilder => httpClientBuilder.ConfigurePrimaryHttpMessageHandler(() => _delegatingHandler).SetHandlerLifetime(Timeout.InfiniteTimeSpan));
 
 		// Create the kernel from the builder's services
 		var l_Kernel = l_KernelBuilder.Build();

@@ -149,7 +149,7 @@ public class TimerEventSource : IDisposable
 
         // every 24 hours
         if (now.Hour == 0 && now.Minute == 0)
-            _eventBroker.AddEvent(this, DateTimeOffset.UtcNow, EVERY_DAY_SUBJECT, TIMER_DISPLAY_NAME, "Daily event");
+            _eventBroker.AddEvent(this, now, EVERY_DAY_SUBJECT, TIMER_DISPLAY_NAME, "Daily event");
 
         // Same condition as the daily event above, so midnight always raises both subjects on the
         // same tick. The daily event is stamped with UTC time while this one carries local time.

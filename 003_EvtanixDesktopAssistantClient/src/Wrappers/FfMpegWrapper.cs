@@ -48,7 +48,7 @@ public static class FfMpegWrapper
 
 			AnotarLogger.Info($"extracting FFmpeg from '{tempZip}' to '{AppUtils.GetThirdPartyPath()}'");
 
-			await Task.Run(() => ZipFile.ExtractToDirectory(tempZip, AppUtils.GetThirdPartyPath()));
+			await Task.Run(() => ZipFile.ExtractToDirectory(tempZip, AppUtils.GetThirdPartyPath(), overwriteFiles: true));
 			AnotarLogger.Info($"renaming installation directory '{TMP_INSTALL_PATH}' to '{INSTALL_PATH}'");
 			Directory.Move(TMP_INSTALL_PATH, INSTALL_PATH);
 

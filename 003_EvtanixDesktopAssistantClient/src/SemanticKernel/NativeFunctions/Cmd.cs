@@ -23,8 +23,9 @@ public class CMD
         p.StartInfo.CreateNoWindow = true;
         p.Start();
 
+        var errorTask = p.StandardError.ReadToEndAsync(); // error console output, read meanwhile
         var output = p.StandardOutput.ReadToEnd();  // standard console output
-        var error = p.StandardError.ReadToEnd();    // error console output
+        var error = errorTask.Result;
 
         p.WaitForExit();
 

@@ -66,6 +66,7 @@ public class CsvRead
             throw new ArgumentException($"Invalid SQL query: query='{sqlQuery}', reason='the query must contain at least one CSV file path'");
         }
 
-        return sqlQuery;
+        // The engine itself keeps every file the query reads inside the room's folder.
+        return $"SET allowed_directories = ['{AppUtils.GetSandboxedFileSystemPath(chatroomId).Replace("'", "''")}']; SET enable_external_access = false; {sqlQuery}";
     }
 }

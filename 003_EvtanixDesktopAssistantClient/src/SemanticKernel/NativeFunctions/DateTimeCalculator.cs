@@ -28,7 +28,8 @@ public class DateTimeCalculator
         }
         else
         {
-            dt = DateTime.Parse(dateTime);
+            // A time with an offset or a UTC marker is taken in UTC; others are in the source zone.
+            dt = DateTime.Parse(dateTime, null, DateTimeStyles.AdjustToUniversal);
         }
 
         if (dt.Kind != DateTimeKind.Utc)

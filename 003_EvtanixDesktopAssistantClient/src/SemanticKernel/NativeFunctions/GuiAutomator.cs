@@ -37,7 +37,7 @@ public class GuiAutomator
     private static string Sanitize(string Script)
     {
         foreach (var command in _forbiddenCommands)
-            if (Script.Contains(command))
+            if (Script.Contains(command, StringComparison.OrdinalIgnoreCase))
                 throw new ArgumentException(@"Invalid AutoHotkey script: forbidden command '" + command + @"'");
 
         foreach (var replacedCommand in _replacedCommands)

@@ -78,7 +78,7 @@ public static class Helper
         string windowsAbsolutePathPatternWithQuotes = @"([""'])([a-zA-Z]:\\[^""']*)\1";
         string windowsAbsolutePathPatternWithoutQuotes = @"([a-zA-Z]:\\\S+)";
         // - POSIX absolute path is a path that starts with a forward slash or a tilde (for home directory), followed by anything that is not a whitespace, with either a double quote or a single quote around it
-        // - Exclude paths starting with "tilde dot" or "dot dot" as they have another meaning (decoy for jailbreaking attempts)
+        // - Exclude paths starting with a dot ("./" is the sandbox) as they have another meaning (decoy for jailbreaking attempts)
         // - URL without a scheme can be mistaken by a POSIX absolute path when using sub_domains/...=value format
         string posixAbsolutePathPatternWithQuotes = @"([""'])([~\.]?/[^""']*)\1";
         string posixAbsolutePathPatternWithoutQuotes = @"([~\.]?/[^""'\s]+)";
@@ -100,7 +100,7 @@ public static class Helper
             {  // POSIX path with quotes
                 yield return match.Groups[5].Value;
             }
-            else if (match.Groups[6].Success && !match.Groups[6].Value.StartsWith("~") && !match.Groups[6].Value.StartsWith("."))
+            else if (match.Groups[6].Success && !match.Groups[6].Value.StartsWith("."))
             {  // POSIX path without quotes
                 yield return match.Groups[6].Value;
             }

@@ -17,7 +17,8 @@ public class PowerShell
 	{
 		using var process = new Process();
 		process.StartInfo.FileName = "powershell.exe";
-		process.StartInfo.Arguments = $"-Command \"{command}\"";
+		process.StartInfo.ArgumentList.Add("-Command");
+		process.StartInfo.ArgumentList.Add(command);
 		process.StartInfo.RedirectStandardOutput = true;
 		process.StartInfo.RedirectStandardError = true;
 		process.StartInfo.UseShellExecute = false;
@@ -25,8 +26,9 @@ public class PowerShell
 
 		process.Start();
 
+		var errorTask = process.StandardError.ReadToEndAsync();
 		string output = process.StandardOutput.ReadToEnd();
-		string error = process.StandardError.ReadToEnd();
+		string error = errorTask.Result;
 		process.WaitForExit();
 
 		if (!string.IsNullOrEmpty(error))

@@ -26,7 +26,7 @@ namespace Evtanix.DesktopAssistant.Client.SemanticKernel.NativeFunctions.FileSys
             )
         {
             CommandLineResult output = await CommandLineHelper.ExecuteAsync(Helper.GetSandboxedPath(executablePath, chatroomId),
-                                                                            arguments,
+                                                                            Helper.SanitizeCommandLine(arguments, chatroomId),
                                                                             Helper.GetSandboxedPath("", chatroomId));
 
             var text = $"tool 'FileSystem' ran program '{executablePath}'";
