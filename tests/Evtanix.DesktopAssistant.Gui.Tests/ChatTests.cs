@@ -151,6 +151,18 @@ public class ChatTests(AppFixture app)
         Assert.True(await app.OnUi(() => room.ChatRoom.IsArchived && !room.ChatRoom.IsActive && !chat.Data.ChatRooms.Contains(room.ChatRoom)));
         Assert.NotEqual(room.ChatRoom, await app.OnUi(() => chat.SelectedChatRoom));
         await app.Until(() => !Rows("ChatRooms").Any(r => Equals(r.Content, room.ChatRoom)), what: "the archived room's row gone");
+
+        // Every room left archived while one is shown: a new room takes their place and no archived room is selected again.
+        var left = await app.OnUi(() => chat.Data.ChatRooms.ToList().Select(r => (Room: r, r.IsActive)).ToList());
+        foreach (var (each, _) in left)
+            await app.OnUi(async () => { chat.SelectedChatRoom = each; await chat.ArchiveSelectedChatRoomCommand.Execute(); });
+        Assert.Equal("New chat", await app.OnUi(() => Assert.Single(chat.Data.ChatRooms).Name));
+        await Task.Delay(1000);
+        Assert.False(await app.OnUi(() => chat.SelectedChatRoom?.IsArchived ?? false));
+        // The rooms of the data folder, other tests' too, back as they were, the last one shown again.
+        await app.OnUi(() => chat.Data.Write(realm => left.ForEach(r => { r.Room.IsArchived = false; r.Room.IsActive = r.IsActive; })));
+        await app.OnUi(() => chat.SelectedChatRoom = left[^1].Room);
+        await app.Until(() => chat.ChatRoomViewModel.ChatRoomWrapper?.ChatRoom == left[^1].Room, what: "the last room shown again");
     }
 
     [Fact]
@@ -172,6 +184,12 @@ public class ChatTests(AppFixture app)
         {
             await app.OnUi(() => { room.Input = text; return room.SendInputAsync(false); });
             if (text == "one") await MessageMenu(room.ChatRoom.Messages.Single(), "Pin / unpin");
+            // "two", the oldest unpinned one, is also past the days kept: it goes once.
+            if (text == "three") await app.OnUi(() => chat.Data.Write(realm =>
+            {
+                room.ChatRoom.Configuration.MaxDays = 1;
+                room.ChatRoom.Messages.ToList().Single(m => m.Text == "two").Creation = DateTimeOffset.UtcNow.AddDays(-2);
+            }));
         }
         Assert.Equal(["one", "three", "four"], await Texts(room));
         Assert.Contains("three", await app.OnUi(() => room.GetChatAsString(WithTimestamps: false, WithEvents: false)));
@@ -242,6 +260,14 @@ public class ChatTests(AppFixture app)
         }
         await app.OnUi(() => { chat.SelectedChatRoom = null; chat.SelectedChatRoom = room.ChatRoom; });
         await app.Until(() => !Path.Exists(drive), what: "the drive letter unmapped");
+
+        // Moved back, the room has a folder of its own again; moved once more while that folder holds a file, the file stays.
+        await app.OnUi(() => chat.Data.Write(realm => room.ChatRoom.Configuration.SandboxedFileSystemPath = ""));
+        await app.Until(() => Directory.Exists(sandbox) && !File.Exists(Path.Combine(sandbox, "notes.txt")), what: "the room's own folder back");
+        File.WriteAllText(Path.Combine(sandbox, "own.txt"), "own");
+        await app.OnUi(() => chat.Data.Write(realm => room.ChatRoom.Configuration.SandboxedFileSystemPath = folder));
+        await Task.Delay(2000);
+        Assert.True(File.Exists(Path.Combine(sandbox, "own.txt")));
     }
 
     [Fact]

@@ -263,7 +263,8 @@ public partial class AgentListViewModel : ViewModelBase, IDisposable
 		if (agent is null) return;
 
 		agent.Name = FindAvailableName(agent.Name);
-		// With update: true, an imported agent whose Id already exists replaces that stored agent.
+		// An imported agent is always added as a new one, even when exported from this database.
+		agent.Id = ObjectId.GenerateNewId();
 		_realmWrapper.Write((realm) => realm.Add(agent, update: true));
 		IsNonParticipantsExpanded = true;
 	}

@@ -103,7 +103,7 @@ public partial class ChatViewModel : ViewModelBase
 				}
 			}
 			// A user with no chats always starts with one created and selected.
-			if (Data.ChatRooms is not null && Data.ChatRooms.Count() == 0)
+			if (Data.CurrentUser is not null && Data.ChatRooms is not null && Data.ChatRooms.Count() == 0)
 			{
 				this.CreateChatRoom();
 			}
@@ -157,8 +157,8 @@ public partial class ChatViewModel : ViewModelBase
 			this.IsChatRoomSelected = selectedChatRoom is not null;
 			// With no menu item and no room selected, the chat room view still holds the last
 			// room; reselecting it re-runs this handler with a non-null value, hence the early
-			// return.
-			if (this.SelectedMenuItem is null && selectedChatRoom is null && ChatRoomViewModel.ChatRoomWrapper?.ChatRoom is not null)
+			// return. An archived room is not brought back.
+			if (this.SelectedMenuItem is null && selectedChatRoom is null && ChatRoomViewModel.ChatRoomWrapper?.ChatRoom is { IsArchived: false })
 			{
 				// Restore the selected chat room from the chat room view. This happens when the user
 				// navigates from the config page using the menu.

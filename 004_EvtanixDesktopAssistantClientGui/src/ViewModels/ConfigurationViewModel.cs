@@ -98,7 +98,8 @@ public class ConfigurationViewModel : ViewModelBase, IDisposable
                     return;
                 }
                 
-                // User just logged in, we need to instantiate ChatRoomVM.
+                // User just logged in, we need to instantiate ChatRoomVM; another user's is disposed first.
+                ChatRoomConfigurationViewModel?.Dispose();
                 ChatRoomConfigurationViewModel = new ChatRoomConfigurationViewModel(
                     Dispatcher,
                     RealmWrapper,

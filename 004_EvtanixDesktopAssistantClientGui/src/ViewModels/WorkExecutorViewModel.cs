@@ -41,7 +41,7 @@ public class WorkExecutorViewModel : IWorkExecutor
             if (t.IsCanceled)
                 AnotarLogger.Info($"workload canceled: Title='{Workload.Title}', Status='{Workload.Status}', Progress={Workload.Progress}");
             if (t.IsFaulted)
-                AnotarLogger.Error($"workload failed: Title='{Workload.Title}', Status='{Workload.Status}', Progress={Workload.Progress}");
+                AnotarLogger.Error(t.Exception, $"workload failed: Title='{Workload.Title}', Status='{Workload.Status}', Progress={Workload.Progress}");
             _queuedWorkloads.Remove(Workload);
             // Disposed after removal so the list never shows a disposed workload.
             Workload.Dispose();

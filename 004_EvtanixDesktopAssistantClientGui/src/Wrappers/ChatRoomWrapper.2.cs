@@ -103,8 +103,8 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
 
     /// <summary>
     /// Pinned messages are never removed here. A message that is both older than MaxDays and among
-    /// the oldest over MaxMessages is listed twice, once per rule. MaxDays or MaxMessages of zero
-    /// or less turns that rule off.
+    /// the oldest over MaxMessages is removed once. MaxDays or MaxMessages of zero or less turns
+    /// that rule off.
     /// </summary>
     private void DeleteOldMessages(int NewMessageCount = 0)
     {
@@ -132,7 +132,7 @@ public partial class ChatRoomWrapper : IDisposable, INotifyPropertyChanged
         {
             var logMessage = $"deleting old messages from chat room: {nameof(ChatRoom)}.{nameof(ChatRoom.Id)}='{ChatRoom.Id}', count='{oldMessages.Count}'";
             AnotarLogger.Info(logMessage);
-            foreach (var message in oldMessages)
+            foreach (var message in oldMessages.Distinct())
             {
                 // Each removal is its own write transaction, so a failure partway leaves the
                 // earlier deletions committed.

@@ -297,8 +297,8 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 
             int PinnedCount = 0;
 
-            // Pinned messages are added first, so they take budget ahead of recent ones. They can
-            // be added a second time by the recency loop below.
+            // Pinned messages are added first, so they take budget ahead of recent ones; the recency
+            // loop below then skips them.
             if (WithAllPinned)
             {
                 foreach (var Message in
@@ -318,7 +318,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
 
             // Walks newest to oldest and stops at the first message that breaks a limit. The
             // history is therefore a contiguous recent run, plus any pins.
-            foreach (var Message in CandidateMessages.OrderByDescending(x => x.Creation))
+            foreach (var Message in CandidateMessages.Where(x => !WithAllPinned || !x.IsPinned).OrderByDescending(x => x.Creation))
             {
                 if (!AddMessage(Message, ref MessageCount, ref CharacterCount,
                     MaxMessages, MaxCharacters, WithTimestamps, WithNames, Tokenizer, result))

@@ -133,11 +133,13 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                     try
                     {
                         bool tooManyFailsInARow = false;
+                        int failsInARow = 0;
                         string answer = "";
                         bool success = false;
 
                         // The same agent is asked again after an impersonation is rejected. The
-                        // loop ends only on success or when the agent stays silent.
+                        // loop ends on success, when the agent stays silent, or after three
+                        // rejected replies in a row.
                         while (!success && !tooManyFailsInARow)
                         {
                             Status = $"{agent.Name} is typing...";
@@ -190,6 +192,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                             if (answer.StartsWith($"{_realmWrapper.CurrentUser.Name}:"))
                             {
                                 AnotarLogger.Warn($"{agent.Name} tried to impersonate {_realmWrapper.CurrentUser.Name}");
+                                tooManyFailsInARow = ++failsInARow >= 3;
                                 continue;
                             }
 
@@ -197,6 +200,7 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Wrappers
                             if (realImpersonatedAgent != null)
                             {
                                 AnotarLogger.Warn($"{agent.Name} tried to impersonate {realImpersonatedAgent.Name}");
+                                tooManyFailsInARow = ++failsInARow >= 3;
                                 continue;
                             }
 
