@@ -395,10 +395,8 @@ namespace Evtanix.DesktopAssistant.Client.Gui.Uno
                     }
                     else
                     {
-                        // This cast takes the top-level exception, not the nested one found above.
-                        // When the HTTP failure is wrapped, exception is null and the generic text
-                        // is shown instead of the response body.
-                        var exception = e.Exception as HttpOperationException;
+                        // The nested HTTP failure found above, so a wrapped one shows its body too.
+                        var exception = httpOperationException;
                         // Newlines and double quotes are removed so the service's body reads as
                         // one line in the info display.
                         string? message = exception?.ResponseContent?.Replace("\n", " ").Replace("\"", "");

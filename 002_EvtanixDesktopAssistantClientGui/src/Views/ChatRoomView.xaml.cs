@@ -211,8 +211,8 @@ public sealed partial class ChatRoomView : Page
                 // URI, e.g. C:\box\ becomes C:/box/.
                 string path = chatRoom.SandboxedFileSystemPath.Replace('\\', '/');
 
-                url = url.Replace("./", path);
                 url = url.Replace("file://./", path);
+                url = url.Replace("./", path);
                 url = url.Replace("./", path);
                 url = url.Replace("sandbox:/", path);
                 Log.Debug("resolved image URL: '" + url + "'");
